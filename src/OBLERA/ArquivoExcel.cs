@@ -1,0 +1,855 @@
+namespace Draberix.Arquivos.OBLERA
+{
+        using System;
+        using System.IO;
+        using System.Reflection;
+        using System.Collections.Generic;
+        using System.Data;
+        using Microsoft.Office.Interop.Excel;
+
+        using Draberix.Database;
+        using Draberix.Solus.Param;
+        using Draberix.Sql_Assistant;
+        using Draberix.Functions;
+        using Draberix.Class;
+        using Draberix.Framework.Core;
+        using Draberix.Framework.IO;
+        using Draberix.Solus.FindProd;
+
+		public partial class ArquivoExcel
+        {
+
+            private Database.DatabaseConnection _db;
+            public Parametros param;
+
+            private List<string> _Colunas = new List<string>();
+            private int qtdeDec = 4;
+
+            private int _userCode = 0;
+            public ArquivoExcel(Database.DatabaseConnection db, int userCode)
+                : base()
+            {
+                this._db = db;
+                this.param = new Parametros(this._db);
+                this.param.Vendas.Open();
+                this.param.Geral.Open();
+                this._userCode = userCode;
+            }
+
+            private DataSet RetornaEsquemaDeDataSet()
+            {
+                DataSet ds = new DataSet();
+                DataTable tbl = new DataTable();
+                ds.Tables.Add(tbl);
+
+                //Artigo
+                DataColumn col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Artigo.ToString();
+
+                //Nome
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Nome.ToString();
+
+                //Marca
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Marca.ToString();
+
+                //Formato
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Formato.ToString();
+
+                //SECO
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.SECO.ToString();
+
+                //Custo
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Custo.ToString();
+
+                //EAN
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.EAN.ToString();
+
+                return ds;
+            }
+
+            private DataSet RetornaEsquemaDeDataSetPromocao()
+            {
+                DataSet ds = new DataSet();
+                DataTable tbl = new DataTable();
+                ds.Tables.Add(tbl);
+
+                //Artigo
+                DataColumn col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Artigo.ToString();
+
+                //Nome
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Nome.ToString();
+
+                //Marca
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Marca.ToString();
+
+                //Formato
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Formato.ToString();
+
+                //EAN
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.EAN.ToString();
+
+                //SECO
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.SECO.ToString();
+
+                //CMMD
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.CMMD.ToString();
+
+                //FLV
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.FLV.ToString();
+
+                //LIQUIDOS
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.LIQUIDOS.ToString();
+
+                //Custo
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Custo.ToString();
+
+                //Miolo
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Miolo.ToString();
+
+                //Capa
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Capa.ToString();
+
+                //Destaque
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Destaque.ToString();
+
+                //Fluxo
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Fluxo.ToString();
+
+                //Status
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Status.ToString();
+
+                //Preco Venda
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.PrecoVenda.ToString();
+
+                //Promocao - Campo de ligação das Promoções
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.Promocao.ToString();
+
+                //Dias de Promoção
+                col = tbl.Columns.Add();
+                col.ColumnName = enmColunas.DiasPromocao.ToString();
+
+                return ds;
+            }
+
+            private bool PesquisaAlternativo(string CodBarraAlter, out string CodBarraPrinc)
+            {
+                string sql = "SELECT CODBARRA FROM CDALTERNATIVO WHERE BARRA = " + CodBarraAlter.ToQuoted();
+                CodBarraPrinc = this._db.SQL(sql).ToString();
+                return CodBarraPrinc != "";
+            }
+
+            private void InserirHistoricoDescricao(DateTime dataHoraServer, string descricaoProduto, int codprod)
+            {
+                SqlAssistant sqlInsert = new SqlAssistant(this._db, "CDALTERPRODUTOS");
+                sqlInsert.Clear();
+                sqlInsert.AddField("CODPROD", codprod);
+                sqlInsert.AddField("DESCRICAOANT", descricaoProduto);
+                sqlInsert.AddField("DTINICIAL", enmTypeDateField.DateTime, dataHoraServer);
+                sqlInsert.Insert();
+            }
+
+            private void GravarHistoricoDescricao(ProdutoExcel prod, int codprod, string descricaoAnt)
+            {
+                try
+                {
+                    DataSet dsPostgres = this._db.AsDataset("SELECT DESCRICAO, DTCADAST FROM CDPRODUTOS WHERE CODPROD = " + codprod);
+                    if (dsPostgres != null
+                        && dsPostgres.Tables.Count > 0
+                        && dsPostgres.Tables[0] != null)
+                    {
+                        string descricaoAtual = ConvertValue.ToString("DESCRICAO", dsPostgres);
+                        DateTime dtCadast = ConvertValue.ToDateTime("DTCADAST", dsPostgres);
+                        if (!string.IsNullOrEmpty(descricaoAnt) && codprod > 0)
+                        {
+                            SqlAssistant sqlUpdate = new SqlAssistant(this._db, "CDALTERPRODUTOS");
+                            sqlUpdate.Clear();
+                            DateTime dataHoraServer = this._db.DateTimeServer();
+                            if (!descricaoAnt.Trim().Equals(descricaoAtual.Trim()))
+                            {
+                                string sql = " SELECT TOP(1) IDALTERPRODUTOS FROM CDALTERPRODUTOS WHERE CODPROD = " + codprod + " ORDER BY 1 DESC";
+                                int idalterprod = this._db.SQL(sql).ToInt();
+                                if (!(idalterprod > 0))
+                                {
+                                    InserirHistoricoDescricao(dtCadast, descricaoAnt, codprod);
+                                    idalterprod = this._db.SQL(sql).ToInt();
+                                }
+                                sqlUpdate.AddField("DTFINAL", enmTypeDateField.DateTime, dataHoraServer);
+                                sqlUpdate.Update("WHERE IDALTERPRODUTOS = " + idalterprod);
+
+                                //Inserir Novo Historico
+                                InserirHistoricoDescricao(dataHoraServer.AddSeconds(1), descricaoAtual, codprod);
+                            }
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            private void ConfigurarDescricaoProduto(ProdutoExcel prod, out string descr, out string descrPDV)
+            {
+                descr = string.Empty;
+                descrPDV = string.Empty;
+                string descrAux = prod.Nome.Trim() + " " + prod.Marca.Trim() + " " + prod.Formato.Trim();
+                if (descrAux.Length <= 60)
+                    descr = descrAux;
+                else
+                    descr = prod.Nome.Trim().GetLeft(60);
+                if (descrAux.Length <= 40)
+                    descrPDV = descrAux;
+                else
+                    descrPDV = prod.Nome.Trim().GetLeft(40);
+            }
+
+            public DataSet RetornaDataSetDePastaVendasOLD(string caminhoArquivo)
+            {
+                DataSet ds = this.RetornaEsquemaDeDataSet();
+                DataTable tbl = ds.Tables[0];
+                Microsoft.Office.Interop.Excel.Worksheet _excelWorksheet = null;
+                try
+                {
+                    if (!File.Exists(caminhoArquivo))
+                        throw new System.IO.FileNotFoundException();
+
+                    tbl.TableName = "Pasta de Vendas";
+                    _excelWorksheet = this.GetWorksheet(caminhoArquivo, true);
+                    if (_excelWorksheet != null)
+                    {
+                        int qtdeLinhasSemConteudo = 0;
+                        int linhaAtual = 12;
+                        int limiteColunaAtual = linhaAtual;
+                        DateTime dataHoraServer = DateTime.Now;
+                        while (qtdeLinhasSemConteudo < 5)
+                        {
+                            int numberCol = 0;
+                            object[] Dados = new object[tbl.Columns.Count];
+                            object value = _excelWorksheet.get_Range("B" + linhaAtual).Text;
+                            if (!String.IsNullOrEmpty(Convert.ToString(value)))
+                            {
+                                var Produtos = _excelWorksheet.Range["C" + linhaAtual].EntireRow.get_Value(Type.Missing) as object[,];
+                                string nomeProduto = null;
+                                string nomeDescr = null;
+                                RoundingRule roundingRule = param.Vendas.Truncar_Vlr_Prod
+                                    ? RoundingRule.Truncar : RoundingRule.Arredondar;
+                                int decimalsVenda = param.Geral.DigitsPrecoVenda >= 1
+                                    && param.Geral.DigitsPrecoVenda <= 4 ? param.Geral.DigitsPrecoVenda : 2;
+                                int decimalsCusto = param.Geral.DigitsPrecoCusto >= 1
+                                    && param.Geral.DigitsPrecoCusto <= 4 ? param.Geral.DigitsPrecoCusto : 2;
+                                int decimalsQtde = param.Geral.DigitsQtde >= 1
+                                    && param.Geral.DigitsQtde <= 4 ? param.Geral.DigitsQtde : 2;
+                                int decimalsAT = param.Geral.DigitsQtde >= 1
+                                    && param.Geral.DigitsQtde <= 4 ? param.Geral.DigitsQtde : 2;
+                                Dados[numberCol++] = ConvertType.ToString(Produtos[1, 2]);
+                                Dados[numberCol++] = nomeProduto = ConvertType.ToString(Produtos[1, 3]);
+                                Dados[numberCol++] = ConvertType.ToString(Produtos[1, 4]);
+                                Dados[numberCol++] = ConvertType.ToString(Produtos[1, 5]);
+
+                                decimal precoSeco = ConvertType.ToDecimal(Produtos[1, 15], decimalsVenda, roundingRule);
+                                if (precoSeco == 0)
+                                {
+                                    precoSeco = ConvertType.ToDecimal(Produtos[1, 16], decimalsVenda, roundingRule);
+                                    if (precoSeco == 0)
+                                    {
+                                        precoSeco = ConvertType.ToDecimal(Produtos[1, 17], decimalsVenda, roundingRule);
+                                        if (precoSeco == 0)
+                                        {
+                                            precoSeco = ConvertType.ToDecimal(Produtos[1, 18], decimalsVenda, roundingRule);
+                                        }
+                                    }
+                                }
+                                Dados[numberCol++] = precoSeco;
+
+                                Dados[numberCol++] = ConvertType.ToDecimal(Produtos[1, 21], decimalsCusto, roundingRule);
+                                Dados[numberCol++] = nomeDescr = ConvertType.ToString(Produtos[1, 11]);
+                                tbl.Rows.Add(Dados);
+                            }
+                            else
+                            {
+                                qtdeLinhasSemConteudo++;
+                            }
+                            linhaAtual++;
+                        }
+                        _excelWorksheet.Application.Quit();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    throw ex;
+                }
+                finally
+                {
+
+                }
+                return ds;
+            }
+
+            public DataSet RetornaDataSetDePastaVendas(string caminhoArquivo, enmTipoEmpresa tipoEmpresa, bool somenteFluxo, out String msgErro)
+            {
+                msgErro = null;
+                DataSet ds = this.RetornaEsquemaDeDataSetPromocao();
+                DataTable tbl = ds.Tables[0];
+                Microsoft.Office.Interop.Excel.Worksheet _excelWorksheet = null;
+                try
+                {
+                    if (!File.Exists(caminhoArquivo))
+                        throw new System.IO.FileNotFoundException();
+
+                    tbl.TableName = "Pasta de Vendas";
+                    _excelWorksheet = this.GetWorksheet(caminhoArquivo, true);
+                    if (_excelWorksheet != null)
+                    {
+                        int qtdeLinhasSemConteudo = 0;
+                        int linhaAtual = -1;
+                        string msg_Exception = "Erro ao localizar o cabeçalho \"{0}\" no arquivo";
+
+                        enmColunas Artigo = enmColunas.Artigo;
+                        string colunaArtigo = null;
+                        GetPositionOfValue(_excelWorksheet, Artigo.ToString(), out colunaArtigo, out linhaAtual);
+                        if (colunaArtigo == null || linhaAtual == -1)
+                        {
+                            msgErro = String.Format(msg_Exception, Artigo.ToString());
+                            return ds;
+                        }
+
+                        enmColunas Nome = enmColunas.Nome;
+                        string colunaNome = null;
+                        GetColumnOfValue(_excelWorksheet, Nome.ToString(), linhaAtual, out colunaNome);
+                        if (colunaNome == null)
+                        {
+                            msgErro = String.Format(msg_Exception, Nome.ToString());
+                            return ds;
+                        }
+
+                        enmColunas Marca = enmColunas.Marca;
+                        string colunaMarca = null;
+                        GetColumnOfValue(_excelWorksheet, Marca.ToString(), linhaAtual, out colunaMarca);
+                        if (colunaMarca == null)
+                        {
+                            msgErro = String.Format(msg_Exception, Marca.ToString());
+                            return ds;
+                        }
+
+                        enmColunas Formato = enmColunas.Formato;
+                        string colunaFormato = null;
+                        GetColumnOfValue(_excelWorksheet, Formato.ToString(), linhaAtual, out colunaFormato);
+                        if (colunaFormato == null)
+                        {
+                            msgErro = String.Format(msg_Exception, Formato.ToString());
+                            return ds;
+                        }
+
+                        enmColunas EAN = enmColunas.EAN;
+                        string colunaEAN = null;
+                        GetColumnOfValue(_excelWorksheet, EAN.ToString(), linhaAtual, out colunaEAN);
+                        if (colunaEAN == null)
+                        {
+                            msgErro = String.Format(msg_Exception, EAN.ToString());
+                            return ds;
+                        }
+
+                        enmColunas Seco = enmColunas.SECO;
+                        string colunaSeco = null;
+                        GetColumnOfValue(_excelWorksheet, Seco.ToString(), linhaAtual, out colunaSeco);
+                        if (colunaSeco == null)
+                        {
+                            msgErro = String.Format(msg_Exception, Seco.ToString());
+                            return ds;
+                        }
+
+                        enmColunas Cmmd = enmColunas.CMMD;
+                        string colunaCmmd = null;
+                        GetColumnOfValue(_excelWorksheet, Cmmd.ToString(), linhaAtual, out colunaCmmd);
+                        if (colunaCmmd == null)
+                        {
+                            msgErro = String.Format(msg_Exception, Cmmd.ToString());
+                            return ds;
+                        }
+
+                        enmColunas Flv = enmColunas.FLV;
+                        string colunaFlv = null;
+                        GetColumnOfValue(_excelWorksheet, Flv.ToString(), linhaAtual, out colunaFlv);
+                        if (colunaFlv == null)
+                        {
+                            msgErro = String.Format(msg_Exception, Flv.ToString());
+                            return ds;
+                        }
+
+                        enmColunas LIquidos = enmColunas.LIQUIDOS;
+                        string colunaLiquidos = null;
+                        GetColumnOfValue(_excelWorksheet, LIquidos.ToString().Replace("LI", ""), linhaAtual, out colunaLiquidos);
+                        if (colunaLiquidos == null)
+                        {
+                            msgErro = String.Format(msg_Exception, LIquidos.ToString());
+                            return ds;
+                        }
+
+                        enmColunas Custo = enmColunas.Custo;
+                        string colunaCusto = null;
+                        GetColumnOfValue(_excelWorksheet, Custo.ToString(), linhaAtual, out colunaCusto);
+                        if (colunaCusto == null)
+                        {
+                            msgErro = String.Format(msg_Exception, Custo.ToString());
+                            return ds;
+                        }
+
+                        string colunaTipoEmpresa = null;
+
+                        if (tipoEmpresa == enmTipoEmpresa.Pequena)
+                        {
+                            enmColunas Pequena = enmColunas.Pequena;
+                            GetColumnOfValue(_excelWorksheet, Pequena.ToString(), linhaAtual, out colunaTipoEmpresa);
+                            if (colunaTipoEmpresa == null)
+                            {
+                                msgErro = "Erro ao localizar o cabeçalho " + Pequena.ToString() + " no arquivo";
+                                return ds;
+                            }
+                        }
+                        else if (tipoEmpresa == enmTipoEmpresa.Media)
+                        {
+                            enmColunas Media = enmColunas.Media;
+                            GetColumnOfValue(_excelWorksheet, Media.ToString().Replace("e", "é"), linhaAtual, out colunaTipoEmpresa);
+                            if (colunaTipoEmpresa == null)
+                            {
+                                msgErro = "Erro ao localizar o cabeçalho " + Media.ToString() + " no arquivo";
+                                return ds;
+                            }
+                        }
+                        else if (tipoEmpresa == enmTipoEmpresa.Grande)
+                        {
+                            enmColunas Grande = enmColunas.Grande;
+                            GetColumnOfValue(_excelWorksheet, Grande.ToString(), linhaAtual, out colunaTipoEmpresa);
+                            if (colunaTipoEmpresa == null)
+                            {
+                                msgErro = "Erro ao localizar o cabeçalho " + Grande.ToString() + " no arquivo";
+                                return ds;
+                            }
+                        }
+
+                        enmColunas Fluxo = enmColunas.Fluxo;
+                        string colunaFluxo = null;
+                        GetColumnOfValue(_excelWorksheet, Fluxo.ToString(), linhaAtual, out colunaFluxo);
+                        if (colunaFluxo == null)
+                        {
+                            msgErro = "Erro ao localizar o cabeçalho " + Fluxo.ToString() + " no arquivo";
+                            return ds;
+                        }
+
+                        var XlBaseReg = linhaAtual + 1;
+                        var i = XlBaseReg;
+                        DateTime dataHoraServer = DateTime.Now;
+                        while (qtdeLinhasSemConteudo < 5)
+                        {
+                            object[] Dados = new object[tbl.Columns.Count];
+                            object value = _excelWorksheet.get_Range(colunaArtigo + i).Text;
+                            if (!String.IsNullOrEmpty(Convert.ToString(value)))
+                            {
+                                var Produtos = _excelWorksheet.Range[colunaNome + i].EntireRow.get_Value(Type.Missing) as object[,];
+                                string nomeProduto = null;
+                                RoundingRule roundingRule = param.Vendas.Truncar_Vlr_Prod
+                                    ? RoundingRule.Truncar : RoundingRule.Arredondar;
+                                int decimalsVenda = param.Geral.DigitsPrecoVenda >= 1
+                                    && param.Geral.DigitsPrecoVenda <= 4 ? param.Geral.DigitsPrecoVenda : 2;
+                                int decimalsCusto = param.Geral.DigitsPrecoCusto >= 1
+                                    && param.Geral.DigitsPrecoCusto <= 4 ? param.Geral.DigitsPrecoCusto : 2;
+                                int decimalsQtde = param.Geral.DigitsQtde >= 1
+                                    && param.Geral.DigitsQtde <= 4 ? param.Geral.DigitsQtde : 2;
+                                int decimalsAT = param.Geral.DigitsQtde >= 1
+                                    && param.Geral.DigitsQtde <= 4 ? param.Geral.DigitsQtde : 2;
+
+                                //pegar a coluna "Tipo por Empresa" para validar o "PODE PEDIR" 
+                                string tipoPorEmpresaStr = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaTipoEmpresa)]).ToUpper().TrimStart().TrimEnd();//pegar todos os valores conforme a coluna definida.
+                                //pegar a coluna de fluxo para validar o fluxo
+                                string fluxoStr = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaFluxo)]).ToUpper().TrimStart().TrimEnd();//pegar todos os valores conforme a coluna definida.
+                                //verificar se o produto pode ser pedido
+                                bool podePedir = tipoPorEmpresaStr == "PODE PEDIR";
+
+                                if (podePedir && (somenteFluxo ? fluxoStr == "FLUXO" : true))
+                                {
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.Artigo)] = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaArtigo)]);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.Nome)] = nomeProduto = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaNome)]);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.Marca)] = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaMarca)]);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.Formato)] = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaFormato)]);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.EAN)] = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaEAN)]);
+
+                                    decimal precoSeco = ConvertType.ToDecimal(Produtos[1, GetIndexOfColumn(colunaSeco)], decimalsVenda, roundingRule);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.SECO)] = precoSeco;
+
+                                    decimal precoCmmd = ConvertType.ToDecimal(Produtos[1, GetIndexOfColumn(colunaCmmd)], decimalsVenda, roundingRule);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.CMMD)] = precoCmmd;
+
+                                    decimal precoFlv = ConvertType.ToDecimal(Produtos[1, GetIndexOfColumn(colunaFlv)], decimalsVenda, roundingRule);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.FLV)] = precoFlv;
+
+                                    decimal precoLiq = ConvertType.ToDecimal(Produtos[1, GetIndexOfColumn(colunaLiquidos)], decimalsVenda, roundingRule);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.LIQUIDOS)] = precoLiq;
+
+                                    decimal precoCusto = ConvertType.ToDecimal(Produtos[1, GetIndexOfColumn(colunaCusto)], decimalsCusto, roundingRule);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.Custo)] = precoCusto;
+
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.Status)] = tipoPorEmpresaStr;
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.Fluxo)] = fluxoStr;
+
+                                    decimal precoReal = precoSeco == 0 ? precoCmmd == 0 ? precoFlv == 0 ? precoLiq == 0 ? decimal.Zero : precoLiq : precoFlv : precoCmmd : precoSeco;
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.PrecoVenda)] = precoReal;
+
+                                    tbl.Rows.Add(Dados);
+                                }
+                            }
+                            else
+                            {
+                                qtdeLinhasSemConteudo++;
+                            }
+                            i++;
+                        }
+                        _excelWorksheet.Application.Quit();
+                    }
+                    else
+                    {
+                        msgErro = "Erro ao abrir o arquivo.";
+                    }
+                }
+                catch (Exception ex)
+                {
+                    throw ex;
+                }
+                finally
+                {
+
+                }
+                return ds;
+            }
+
+            private bool emPromocao(string miolo, string capa, string destaque, out int diasPromocao)
+            {
+                diasPromocao = 0;
+                try
+                {
+                    if ((destaque.Contains("LEVE")
+                        || destaque.Contains("COMPRA")
+                        || destaque.Contains("UNIDADE"))
+                        || destaque.Contains("PACK"))
+                    {
+                        return false;
+                    }
+                    else if (miolo == "X"
+                        || capa == "X")
+                    {
+                        if (destaque.Contains("2 DIAS"))
+                        {
+                            diasPromocao = 2;
+                        }
+                        else if (destaque.Contains("4 DIAS"))
+                        {
+                            diasPromocao = 4;
+                        }
+                        else if (destaque.Contains("7 DIAS"))
+                        {
+                            diasPromocao = 7;
+                        }
+                    }
+                    return diasPromocao > 0;
+                }
+                catch
+                {
+                    return false;
+                }
+            }
+
+            private bool GetPositionOfValue(Microsoft.Office.Interop.Excel.Worksheet _excelWorksheet, string value, out string column, out int line)
+            {
+                column = null;
+                line = -1;
+                var excelRange = _excelWorksheet.UsedRange;
+                foreach (Range rw in excelRange.Rows)
+                {
+                    foreach (Range cl in rw.Columns)
+                    {
+                        if ((cl.get_Value(Type.Missing) != null)
+                            && (Convert.ToString(cl.get_Value(Type.Missing)) == value))
+                        {
+                            column = Colunas[cl.Column - 1];
+                            line = rw.Row;
+                            break;
+                        }
+                    }
+                    if (column != null && line != -1)
+                    {
+                        break;
+                    }
+                }
+                return column != null && line != -1;
+            }
+
+            private bool GetColumnOfValue(Microsoft.Office.Interop.Excel.Worksheet _excelWorksheet, string value, int line, out string column)
+            {
+                column = null;
+                var excelRange = _excelWorksheet.UsedRange;
+                Range r = excelRange.Rows[line];
+                foreach (Range cl in r.Columns)
+                {
+                    if ((cl.get_Value(Type.Missing) != null)
+                        && (Convert.ToString(cl.get_Value(Type.Missing)) != null)
+                        && (Convert.ToString(cl.get_Value(Type.Missing)).ToString().ToUpper().Contains(value.ToUpper())))
+                    {
+                        column = Colunas[cl.Column - 1];
+                        break;
+                    }
+                }
+                return column != null;
+            }
+
+            private int GetIndexOfColumn(string column)
+            {
+                try
+                {
+                    int index = Colunas.IndexOf(column);
+                    return index + 1;
+                }
+                catch
+                {
+                    return -1;
+                }
+            }
+
+            private int GetIndexOfColumn(DataTable table, enmColunas column)
+            {
+                try
+                {
+                    int index = table.Columns.IndexOf(column.ToString());
+                    return index;
+                }
+                catch
+                {
+                    return -1;
+                }
+            }
+
+            private List<string> Colunas
+            {
+                get
+                {
+                    if (_Colunas == null
+                        || _Colunas.Count == 0)
+                    {
+                        _Colunas = new List<string>();
+                        var alfabetoCaptalizado = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+                        //1 LETRA - ADICIONA AO ARRAY
+                        foreach (char letra in alfabetoCaptalizado)
+                        {
+                            _Colunas.Add(letra + "");
+                        }
+                        //2 LETRA - Ex: AA AB AC ETC ADICIONA AO ARRAY
+                        foreach (char letra in alfabetoCaptalizado)
+                        {
+                            for (int i = 0; i < alfabetoCaptalizado.Length; i++)
+                            {
+                                _Colunas.Add(letra + "" + alfabetoCaptalizado[i] + "");
+                            }
+                        }
+                    }
+                    return _Colunas;
+                }
+            }
+
+            public List<ProdutoExcel> RetornaListaProdutos(DataSet dset)
+            {
+                List<ProdutoExcel> produtos = new List<ProdutoExcel>();
+                try
+                {
+                    if (dset != null
+                        && dset.Tables.Count > 0
+                        && dset.Tables[0] != null)
+                    {
+                        DataTable tblProdutos = dset.Tables[0];
+                        RoundingRule roundingRule = param.Vendas.Truncar_Vlr_Prod
+                            ? RoundingRule.Truncar : RoundingRule.Arredondar;
+                        int decimalsVenda = param.Geral.DigitsPrecoVenda >= 1
+                            && param.Geral.DigitsPrecoVenda <= 4 ? param.Geral.DigitsPrecoVenda : 2;
+                        int decimalsCusto = param.Geral.DigitsPrecoCusto >= 1
+                            && param.Geral.DigitsPrecoCusto <= 4 ? param.Geral.DigitsPrecoCusto : 2;
+                        int decimalsQtde = param.Geral.DigitsQtde >= 1
+                            && param.Geral.DigitsQtde <= 4 ? param.Geral.DigitsQtde : 2;
+                        int decimalsAT = param.Geral.DigitsQtde >= 1
+                            && param.Geral.DigitsQtde <= 4 ? param.Geral.DigitsQtde : 2;
+                        for (int i = 0; i < tblProdutos.Rows.Count; i++)
+                        {
+                            ProdutoExcel prod = new ProdutoExcel();
+                            prod.Artigo = ConvertType.ToString(tblProdutos.Rows[i][enmColunas.Artigo.ToString()]);
+                            prod.Nome = ConvertType.ToString(tblProdutos.Rows[i][enmColunas.Nome.ToString()]);
+                            prod.Marca = ConvertType.ToString(tblProdutos.Rows[i][enmColunas.Marca.ToString()]);
+                            prod.Formato = ConvertType.ToString(tblProdutos.Rows[i][enmColunas.Formato.ToString()]);
+                            prod.VlrSeco = ConvertType.ToDecimal(tblProdutos.Rows[i][enmColunas.PrecoVenda.ToString()], decimalsVenda, roundingRule);
+                            prod.VlrCustoUnidade = ConvertType.ToDecimal(tblProdutos.Rows[i][enmColunas.Custo.ToString()], decimalsCusto, roundingRule);
+                            prod.EAN = ConvertType.ToString(tblProdutos.Rows[i][enmColunas.EAN.ToString()]);
+                            prod.Stats = ProdutoExcelStats.Inexistente;
+                            produtos.Add(prod);
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    throw ex;
+                }
+                return produtos;
+            }
+
+            public void AtualizarListaProdutosNoDBSOLUS(List<ProdutoExcel> prodsExcel, int codFornecedor)
+            {
+                try
+                {
+                    DateTime dataHoraServer = this._db.DateTimeServer();
+                    bool insertProdfRtn = false;
+                    List<ProdutoExcel> prodAtualizar = prodsExcel.FindAll(p => p.Stats == ProdutoExcelStats.Existente
+                        || p.Stats == ProdutoExcelStats.Associacao);
+                    if (prodAtualizar.Count > 0)
+                    {
+                        if (codFornecedor > 0)
+                        {
+                            for (int i = 0; i < prodAtualizar.Count; i++)
+                            {
+                                insertProdfRtn = false;
+                                ProdutoExcel prod = prodAtualizar[i];
+                                prod.ErrorMessagesOnUpdate.Clear();
+                                if (prod != null)
+                                {
+                                    string ean = prod.EAN.AsString().Trim();
+                                    string artigo = prod.Artigo.AsString().Trim();
+                                    string descricao = prod.Nome.AsString().Trim();
+                                    if (string.IsNullOrEmpty(artigo))
+                                    {
+                                        prod.ErrorMessagesOnUpdate.Add("Codigo do artigo nulo ou vazio");
+                                    }
+                                    if (string.IsNullOrEmpty(ean))
+                                    {
+                                        prod.ErrorMessagesOnUpdate.Add("Codigo de barras vazio");
+                                    }
+                                    if (string.IsNullOrEmpty(descricao))
+                                    {
+                                        prod.ErrorMessagesOnUpdate.Add("Nome do produto nulo ou vazio");
+                                    }
+                                    if (!(prod.ErrorMessagesOnUpdate.Count > 0))
+                                    {
+                                        DataSet dsPostgres = this._db.AsDataset(" SELECT"
+                                            + " P.CODBARRA,"
+                                            + " P.DESCRICAO,"
+                                            + " P.CODPROD,"
+                                            + " PF.CODFORN,"
+                                            + " PF.CODPRODFORN"
+                                            + " FROM CDPRODUTOS P"
+                                            + "  INNER JOIN PRODFORN PF ON"
+                                            + "  P.CODBARRA = PF.CODBARRA"
+                                            + "  WHERE"
+                                            + "  PF.CODFORN = " + codFornecedor
+                                            + " AND PF.CODPRODFORN = " + ConvertValue.ToInt(artigo)
+                                            );
+                                        if (dsPostgres != null
+                                            && dsPostgres.Tables.Count > 0
+                                            && dsPostgres.Tables[0] != null)
+                                        {
+                                            //Encontrou o vinculo entre Fornecedor x Produto (PRODFORN)
+                                            string eanSolus = ConvertValue.ToString("CODBARRA", dsPostgres);
+                                            int codprodSolus = ConvertValue.ToInt("CODPROD", dsPostgres);
+                                            string nomeSolus = ConvertValue.ToString("DESCRICAO", dsPostgres);
+                                            if (!string.IsNullOrEmpty(eanSolus)
+                                                && codprodSolus > 0)
+                                            {
+                                                if (prod.VlrSeco > 0 && prod.VlrCustoUnidade > 0)
+                                                {
+                                                    List<string> msgErroOnvalidate = new List<string>();
+                                                    List<string> sqlComands = new List<string>();
+                                                    SqlAssistant sqlUpdate = new SqlAssistant(this._db);
+                                                    sqlUpdate.Clear();
+                                                    sqlUpdate.Table = "CDPRODUTOS";
+
+                                                    if (prod.VlrSeco > 0)
+                                                    {
+                                                        sqlUpdate.AddField("PRECOVEND", prod.VlrSeco);
+                                                    }
+                                                    if (prod.VlrCustoUnidade > 0)
+                                                    {
+                                                        sqlUpdate.AddField("PRECOCUSTO", prod.VlrCustoUnidade);
+                                                    }
+                                                    sqlUpdate.AddField("DTALTER", enmTypeDateField.Date, dataHoraServer);
+                                                    sqlUpdate.AddField("DTALTERPRECO", enmTypeDateField.Date, dataHoraServer);
+                                                    sqlUpdate.AddField("DTVALIDPRECO", enmTypeDateField.Date, dataHoraServer);
+                                                    sqlUpdate.AddField("HRALTER", enmTypeDateField.Hour, dataHoraServer);
+                                                    sqlUpdate.AddField("HRALTERPRECO", enmTypeDateField.Hour, dataHoraServer);
+                                                    insertProdfRtn = sqlUpdate.Update(" WHERE CODPROD = " + codprodSolus,
+                                                       sqlComands,
+                                                       out msgErroOnvalidate);
+                                                    if (insertProdfRtn)
+                                                    {
+                                                        prod.Stats = ProdutoExcelStats.Atualizado;
+                                                        if (!ean.Equals(eanSolus))
+                                                        {
+                                                            Draberix.Solus.FindProd.ChangeBar chagenBar = new Draberix.Solus.FindProd.ChangeBar(this._db, this._userCode, eanSolus, ean);
+                                                            if (!chagenBar.RunChangeBar())
+                                                            {
+                                                                prod.ErrorMessagesOnUpdate.Add("Não é possivel realizar a troca de código de barras");
+                                                                prod.Stats = ProdutoExcelStats.Existente;
+                                                            }
+                                                        }
+                                                    }
+                                                    else
+                                                    {
+                                                        if (msgErroOnvalidate.Count > 0)
+                                                        {
+                                                            prod.ErrorMessagesOnUpdate.Add("Não foi possível atualizar o produto porque o código de barra já está sendo utilizado");
+                                                        }
+                                                        else
+                                                        {
+                                                            prod.ErrorMessagesOnUpdate.Add("Erro quando tentou-se gravar o produto");
+                                                        }
+                                                    }
+                                                }
+                                                else
+                                                {
+                                                    prod.ErrorMessagesOnUpdate.Add("Preço de custo e/ou venda igual a 0");
+                                                }
+                                            }
+                                            else
+                                            {
+                                                prod.ErrorMessagesOnUpdate.Add("Não possui associação produto-fornecedor");
+                                            }
+                                        }
+                                        else
+                                        {
+                                            prod.ErrorMessagesOnUpdate.Add("Não possui associação produto-fornecedor");
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    throw ex;
+                }
+            }
+        }
+    }

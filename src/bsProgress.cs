@@ -1,0 +1,49 @@
+/*
+ * Counts progress steps and passes them to reportProgress subscribers as min, max and current
+ * value; setProgress() advances by one, and setProgress(int) jumps to a given value.
+ */
+namespace Draberix.Arquivos
+{
+    /// <summary>
+    /// Classe usada para controle de progressbar, para chamar o progressbar
+    /// </summary>
+    public class bsProgress
+    {
+
+        private int min = 0;
+        private int max = 0;
+        private int value = 0;
+
+        public int Min
+        {
+            get { return min; }
+            set { min = value; }
+        }
+
+        public int Max
+        {
+            get { return max; }
+            set { max = value; }
+        }
+
+        public event ProgressBarHandler reportProgress;
+
+        public void setProgress()
+        {
+            int iValue = value + 1;
+            setProgress(iValue);
+
+        }
+
+        public void setProgress(int oValue)
+        {
+            if (reportProgress != null)
+            {
+                // The value is stored only while a handler is attached, so steps taken without one
+                // are not counted.
+                value = oValue;
+                reportProgress(min, max, value);
+            }
+        }
+    }
+}
