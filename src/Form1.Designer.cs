@@ -2,7 +2,7 @@ using System;
 
 namespace Draberix.Arquivos
 {
-    public class Form1 : System.Windows.Forms.Form
+    public partial class Form1 : System.Windows.Forms.Form
     {
         /// <summary>
         /// Variável de designer necessária.
@@ -12,6 +12,7 @@ namespace Draberix.Arquivos
         public Form1()
         {
             InitializeComponent();
+            abrirConexoes();
         }
 
 
@@ -41,19 +42,134 @@ namespace Draberix.Arquivos
         /// </summary>
         private void InitializeComponent()
         {
+            this.lblPeriodo = new System.Windows.Forms.Label();
+            this.dtpDataDe = new System.Windows.Forms.DateTimePicker();
+            this.lblAte = new System.Windows.Forms.Label();
+            this.dtpDataAte = new System.Windows.Forms.DateTimePicker();
+            this.lblLoja = new System.Windows.Forms.Label();
+            this.nudLoja = new System.Windows.Forms.NumericUpDown();
+            this.lblPasta = new System.Windows.Forms.Label();
+            this.txtPasta = new System.Windows.Forms.TextBox();
+            this.tabPartes = new System.Windows.Forms.TabControl();
+            this.pbProgresso = new System.Windows.Forms.ProgressBar();
+            this.txtLog = new System.Windows.Forms.TextBox();
+            ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).BeginInit();
             this.SuspendLayout();
+            // 
+            // lblPeriodo
+            // 
+            this.lblPeriodo.AutoSize = true;
+            this.lblPeriodo.Location = new System.Drawing.Point(12, 15);
+            this.lblPeriodo.Name = "lblPeriodo";
+            this.lblPeriodo.Text = "Período de";
+            // 
+            // dtpDataDe
+            // 
+            this.dtpDataDe.Format = System.Windows.Forms.DateTimePickerFormat.Short;
+            this.dtpDataDe.Location = new System.Drawing.Point(80, 12);
+            this.dtpDataDe.Name = "dtpDataDe";
+            this.dtpDataDe.Size = new System.Drawing.Size(100, 20);
+            // 
+            // lblAte
+            // 
+            this.lblAte.AutoSize = true;
+            this.lblAte.Location = new System.Drawing.Point(188, 15);
+            this.lblAte.Name = "lblAte";
+            this.lblAte.Text = "até";
+            // 
+            // dtpDataAte
+            // 
+            this.dtpDataAte.Format = System.Windows.Forms.DateTimePickerFormat.Short;
+            this.dtpDataAte.Location = new System.Drawing.Point(215, 12);
+            this.dtpDataAte.Name = "dtpDataAte";
+            this.dtpDataAte.Size = new System.Drawing.Size(100, 20);
+            // 
+            // lblLoja
+            // 
+            this.lblLoja.AutoSize = true;
+            this.lblLoja.Location = new System.Drawing.Point(330, 15);
+            this.lblLoja.Name = "lblLoja";
+            this.lblLoja.Text = "Loja";
+            // 
+            // nudLoja
+            // 
+            this.nudLoja.Location = new System.Drawing.Point(365, 12);
+            this.nudLoja.Maximum = new decimal(new int[] { 9999, 0, 0, 0 });
+            this.nudLoja.Name = "nudLoja";
+            this.nudLoja.Size = new System.Drawing.Size(60, 20);
+            this.nudLoja.Value = new decimal(new int[] { 1, 0, 0, 0 });
+            // 
+            // lblPasta
+            // 
+            this.lblPasta.AutoSize = true;
+            this.lblPasta.Location = new System.Drawing.Point(12, 43);
+            this.lblPasta.Name = "lblPasta";
+            this.lblPasta.Text = "Pasta";
+            // 
+            // txtPasta
+            // 
+            this.txtPasta.Location = new System.Drawing.Point(80, 40);
+            this.txtPasta.Name = "txtPasta";
+            this.txtPasta.Size = new System.Drawing.Size(576, 20);
+            // 
+            // tabPartes
+            // 
+            this.tabPartes.Location = new System.Drawing.Point(12, 70);
+            this.tabPartes.Name = "tabPartes";
+            this.tabPartes.SelectedIndex = 0;
+            this.tabPartes.Size = new System.Drawing.Size(644, 230);
+            // 
+            // pbProgresso
+            // 
+            this.pbProgresso.Location = new System.Drawing.Point(12, 308);
+            this.pbProgresso.Name = "pbProgresso";
+            this.pbProgresso.Size = new System.Drawing.Size(644, 18);
+            // 
+            // txtLog
+            // 
+            this.txtLog.Location = new System.Drawing.Point(12, 334);
+            this.txtLog.Multiline = true;
+            this.txtLog.Name = "txtLog";
+            this.txtLog.ReadOnly = true;
+            this.txtLog.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.txtLog.Size = new System.Drawing.Size(644, 150);
             // 
             // Form1
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(568, 273);
+            this.ClientSize = new System.Drawing.Size(668, 496);
+            this.Controls.Add(this.lblPeriodo);
+            this.Controls.Add(this.dtpDataDe);
+            this.Controls.Add(this.lblAte);
+            this.Controls.Add(this.dtpDataAte);
+            this.Controls.Add(this.lblLoja);
+            this.Controls.Add(this.nudLoja);
+            this.Controls.Add(this.lblPasta);
+            this.Controls.Add(this.txtPasta);
+            this.Controls.Add(this.tabPartes);
+            this.Controls.Add(this.pbProgresso);
+            this.Controls.Add(this.txtLog);
             this.Name = "Form1";
             this.Text = "Gerar Arquivos";
+            ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).EndInit();
             this.ResumeLayout(false);
+            this.PerformLayout();
 
         }
 
         #endregion
+
+        private System.Windows.Forms.Label lblPeriodo;
+        public System.Windows.Forms.DateTimePicker dtpDataDe;
+        private System.Windows.Forms.Label lblAte;
+        public System.Windows.Forms.DateTimePicker dtpDataAte;
+        private System.Windows.Forms.Label lblLoja;
+        public System.Windows.Forms.NumericUpDown nudLoja;
+        private System.Windows.Forms.Label lblPasta;
+        public System.Windows.Forms.TextBox txtPasta;
+        public System.Windows.Forms.TabControl tabPartes;
+        public System.Windows.Forms.ProgressBar pbProgresso;
+        public System.Windows.Forms.TextBox txtLog;
     }
 }

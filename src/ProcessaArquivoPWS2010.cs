@@ -2,8 +2,6 @@ using Draberix.Database;
 using System.Windows.Forms;
 using Draberix.Sql_Assistant;
 using Draberix.Class;
-using Draberix.Arquivos.PWS.DADOS;
-using Draberix.Arquivos.PWS.CLASSES;
 
 namespace Draberix.Arquivos
 {

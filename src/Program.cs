@@ -3,6 +3,8 @@
  * runs Form1 as the main window on an STA thread.
  */
 using System;
+using System.Globalization;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace Draberix.Arquivos
@@ -15,6 +17,7 @@ namespace Draberix.Arquivos
         [STAThread]
         static void Main()
         {
+            Thread.CurrentThread.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("pt-BR");
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new Form1());

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Draberix.LogEvents;
+using Draberix.Log_Events;
 using TextLayout;
 using System.IO;
 using Draberix.Database;
@@ -95,7 +95,7 @@ namespace Draberix.Arquivos
                 {
                     stcRegistro.REG = "0000";
                     stcRegistro.CNPJ = dadosEmpresa.CNPJ;
-                    stcRegistro.COD_MUN = Functions.FNC.getCodMunicipioIBGE(dadosEmpresa.Municipio);
+                    stcRegistro.COD_MUN = FNC.getCodMunicipioIBGE(dadosEmpresa.Municipio);
                     stcRegistro.CPF = "";
                     stcRegistro.IE = FNC.removeMascara(dadosEmpresa.IE);
                     stcRegistro.IM = FNC.removeMascara(dadosEmpresa.IM);

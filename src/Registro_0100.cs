@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Draberix.LogEvents;
+using Draberix.Log_Events;
 using System.Data;
 using TextLayout;
 using System.IO;

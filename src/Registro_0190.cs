@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using Draberix.Arquivos;
 using Draberix.Class;
 using Draberix.Database;
-using Draberix.LogEvents;
+using Draberix.Log_Events;
 using Draberix.Sql_Assistant;
 using TextLayout;
 

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Linq;
 using Draberix.Sql_Assistant;
 using System.Data;
-using Draberix.LogEvents;
+using Draberix.Log_Events;
 using System.Reflection;
 using TextLayout;
 using Draberix.Class;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Draberix.Sql_Assistant;
 using System.Data;
-using Draberix.LogEvents;
+using Draberix.Log_Events;
 using System.Reflection;
 using Draberix.Database;
 using TextLayout;

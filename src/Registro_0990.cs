@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Draberix.Arquivos;
-using Draberix.LogEvents;
+using Draberix.Log_Events;
 using TextLayout;
 
 namespace Draberix.Arquivos

@@ -4,7 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using Draberix.Class;
 using Draberix.Database;
-using Draberix.LogEvents;
+using Draberix.Log_Events;
 using Draberix.Sql_Assistant;
 using TextLayout;
 

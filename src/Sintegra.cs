@@ -121,7 +121,7 @@ namespace Draberix.Arquivos
             retorno &= oRegistros.R53 ? this.geraR53(this.dataDe, this.dataAte) : true;
             retorno &= oRegistros.R54 ? this.geraR54(this.dataDe, this.dataAte) : true;
 
-            retorno &= this.getQtdeR60(oRegistros) > 0 ? this.geraR60(this.dataDe, this.dataAte, oRegistros) : true;
+            retorno &= getQtdeR60(oRegistros) > 0 ? this.geraR60(this.dataDe, this.dataAte, oRegistros) : true;
 
             retorno &= oRegistros.R60R ? this.geraR60R(this.dataDe, this.dataAte) : true;
             retorno &= oRegistros.R61 ? this.geraR61(this.dataDe, this.dataAte) : true;

@@ -1,0 +1,1 @@
+-- Stand-in do banco PWS: as tabelas chegam com a tarefa do PWS.

@@ -1,0 +1,1 @@
+-- Stand-in do banco do retaguarda RMS: as tabelas chegam com as tarefas do RMS.
