@@ -51,6 +51,12 @@ namespace Draberix.Arquivos
             this.lblPasta = new System.Windows.Forms.Label();
             this.txtPasta = new System.Windows.Forms.TextBox();
             this.tabPartes = new System.Windows.Forms.TabControl();
+            this.tabSintegra = new System.Windows.Forms.TabPage();
+            this.tabEFD = new System.Windows.Forms.TabPage();
+            this.tabAuxiliar = new System.Windows.Forms.TabPage();
+            this.tabExcel = new System.Windows.Forms.TabPage();
+            this.tabPWS = new System.Windows.Forms.TabPage();
+            this.tabRMS = new System.Windows.Forms.TabPage();
             this.pbProgresso = new System.Windows.Forms.ProgressBar();
             this.txtLog = new System.Windows.Forms.TextBox();
             ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).BeginInit();
@@ -114,10 +120,58 @@ namespace Draberix.Arquivos
             // 
             // tabPartes
             // 
+            this.tabPartes.Controls.Add(this.tabSintegra);
+            this.tabPartes.Controls.Add(this.tabEFD);
+            this.tabPartes.Controls.Add(this.tabAuxiliar);
+            this.tabPartes.Controls.Add(this.tabExcel);
+            this.tabPartes.Controls.Add(this.tabPWS);
+            this.tabPartes.Controls.Add(this.tabRMS);
             this.tabPartes.Location = new System.Drawing.Point(12, 70);
             this.tabPartes.Name = "tabPartes";
             this.tabPartes.SelectedIndex = 0;
             this.tabPartes.Size = new System.Drawing.Size(644, 230);
+            // 
+            // tabSintegra
+            // 
+            this.tabSintegra.Name = "tabSintegra";
+            this.tabSintegra.Padding = new System.Windows.Forms.Padding(3);
+            this.tabSintegra.Text = "SINTEGRA";
+            this.tabSintegra.UseVisualStyleBackColor = true;
+            // 
+            // tabEFD
+            // 
+            this.tabEFD.Name = "tabEFD";
+            this.tabEFD.Padding = new System.Windows.Forms.Padding(3);
+            this.tabEFD.Text = "EFD";
+            this.tabEFD.UseVisualStyleBackColor = true;
+            // 
+            // tabAuxiliar
+            // 
+            this.tabAuxiliar.Name = "tabAuxiliar";
+            this.tabAuxiliar.Padding = new System.Windows.Forms.Padding(3);
+            this.tabAuxiliar.Text = "Arquivo Auxiliar";
+            this.tabAuxiliar.UseVisualStyleBackColor = true;
+            // 
+            // tabExcel
+            // 
+            this.tabExcel.Name = "tabExcel";
+            this.tabExcel.Padding = new System.Windows.Forms.Padding(3);
+            this.tabExcel.Text = "Excel";
+            this.tabExcel.UseVisualStyleBackColor = true;
+            // 
+            // tabPWS
+            // 
+            this.tabPWS.Name = "tabPWS";
+            this.tabPWS.Padding = new System.Windows.Forms.Padding(3);
+            this.tabPWS.Text = "PWS";
+            this.tabPWS.UseVisualStyleBackColor = true;
+            // 
+            // tabRMS
+            // 
+            this.tabRMS.Name = "tabRMS";
+            this.tabRMS.Padding = new System.Windows.Forms.Padding(3);
+            this.tabRMS.Text = "RMS";
+            this.tabRMS.UseVisualStyleBackColor = true;
             // 
             // pbProgresso
             // 
@@ -169,6 +223,12 @@ namespace Draberix.Arquivos
         private System.Windows.Forms.Label lblPasta;
         public System.Windows.Forms.TextBox txtPasta;
         public System.Windows.Forms.TabControl tabPartes;
+        public System.Windows.Forms.TabPage tabSintegra;
+        public System.Windows.Forms.TabPage tabEFD;
+        public System.Windows.Forms.TabPage tabAuxiliar;
+        public System.Windows.Forms.TabPage tabExcel;
+        public System.Windows.Forms.TabPage tabPWS;
+        public System.Windows.Forms.TabPage tabRMS;
         public System.Windows.Forms.ProgressBar pbProgresso;
         public System.Windows.Forms.TextBox txtLog;
     }
