@@ -9,5 +9,5 @@ namespace Draberix.Arquivos
 
     public delegate void SetProgressoEtapa(int valorAtual, int valorMaximo, string etapaProcesso);
 
-    public delegate void SetProgressoTotal(int valorAtual, int valorMaximo, bool executado, string processoAtual, int indexStatus);
+    public delegate void SetProgressoTotal(int valorAtual, int valorMaximo, bool executado, string processoAtual, int indexStatus = -1);
 }

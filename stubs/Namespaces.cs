@@ -12,3 +12,5 @@ namespace Draberix.Framework.IO { public static class IONamespace { } }
 namespace Draberix.Solus { public static class SolusNamespace { } }
 namespace Draberix.Solus.Historico { public static class HistoricoNamespace { } }
 namespace Draberix.Solus.FindProd { public static class FindProdNamespace { } }
+namespace Draberix.Solus.Securit { public static class SecuritNamespace { } }
+namespace Controls.Componentes { public static class ComponentesNamespace { } }

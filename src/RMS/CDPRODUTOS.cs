@@ -312,7 +312,7 @@ namespace Draberix.Arquivos.RMS
             }
             set
             {
-                this._dtalterpreco = RMS.Libs.Global.db.DateTimeServer();
+                this._dtalterpreco = Global.db.DateTimeServer();
             }
         }
 
@@ -324,7 +324,7 @@ namespace Draberix.Arquivos.RMS
             }
             set
             {
-                this._dtcadast = RMS.Libs.Global.db.DateTimeServer();
+                this._dtcadast = Global.db.DateTimeServer();
             }
         }
 
@@ -336,7 +336,7 @@ namespace Draberix.Arquivos.RMS
             }
             set
             {
-                this._dtvalidpreco = RMS.Libs.Global.db.DateTimeServer();
+                this._dtvalidpreco = Global.db.DateTimeServer();
             }
         }
 
@@ -441,7 +441,7 @@ namespace Draberix.Arquivos.RMS
             }
             set
             {
-                this._hralter = RMS.Libs.Global.db.DateTimeServer();
+                this._hralter = Global.db.DateTimeServer();
             }
         }
 

@@ -93,6 +93,12 @@ namespace Draberix.Database
             }
         }
 
+        /// <summary>Expressão SQL que junta uma coluna de data e uma de hora numa data e hora.</summary>
+        public string getDateTimeConcatenado(string colunaData, string colunaHora)
+        {
+            return "TIMESTAMP(" + colunaData + ", " + colunaHora + ")";
+        }
+
         public void Dispose()
         {
             Conn.Dispose();
