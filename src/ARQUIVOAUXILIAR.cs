@@ -111,7 +111,7 @@ namespace Draberix.Arquivos
         }
 
         /// <summary>
-        /// Set when the decrypted text splits into fewer than 7 pieces; no message is set with it.
+        /// Set when the decrypted text splits into fewer than 8 pieces; no message is set with it.
         /// </summary>
         private bool arquivoCorrompido = false;
         public bool ArquivoCorrompido
@@ -424,7 +424,7 @@ namespace Draberix.Arquivos
                         string[] splitStConteudo = conteudoInformacoes.Split(new char[] { '|' });
 
                         //Caso tenha sido encontrada a linha de detalhe no arquivo auxiliar
-                        if (splitStConteudo.Length >= 7)
+                        if (splitStConteudo.Length >= 8)
                         {
                             infoEcf.CNPJ = splitStConteudo[1].Trim();
                             infoEcf.IE = splitStConteudo[2].Trim();

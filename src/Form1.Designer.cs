@@ -59,6 +59,13 @@ namespace Draberix.Arquivos
             this.tabRMS = new System.Windows.Forms.TabPage();
             this.pbProgresso = new System.Windows.Forms.ProgressBar();
             this.txtLog = new System.Windows.Forms.TextBox();
+            this.lblNrFabricacao = new System.Windows.Forms.Label();
+            this.txtNrFabricacao = new System.Windows.Forms.TextBox();
+            this.lblValorGT = new System.Windows.Forms.Label();
+            this.txtValorGT = new System.Windows.Forms.TextBox();
+            this.btnGeraArquivoAux = new System.Windows.Forms.Button();
+            this.btnVerificaECF = new System.Windows.Forms.Button();
+            this.btnAtualizaGT = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).BeginInit();
             this.SuspendLayout();
             // 
@@ -147,10 +154,70 @@ namespace Draberix.Arquivos
             // 
             // tabAuxiliar
             // 
+            this.tabAuxiliar.Controls.Add(this.lblNrFabricacao);
+            this.tabAuxiliar.Controls.Add(this.txtNrFabricacao);
+            this.tabAuxiliar.Controls.Add(this.lblValorGT);
+            this.tabAuxiliar.Controls.Add(this.txtValorGT);
+            this.tabAuxiliar.Controls.Add(this.btnGeraArquivoAux);
+            this.tabAuxiliar.Controls.Add(this.btnVerificaECF);
+            this.tabAuxiliar.Controls.Add(this.btnAtualizaGT);
             this.tabAuxiliar.Name = "tabAuxiliar";
             this.tabAuxiliar.Padding = new System.Windows.Forms.Padding(3);
             this.tabAuxiliar.Text = "Arquivo Auxiliar";
             this.tabAuxiliar.UseVisualStyleBackColor = true;
+            // 
+            // lblNrFabricacao
+            // 
+            this.lblNrFabricacao.AutoSize = true;
+            this.lblNrFabricacao.Location = new System.Drawing.Point(10, 15);
+            this.lblNrFabricacao.Name = "lblNrFabricacao";
+            this.lblNrFabricacao.Text = "Nº de fabricação do ECF";
+            // 
+            // txtNrFabricacao
+            // 
+            this.txtNrFabricacao.Location = new System.Drawing.Point(150, 12);
+            this.txtNrFabricacao.Name = "txtNrFabricacao";
+            this.txtNrFabricacao.Size = new System.Drawing.Size(180, 20);
+            // 
+            // lblValorGT
+            // 
+            this.lblValorGT.AutoSize = true;
+            this.lblValorGT.Location = new System.Drawing.Point(10, 43);
+            this.lblValorGT.Name = "lblValorGT";
+            this.lblValorGT.Text = "Valor GT";
+            // 
+            // txtValorGT
+            // 
+            this.txtValorGT.Location = new System.Drawing.Point(150, 40);
+            this.txtValorGT.Name = "txtValorGT";
+            this.txtValorGT.Size = new System.Drawing.Size(120, 20);
+            // 
+            // btnGeraArquivoAux
+            // 
+            this.btnGeraArquivoAux.Location = new System.Drawing.Point(10, 75);
+            this.btnGeraArquivoAux.Name = "btnGeraArquivoAux";
+            this.btnGeraArquivoAux.Size = new System.Drawing.Size(150, 25);
+            this.btnGeraArquivoAux.Text = "Gravar arquivo auxiliar";
+            this.btnGeraArquivoAux.UseVisualStyleBackColor = true;
+            this.btnGeraArquivoAux.Click += new System.EventHandler(this.btnGeraArquivoAux_Click);
+            // 
+            // btnVerificaECF
+            // 
+            this.btnVerificaECF.Location = new System.Drawing.Point(170, 75);
+            this.btnVerificaECF.Name = "btnVerificaECF";
+            this.btnVerificaECF.Size = new System.Drawing.Size(150, 25);
+            this.btnVerificaECF.Text = "Verificar ECF";
+            this.btnVerificaECF.UseVisualStyleBackColor = true;
+            this.btnVerificaECF.Click += new System.EventHandler(this.btnVerificaECF_Click);
+            // 
+            // btnAtualizaGT
+            // 
+            this.btnAtualizaGT.Location = new System.Drawing.Point(330, 75);
+            this.btnAtualizaGT.Name = "btnAtualizaGT";
+            this.btnAtualizaGT.Size = new System.Drawing.Size(150, 25);
+            this.btnAtualizaGT.Text = "Atualizar GT";
+            this.btnAtualizaGT.UseVisualStyleBackColor = true;
+            this.btnAtualizaGT.Click += new System.EventHandler(this.btnAtualizaGT_Click);
             // 
             // tabExcel
             // 
@@ -231,5 +298,12 @@ namespace Draberix.Arquivos
         public System.Windows.Forms.TabPage tabRMS;
         public System.Windows.Forms.ProgressBar pbProgresso;
         public System.Windows.Forms.TextBox txtLog;
+        private System.Windows.Forms.Label lblNrFabricacao;
+        public System.Windows.Forms.TextBox txtNrFabricacao;
+        private System.Windows.Forms.Label lblValorGT;
+        public System.Windows.Forms.TextBox txtValorGT;
+        public System.Windows.Forms.Button btnGeraArquivoAux;
+        public System.Windows.Forms.Button btnVerificaECF;
+        public System.Windows.Forms.Button btnAtualizaGT;
     }
 }
