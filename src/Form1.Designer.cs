@@ -59,6 +59,8 @@ namespace Draberix.Arquivos
             this.tabRMS = new System.Windows.Forms.TabPage();
             this.pbProgresso = new System.Windows.Forms.ProgressBar();
             this.txtLog = new System.Windows.Forms.TextBox();
+            this.lblExportarPWS = new System.Windows.Forms.Label();
+            this.btnExportarPWS = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).BeginInit();
             this.SuspendLayout();
             // 
@@ -161,10 +163,28 @@ namespace Draberix.Arquivos
             // 
             // tabPWS
             // 
+            this.tabPWS.Controls.Add(this.lblExportarPWS);
+            this.tabPWS.Controls.Add(this.btnExportarPWS);
             this.tabPWS.Name = "tabPWS";
             this.tabPWS.Padding = new System.Windows.Forms.Padding(3);
             this.tabPWS.Text = "PWS";
             this.tabPWS.UseVisualStyleBackColor = true;
+            // 
+            // lblExportarPWS
+            // 
+            this.lblExportarPWS.Location = new System.Drawing.Point(12, 15);
+            this.lblExportarPWS.Name = "lblExportarPWS";
+            this.lblExportarPWS.Size = new System.Drawing.Size(600, 30);
+            this.lblExportarPWS.Text = "Exporta para o banco PWS a empresa da loja, os clientes (favorecidos) e os gêneros (categorias) do Solus.";
+            // 
+            // btnExportarPWS
+            // 
+            this.btnExportarPWS.Location = new System.Drawing.Point(12, 50);
+            this.btnExportarPWS.Name = "btnExportarPWS";
+            this.btnExportarPWS.Size = new System.Drawing.Size(150, 25);
+            this.btnExportarPWS.Text = "Exportar para PWS";
+            this.btnExportarPWS.UseVisualStyleBackColor = true;
+            this.btnExportarPWS.Click += new System.EventHandler(this.btnExportarPWS_Click);
             // 
             // tabRMS
             // 
@@ -231,5 +251,7 @@ namespace Draberix.Arquivos
         public System.Windows.Forms.TabPage tabRMS;
         public System.Windows.Forms.ProgressBar pbProgresso;
         public System.Windows.Forms.TextBox txtLog;
+        private System.Windows.Forms.Label lblExportarPWS;
+        public System.Windows.Forms.Button btnExportarPWS;
     }
 }

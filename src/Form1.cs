@@ -55,5 +55,68 @@ namespace Draberix.Arquivos
             pbProgresso.Value = Math.Min(Math.Max(valor, pbProgresso.Minimum), pbProgresso.Maximum);
             Application.DoEvents();
         }
+
+        #region PWS
+        /// <summary>
+        /// Exporta para o banco PWS a empresa da loja, os clientes (favorecidos) e os gêneros
+        /// (categorias) do Solus, nesta ordem: as outras tabelas levam o id da empresa.
+        /// </summary>
+        private void btnExportarPWS_Click(object sender, EventArgs e)
+        {
+            PWS.PWS.SetaProgressoTotal = mostraProgressoTotalPWS;
+            PWS.PWS.SetaProgressoEtapa = mostraProgressoEtapaPWS;
+            int codLoja = (int)nudLoja.Value;
+            escreveLog("Exportação para o PWS da loja " + codLoja + " iniciada");
+
+            System.Data.DataTable tbEmpresa = PWS.Solus.SolusSQL.Consulta(Global.db,
+                "SELECT E.RAZAOSOCIAL, E.FANTASIA, E.CNPJ, E.IE, E.IM, E.ENDERECO, E.NRCASA, E.COMPLEMENTO, E.BAIRRO, E.CEP, E.FONE, E.EMAIL,"
+                + " M.COD_IBGE AS CODIBGE_MUNICIPIO FROM EMPRESA E LEFT OUTER JOIN CDMUNICIPIOS M ON M.DESCRICAO = E.CIDADE WHERE E.CODLOJA = @p0", codLoja);
+            if (tbEmpresa.Rows.Count == 0)
+            {
+                escreveLog("A loja " + codLoja + " não está na tabela EMPRESA do Solus: nada foi exportado");
+                return;
+            }
+
+            int erros = 0, errosTotal = 0;
+            int idEmpresa = -1;
+            new PWS.DADOS.DADOS_EMPRESA(dbPWS).GravarDadosEmpresa(tbEmpresa, ref erros, ref idEmpresa);
+            errosTotal += erros;
+            if (idEmpresa <= 0)
+            {
+                escreveLog("A empresa não foi gravada no PWS: exportação interrompida");
+                return;
+            }
+
+            System.Data.DataTable tbFavorecidos = PWS.Solus.SolusSQL.Consulta(Global.db,
+                "SELECT C.RAZAOSOCIAL, C.FANTASIA, C.CNPJ, C.IE, C.ENDERECO, C.NRCASA, C.COMPLEMENTO, C.BAIRRO, C.CEP, C.FONE, C.EMAIL,"
+                + " M.COD_IBGE AS CODIBGE_MUNICIPIO FROM CDCLIENTES C LEFT OUTER JOIN CDMUNICIPIOS M ON M.DESCRICAO = C.CIDADE ORDER BY C.CODCLI");
+            System.Collections.Generic.List<PWS.dadosFAVORECIDO> lstFavorecidos = new System.Collections.Generic.List<PWS.dadosFAVORECIDO>();
+            new PWS.DADOS.DADOS_FAVORECIDOS(dbPWS, idEmpresa).GravarDadosFavorecidos(tbFavorecidos, ref erros, ref lstFavorecidos);
+            errosTotal += erros;
+
+            System.Data.DataTable tbGeneros = PWS.Solus.SolusSQL.Consulta(Global.db, "SELECT DESCRICAO FROM CDGENEROS ORDER BY CODGENERO");
+            System.Collections.Generic.List<PWS.dadosCATEGORIA> lstCategorias = new System.Collections.Generic.List<PWS.dadosCATEGORIA>();
+            new PWS.DADOS.DADOS_CATEGORIAS(dbPWS, idEmpresa).GravarDadosCategorias(tbGeneros, ref erros, ref lstCategorias);
+            errosTotal += erros;
+
+            escreveLog("Exportação para o PWS concluída (empresa " + idEmpresa + " no banco " + dbPWS.Database + "): "
+                + errosTotal + " registro(s) não processado(s)");
+        }
+
+        /// <summary>Mensagens da exportação para o PWS no quadro de log.</summary>
+        private void mostraProgressoTotalPWS(int valorAtual, int valorMaximo, bool executado, string processoAtual, int indexStatus)
+        {
+            if (valorAtual >= 0 && valorMaximo >= 0)
+                mostraProgresso(0, valorMaximo, valorAtual);
+            if (!string.IsNullOrEmpty(processoAtual))
+                escreveLog(processoAtual.TrimStart('\n'));
+        }
+
+        /// <summary>Registros da etapa em processo na barra de progresso.</summary>
+        private void mostraProgressoEtapaPWS(int valorAtual, int valorMaximo, string etapaProcesso)
+        {
+            mostraProgresso(0, valorMaximo, valorAtual);
+        }
+        #endregion
     }
 }

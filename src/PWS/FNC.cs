@@ -196,8 +196,8 @@ namespace Draberix.Arquivos.PWS
       {
         //Igualando o mês e o ano da data com valor zerado para a data da Emissão.
         System.DateTime zero = new System.DateTime();
-        System.DateTime dtFinal = zero.AddDays(dtVcto.Day - 1).AddMonths(dtVcto.Month - 1).AddYears(dtVcto.Year - 1);
-        System.DateTime dtInicial = zero.AddDays(dtEmissao.Day - 1).AddMonths(dtEmissao.Month - 1).AddYears(dtEmissao.Year - 1);
+        System.DateTime dtFinal = zero.AddYears(dtVcto.Year - 1).AddMonths(dtVcto.Month - 1).AddDays(dtVcto.Day - 1);
+        System.DateTime dtInicial = zero.AddYears(dtEmissao.Year - 1).AddMonths(dtEmissao.Month - 1).AddDays(dtEmissao.Day - 1);
 
         //Caso a data de vencimento seja maior que a data de Emissão calcula a quantidade de dias.
         //Caso a data de vencimento seja menor que a data de Emissão a quantidade de dias fica zero.
@@ -227,6 +227,9 @@ namespace Draberix.Arquivos.PWS
           //Cria um objeto de busca da tabela de clientes do Solus
           Draberix.Arquivos.PWS.Solus.bsCLIENTES bsCliente = new Draberix.Arquivos.PWS.Solus.bsCLIENTES(Global.db, Global.sa);
           bsCliente.Open(codCliente);
+          //Cliente sem CNPJ não identifica um Favorecido no PWS
+          if (string.IsNullOrEmpty((bsCliente.Tab.CNPJ ?? "").Replace("/", "").Replace(".", "").Replace("-", "").Replace(" ", "")))
+            return -1;
 
           //Cria um objeto de busca de favorecidos no PWS
           DADOS_FAVORECIDOS dadosFavorecidos = new DADOS_FAVORECIDOS(aDatabasePWS, id_empresa);

@@ -97,7 +97,7 @@ namespace Draberix.Arquivos.PWS
       sa.AddField("numero", bsPWS.setTamanho(Tab.numero, 20));
       sa.AddField("ordem", bsPWS.setTamanho(Tab.ordem, 20));
       sa.AddField("data", Tab.data.ToString(formatoDataDBPWS));
-      sa.AddField("data_prevista", Tab.data.ToString(formatoDataDBPWS));
+      sa.AddField("data_prevista", Tab.data_prevista.ToString(formatoDataDBPWS));
       sa.AddField("valor_desconto", bsPWS.setCasasDecimais(Tab.valor_desconto, 2));
       sa.AddField("valor_total", bsPWS.setCasasDecimais(Tab.valor_total, 2));
       sa.AddField("forma_pagto", bsPWS.setTamanho(Tab.forma_pgto, 20));

@@ -5,7 +5,6 @@ using System.Text;
 using System.Data; 
 using System.Windows.Forms;
 using System.Threading;
-using Draberix.Arquivos.PWS.CLASSES;
 using Draberix.Database;
 using Draberix.Class;
 using Draberix.Sql_Assistant;
@@ -342,8 +341,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         emp = getEmpresaByCNPJ(emp.cnpj);
                         id_empresa = emp.id;
                     }
-                    else
-                        PWS.MostrarRegistroAtual(true, _sqlRegra, sbErros);
+                    PWS.MostrarRegistroAtual(true, _sqlRegra, sbErros);
 
                     PWS.MostrarRegistrosNaoProcessados(countErros);
 
