@@ -59,7 +59,11 @@ namespace Draberix.Arquivos
             this.tabRMS = new System.Windows.Forms.TabPage();
             this.pbProgresso = new System.Windows.Forms.ProgressBar();
             this.txtLog = new System.Windows.Forms.TextBox();
+            this.lblVarRedBcIcms = new System.Windows.Forms.Label();
+            this.nudVarRedBcIcms = new System.Windows.Forms.NumericUpDown();
+            this.btnImportarRMS = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudVarRedBcIcms)).BeginInit();
             this.SuspendLayout();
             // 
             // lblPeriodo
@@ -168,10 +172,38 @@ namespace Draberix.Arquivos
             // 
             // tabRMS
             // 
+            this.tabRMS.Controls.Add(this.lblVarRedBcIcms);
+            this.tabRMS.Controls.Add(this.nudVarRedBcIcms);
+            this.tabRMS.Controls.Add(this.btnImportarRMS);
             this.tabRMS.Name = "tabRMS";
             this.tabRMS.Padding = new System.Windows.Forms.Padding(3);
             this.tabRMS.Text = "RMS";
             this.tabRMS.UseVisualStyleBackColor = true;
+            // 
+            // lblVarRedBcIcms
+            // 
+            this.lblVarRedBcIcms.AutoSize = true;
+            this.lblVarRedBcIcms.Location = new System.Drawing.Point(6, 14);
+            this.lblVarRedBcIcms.Name = "lblVarRedBcIcms";
+            this.lblVarRedBcIcms.Text = "Variação máx. red. BC ICMS (%)";
+            // 
+            // nudVarRedBcIcms
+            // 
+            this.nudVarRedBcIcms.DecimalPlaces = 2;
+            this.nudVarRedBcIcms.Increment = new decimal(new int[] { 1, 0, 0, 131072 });
+            this.nudVarRedBcIcms.Location = new System.Drawing.Point(190, 12);
+            this.nudVarRedBcIcms.Name = "nudVarRedBcIcms";
+            this.nudVarRedBcIcms.Size = new System.Drawing.Size(60, 20);
+            this.nudVarRedBcIcms.Value = new decimal(new int[] { 1, 0, 0, 131072 });
+            // 
+            // btnImportarRMS
+            // 
+            this.btnImportarRMS.Location = new System.Drawing.Point(6, 42);
+            this.btnImportarRMS.Name = "btnImportarRMS";
+            this.btnImportarRMS.Size = new System.Drawing.Size(150, 25);
+            this.btnImportarRMS.Text = "Importar do RMS";
+            this.btnImportarRMS.UseVisualStyleBackColor = true;
+            this.btnImportarRMS.Click += new System.EventHandler(this.btnImportarRMS_Click);
             // 
             // pbProgresso
             // 
@@ -207,6 +239,7 @@ namespace Draberix.Arquivos
             this.Name = "Form1";
             this.Text = "Gerar Arquivos";
             ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudVarRedBcIcms)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -231,5 +264,8 @@ namespace Draberix.Arquivos
         public System.Windows.Forms.TabPage tabRMS;
         public System.Windows.Forms.ProgressBar pbProgresso;
         public System.Windows.Forms.TextBox txtLog;
+        private System.Windows.Forms.Label lblVarRedBcIcms;
+        public System.Windows.Forms.NumericUpDown nudVarRedBcIcms;
+        public System.Windows.Forms.Button btnImportarRMS;
     }
 }

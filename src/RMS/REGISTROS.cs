@@ -258,7 +258,6 @@ namespace Draberix.Arquivos.RMS
             this.sa.AddField("PDVOC_MATRICULA", this.Tab.PDVOC_MATRICULA);
             this.sa.AddField("PDVOC_LOGIN_PDV", this.Tab.PDVOC_LOGIN_PDV);
             this.sa.AddField("PDVOC_NOME", this.Tab.PDVOC_NOME);
-            this.sa.AddField("PDVOC_NOME", this.Tab.PDVOC_NOME);
             this.sa.AddField("PDVOC_ATIVO", this.Tab.PDVOC_ATIVO);
             this.sa.AddField("PDVOC_TIPO", this.Tab.PDVOC_TIPO);
             this.sa.AddField("PDVOC_ADM", this.Tab.PDVOC_ADM);
