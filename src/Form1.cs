@@ -179,6 +179,8 @@ namespace Draberix.Arquivos
         {
             mostraProgresso(0, valorMaximo, valorAtual);
         }
+        #endregion
+
         #region RMS importação
 
         /// <summary>Gancho de progresso das etapas do RMS: valorAtual -1 só acrescenta a mensagem ao log.</summary>

@@ -35,7 +35,7 @@ namespace Draberix.Arquivos.Tests
                     + " (7, 'MERCADO MODELO LTDA', 'MODELO', '12.345.678/0001-90', '110042490114', '123', 'RUA A', '10', 'CENTRO', '01001-000', 'SAO PAULO', '(11)3333-4444', 'loja@modelo.com')",
                     "INSERT INTO CDCLIENTES (CODCLI, RAZAOSOCIAL, FANTASIA, CNPJ, CIDADE, FONE) VALUES"
                     + " (1, 'CLIENTE UM LTDA', 'UM', '11.111.111/0001-11', 'RIO DE JANEIRO', '2199998888'), (2, 'CLIENTE DOIS SA', 'DOIS', '22.222.222/0001-22', 'SAO PAULO', NULL)",
-                    "INSERT INTO CDGENEROS VALUES (1, 'BEBIDAS'), (2, 'LIMPEZA'), (3, 'MERCEARIA')");
+                    "INSERT INTO CDGENEROS (CODGENERO, DESCRICAO) VALUES (1, 'BEBIDAS'), (2, 'LIMPEZA'), (3, 'MERCEARIA')");
                 Pws(form, "DELETE FROM empresa", "DELETE FROM favorecidos", "DELETE FROM categorias");
 
                 form.Show();
@@ -86,7 +86,7 @@ namespace Draberix.Arquivos.Tests
             using (Form1 form = Banco.AbreForm1())
             {
                 Banco.Solus("DELETE FROM VDAFORMAPGTO", "DELETE FROM CDFORMAPGTO", "DELETE FROM LANC_FIN",
-                    "INSERT INTO CDFORMAPGTO VALUES (1, 'CARTAO CREDITO'), (3, 'CREDIARIO')",
+                    "INSERT INTO CDFORMAPGTO (CODFORMA, DESCRICAO) VALUES (1, 'CARTAO CREDITO'), (3, 'CREDIARIO')",
                     "INSERT INTO VDAFORMAPGTO (IDVDAPDV, CODFORMA) VALUES (500, 1), (500, 1), (500, 3), (501, 1)",
                     "INSERT INTO LANC_FIN (IDLANCFIN, IDREF, NRSEQPARC, IDLANCTELAS, TIPOTRANS, CODFORMA, STATUS) VALUES"
                     + " (1, 500, 1, 'C', 'C', 3, 'BT'), (2, 500, 2, 'C', 'C', 3, 'ab'), (3, 501, 1, 'C', 'C', 1, 'AB')");

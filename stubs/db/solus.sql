@@ -50,10 +50,6 @@ CREATE TABLE CDCLIENTES (
   FONE VARCHAR(20),
   EMAIL VARCHAR(60)
 );
-CREATE TABLE CDGENEROS (
-  CODGENERO INT NOT NULL PRIMARY KEY,
-  DESCRICAO VARCHAR(60)
-);
 CREATE TABLE CDNCM (
   IDNCM INT NOT NULL PRIMARY KEY,
   CODNCM VARCHAR(10)
@@ -80,6 +76,8 @@ CREATE TABLE LANC_FIN (
   TIPOTRANS CHAR(1),
   CODFORMA INT,
   STATUS CHAR(2)
+);
+
 -- RMS importação
 -- Cadastros que a importação do RMS grava (gêneros, grupos, subgrupos, fornecedores, produtos,
 -- promoções, receitas, operadores) e as tabelas que ela consulta (tributações e alíquotas).
