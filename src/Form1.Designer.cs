@@ -59,6 +59,8 @@ namespace Draberix.Arquivos
             this.tabRMS = new System.Windows.Forms.TabPage();
             this.pbProgresso = new System.Windows.Forms.ProgressBar();
             this.txtLog = new System.Windows.Forms.TextBox();
+            this.btnExportarRMS = new System.Windows.Forms.Button();
+            this.chkGravarEspelho = new System.Windows.Forms.CheckBox();
             ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).BeginInit();
             this.SuspendLayout();
             // 
@@ -168,10 +170,29 @@ namespace Draberix.Arquivos
             // 
             // tabRMS
             // 
+            this.tabRMS.Controls.Add(this.btnExportarRMS);
+            this.tabRMS.Controls.Add(this.chkGravarEspelho);
             this.tabRMS.Name = "tabRMS";
             this.tabRMS.Padding = new System.Windows.Forms.Padding(3);
             this.tabRMS.Text = "RMS";
             this.tabRMS.UseVisualStyleBackColor = true;
+            // 
+            // btnExportarRMS
+            // 
+            this.btnExportarRMS.Location = new System.Drawing.Point(330, 15);
+            this.btnExportarRMS.Name = "btnExportarRMS";
+            this.btnExportarRMS.Size = new System.Drawing.Size(150, 23);
+            this.btnExportarRMS.Text = "Exportar para o RMS";
+            this.btnExportarRMS.UseVisualStyleBackColor = true;
+            this.btnExportarRMS.Click += new System.EventHandler(this.btnExportarRMS_Click);
+            // 
+            // chkGravarEspelho
+            // 
+            this.chkGravarEspelho.AutoSize = true;
+            this.chkGravarEspelho.Location = new System.Drawing.Point(330, 48);
+            this.chkGravarEspelho.Name = "chkGravarEspelho";
+            this.chkGravarEspelho.Text = "Gravar espelho";
+            this.chkGravarEspelho.UseVisualStyleBackColor = true;
             // 
             // pbProgresso
             // 
@@ -231,5 +252,7 @@ namespace Draberix.Arquivos
         public System.Windows.Forms.TabPage tabRMS;
         public System.Windows.Forms.ProgressBar pbProgresso;
         public System.Windows.Forms.TextBox txtLog;
+        public System.Windows.Forms.Button btnExportarRMS;
+        public System.Windows.Forms.CheckBox chkGravarEspelho;
     }
 }

@@ -14,7 +14,7 @@ namespace Draberix.Arquivos.RMS
         public int DET_NR_PDV;
         public int DET_NR_CUPOM;
         public int DET_SEQ;
-        public int DET_EAN;
+        public string DET_EAN;
         /// <summary>
         /// DET_QTDE, DET_PRECO, DET_DESCONTO and DET_TOTAL are independent fields; nothing here
         /// derives DET_TOTAL from the others or checks that they agree.
@@ -43,7 +43,7 @@ namespace Draberix.Arquivos.RMS
             DET_NR_PDV = 0;
             DET_NR_CUPOM = 0;
             DET_SEQ = 0;
-            DET_EAN = 0;
+            DET_EAN = "";
             DET_QTDE = 0;
             DET_PRECO = 0;
             DET_DESCONTO = 0;

@@ -31,6 +31,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     StringBuilder sErrosLinha = new StringBuilder();
                     RMS.MostrarCabecalhoProcesso("     DOCUMENTOS DO COFRE", dtCofre.Rows.Count);
 
+                    db.ToModify("DELETE FROM AG2VZBIN");
                     Global.db.ToModify("DELETE FROM AG2VZBIN");
 
                     int i = 0;
@@ -153,7 +154,17 @@ namespace Draberix.Arquivos.RMS.DADOS
             try
             {
                 String dataDocDbDateTimeValue = Global.dbu.QuotedStr(Global.db.getDbDateValue(Draberix.Database.enmTypeDateField.year_month_day, dataRefExportacao));
-                string sqlBuilder = ""; 
+                string sqlBuilder = " SELECT " + Global.dbu.QuotedStr(codLoja) + " AS ZBIN_LOJA, PGTO.CODFORMA AS ZBIN_FINALIZA, 0 AS ZBIN_ADM, 0 AS ZBIN_BIN, " +
+                                    " 1 AS ZBIN_PARCELA, VDA.COO AS ZBIN_DOCUMENTO " +
+                                    " FROM VDAFORMAPGTO PGTO " +
+                                    " INNER JOIN VDAPDV VDA " +
+                                    " ON PGTO.IDVDAPDV = VDA.IDVDAPDV " +
+                                    " INNER JOIN CDFORMAPGTO FORMA " +
+                                    " ON PGTO.CODFORMA = FORMA.CODFORMA " +
+                                    " WHERE " +
+                                    " VDA.DTMOVTO = " + dataDocDbDateTimeValue + " AND " +
+                                    " VDA.CODMOVIMENTO = 100 AND " +
+                                    " FORMA.CARTAO = 'S' ";
                 dsDados = Global.db.AsDataset(sqlBuilder);
             }
             catch (Exception ex)

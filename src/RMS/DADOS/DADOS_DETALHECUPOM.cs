@@ -36,6 +36,7 @@ namespace Draberix.Arquivos.RMS.DADOS
           StringBuilder msg = new StringBuilder();
           RMS.MostrarCabecalhoProcesso("     Detalhe das vendas", dtDetalheCupom.Rows.Count);
           // Apaga os dados da exportação
+          db.ToModify("DELETE FROM DETCUPOM");
           Global.db.ToModify("DELETE FROM DETCUPOM");
           // Grava os dados de detalhe das vendas
           int i = 0;
@@ -55,7 +56,7 @@ namespace Draberix.Arquivos.RMS.DADOS
               bsDetalheCupom.Tab.DET_NR_PDV = Draberix.Class.ConvertValue.ToInt(dtDetalheCupom.Rows[i]["DET_NR_PDV"]);
               bsDetalheCupom.Tab.DET_NR_CUPOM = Draberix.Class.ConvertValue.ToInt(dtDetalheCupom.Rows[i]["DET_NR_CUPOM"]);
               bsDetalheCupom.Tab.DET_SEQ = Draberix.Class.ConvertValue.ToInt(dtDetalheCupom.Rows[i]["DET_SEQ"]);
-              bsDetalheCupom.Tab.DET_EAN = Draberix.Class.ConvertValue.ToInt(dtDetalheCupom.Rows[i]["DET_EAN"]);
+              bsDetalheCupom.Tab.DET_EAN = Draberix.Class.ConvertValue.ToString(dtDetalheCupom.Rows[i]["DET_EAN"]);
               bsDetalheCupom.Tab.DET_QTDE = Draberix.Class.ConvertValue.ToDecimal(dtDetalheCupom.Rows[i]["DET_QTDE"]);
               bsDetalheCupom.Tab.DET_PRECO = Draberix.Class.ConvertValue.ToDecimal(dtDetalheCupom.Rows[i]["DET_PRECO"]);
               bsDetalheCupom.Tab.DET_DESCONTO = Draberix.Class.ConvertValue.ToDecimal(dtDetalheCupom.Rows[i]["DET_DESCONTO"]);

@@ -41,6 +41,7 @@ namespace Draberix.Arquivos.RMS.DADOS
           StringBuilder msg = new StringBuilder();
           RMS.MostrarCabecalhoProcesso("     Detalhe de pagamento das vendas", dtDetalheCupom.Rows.Count);
           // Apaga os dados da exportação
+          db.ToModify("DELETE FROM DETCUPOMP1");
           Global.db.ToModify("DELETE FROM DETCUPOMP1");
           // Grava os dados de pagamento das vendas
           int i = 0;
@@ -82,7 +83,7 @@ namespace Draberix.Arquivos.RMS.DADOS
               bsDetalheCupomp1.Tab.DETP_CHQ_CONTA = Draberix.Class.ConvertValue.ToInt(dtDetalheCupom.Rows[i]["DETP_CHQ_CONTA"]);
               bsDetalheCupomp1.Tab.DETP_CHQ_NUMERO = Draberix.Class.ConvertValue.ToInt(dtDetalheCupom.Rows[i]["DETP_CHQ_NUMERO"]);
               bsDetalheCupomp1.Tab.DETP_CHQ_SERIE = Draberix.Class.ConvertValue.ToString(dtDetalheCupom.Rows[i]["DETP_CHQ_SERIE"]);
-              bsDetalheCupomp1.Tab.DETP_CHQ_CPF = Draberix.Class.ConvertValue.ToInt(dtDetalheCupom.Rows[i]["DETP_CHQ_CPF"]);
+              bsDetalheCupomp1.Tab.DETP_CHQ_CPF = (long)Draberix.Class.ConvertValue.ToDecimal(dtDetalheCupom.Rows[i]["DETP_CHQ_CPF"]);
               bsDetalheCupomp1.Tab.DETP_CHQ_VENCIMENTO = Draberix.Class.ConvertValue.ToInt(dtDetalheCupom.Rows[i]["DETP_CHQ_VENCIMENTO"]);
               bsDetalheCupomp1.Tab.DETP_JUROS = Draberix.Class.ConvertValue.ToDecimal(dtDetalheCupom.Rows[i]["DETP_JUROS"]);
               bsDetalheCupomp1.Tab.DETP_ENCARGOS = Draberix.Class.ConvertValue.ToDecimal(dtDetalheCupom.Rows[i]["DETP_ENCARGOS"]);

@@ -31,6 +31,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     StringBuilder sErrosLinha = new StringBuilder();
                     RMS.MostrarCabecalhoProcesso("     Detalhe de troco das vendas", dtDetalheCupom.Rows.Count);
 
+                    db.ToModify("DELETE FROM DETCUPOMT1");
                     Global.db.ToModify("DELETE FROM DETCUPOMT1");
 
                     int i = 0;

@@ -36,6 +36,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     
                     RMS.MostrarCabecalhoProcesso("     Operadores de caixa", dtOperadoresCaixa.Rows.Count);
 
+                    db.ToModify("DELETE FROM AG1PDVOP");
                     Global.db.ToModify("DELETE FROM AG1PDVOP");
 
                     int c = 0;

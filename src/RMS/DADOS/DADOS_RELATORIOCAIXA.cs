@@ -38,6 +38,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     //Show a header
                     RMS.MostrarCabecalhoProcesso("     Relatório de caixa", dtRelatorioCaixa.Rows.Count);
 
+                    db.ToModify("DELETE FROM AG1PDVRC");
                     Global.db.ToModify("DELETE FROM AG1PDVRC");
 
                     Int32 linhasLidas = 0;

@@ -32,6 +32,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     StringBuilder sErrosLinha = new StringBuilder();
                     RMS.MostrarCabecalhoProcesso("     SAÍDA DE OPERADOR", dtCapaCupom.Rows.Count);
 
+                    db.ToModify("DELETE FROM AG1VIOPE");
                     Global.db.ToModify("DELETE FROM AG1VIOPE");
 
                     int i = 0;
@@ -200,7 +201,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                             DateTime dsDtAbrir = listDsDtAbrirFecharCupom[x];
                             DateTime dsDtFechar = listDsDtAbrirFecharCupom[x + 1];
 
-                            sqlBuilder = " SELECT '14' AS IOPE_LOJA, 1130123 AS IOPE_DATA, VDA.CODPDV AS IOPE_CAIXA, VDA.CODOPER AS IOPE_OPERADOR,  PGTO.CODFORMA AS IOPE_FINALIZADORA, SUM(PGTO.VLRFORMAPGTO) AS IOPE_VENDA, SUM(VDA.VLRTROCO) AS IOPE_TROCO " +
+                            sqlBuilder = " SELECT " + Global.dbu.QuotedStr(codLoja) + " AS IOPE_LOJA, " + ConvertValue.ToInt(dataYYYMMDD) + " AS IOPE_DATA, VDA.CODPDV AS IOPE_CAIXA, VDA.CODOPER AS IOPE_OPERADOR,  PGTO.CODFORMA AS IOPE_FINALIZADORA, SUM(PGTO.VLRFORMAPGTO) AS IOPE_VENDA, SUM(VDA.VLRTROCO) AS IOPE_TROCO " +
                                             " FROM VDAPDV VDA " +
                                             " LEFT OUTER JOIN VDAFORMAPGTO PGTO " +
                                             " ON VDA.IDVDAPDV = PGTO.IDVDAPDV " +
@@ -208,7 +209,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                             " WHERE VDA.DTMOVTO =  " + dataDocDbDateTimeValue + " AND " +
                                             " VDA.CODMOVIMENTO = 100 AND " +
                                             " VDA.CANCELADO = 'N' AND " +
-                                            " DHEMISSAO >= '" + dsDtAbrir + "' AND DHEMISSAO <= '" + dsDtFechar + "' " +
+                                            " " + sDHEMISSAO + " >= " + Global.dbu.QuotedStr(Global.db.getDbDateValue(Draberix.Database.enmTypeDateField.DateTime, dsDtAbrir)) + " AND " + sDHEMISSAO + " <= " + Global.dbu.QuotedStr(Global.db.getDbDateValue(Draberix.Database.enmTypeDateField.DateTime, dsDtFechar)) + " " +
                                             " GROUP BY VDA.CODPDV, VDA.CODOPER, PGTO.CODFORMA";
 
                             DataSet dsDados2 = Global.db.AsDataset(sqlBuilder);

@@ -31,6 +31,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     StringBuilder sErrosLinha = new StringBuilder();
                     RMS.MostrarCabecalhoProcesso("     SANGRIAS", dtDetalheCupom.Rows.Count);
 
+                    db.ToModify("DELETE FROM AG2VSANG");
                     Global.db.ToModify("DELETE FROM AG2VSANG");
 
                     int i = 0;

@@ -38,6 +38,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     //Show a header
                     RMS.MostrarCabecalhoProcesso("     Tributações", dtTributacoes.Rows.Count);
 
+                    db.ToModify("DELETE FROM AG1PDVTB");
                     Global.db.ToModify("DELETE FROM AG1PDVTB");
 
                     Int32 linhasLidas = 0;

@@ -63,17 +63,20 @@ namespace Draberix.Arquivos.RMS.DADOS
             return valor > 0;
         }
 
-        /// <summary>Data no formato AAAAMMDD do RMS.</summary>
+        /// <summary>Data no formato AAAMMDD do RMS: o ano menos 1900, o mês e o dia (23/01/2013 é 1130123).</summary>
         public string converteDataAAAMMDD(DateTime data)
         {
-            return data.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+            return ((data.Year - 1900) * 10000 + data.Month * 100 + data.Day).ToString(CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Texto AAAAMMDD do RMS como data; DateTime.MinValue se não for uma data.</summary>
+        /// <summary>Texto AAAMMDD do RMS como data; DateTime.MinValue se não for uma data.</summary>
         public DateTime converteDataAAAMMDD(string data)
         {
+            int n;
             DateTime d;
-            return DateTime.TryParseExact((data ?? "").Trim(), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out d) ? d : DateTime.MinValue;
+            if (!int.TryParse((data ?? "").Trim(), NumberStyles.None, CultureInfo.InvariantCulture, out n))
+                return DateTime.MinValue;
+            return DateTime.TryParseExact((n / 10000 + 1900).ToString("0000") + (n % 10000).ToString("0000"), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out d) ? d : DateTime.MinValue;
         }
 
         /// <summary>Hora no formato HHMMSS do RMS.</summary>

@@ -34,6 +34,7 @@ namespace Draberix.Arquivos.RMS.DADOS
 
                     RMS.MostrarCabecalhoProcesso("     Capa das vendas", dtCapaCupom.Rows.Count);
 
+                    db.ToModify("DELETE FROM CAPCUPOM");
                     Global.db.ToModify("DELETE FROM CAPCUPOM");
 
                     int cont = 0, cont_gravados = 0;
@@ -70,7 +71,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                             bsCapaCupom.Tab.CAP_NR_COO = ConvertValue.ToInt(dtCapaCupom.Rows[cont]["CAP_NR_COO"]);
                             bsCapaCupom.Tab.CAP_NF_CONJUGADA = ConvertValue.ToString(dtCapaCupom.Rows[cont]["CAP_NF_CONJUGADA"]);
                             bsCapaCupom.Tab.CAP_FIS_JUR = ConvertValue.ToString(dtCapaCupom.Rows[cont]["CAP_FIS_JUR"]);
-                            bsCapaCupom.Tab.CAP_CNPJ_CPF = ConvertValue.ToInt(dtCapaCupom.Rows[cont]["CAP_CNPJ_CPF"]);
+                            bsCapaCupom.Tab.CAP_CNPJ_CPF = (long)ConvertValue.ToDecimal(ConvertValue.ToString(dtCapaCupom.Rows[cont]["CAP_CNPJ_CPF"]).Replace(".", "").Replace("/", "").Replace(@"\", "").Replace("-", ""));
 
                             bsCapaCupom_e.Tab.Assign(bsCapaCupom.Tab);
                         }

@@ -92,7 +92,7 @@ namespace Draberix.Arquivos.RMS.DADOS
     /// </summary>
     /// <param name="dataRefExportacao">Data de referência da exportação</param>
     /// <param name="codLoja">Código da loja</param>
-    /// <param name="dataYYYMMDD">Data no formato AAAAMMDD</param>
+    /// <param name="dataYYYMMDD">Data no formato AAAMMDD</param>
     /// <returns>Dataset com os dados a serem exportados</returns>
     public DataSet carregarDetalheCupomP1(DateTime dataRefExportacao, string codLoja, string dataYYYMMDD)
     {

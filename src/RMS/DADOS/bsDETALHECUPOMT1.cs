@@ -69,7 +69,7 @@ namespace Draberix.Arquivos.RMS.DADOS
     /// </summary>
     /// <param name="dataRefExportacao">Data de referência da exportação</param>
     /// <param name="codLoja">Código da loja</param>
-    /// <param name="dataYYYMMDD">Data no formato AAAAMMDD</param>
+    /// <param name="dataYYYMMDD">Data no formato AAAMMDD</param>
     /// <returns>Dataset com os dados a serem exportados</returns>
     public DataSet carregarDetalheCupomT1(DateTime dataRefExportacao, string codLoja, string dataYYYMMDD)
     {
@@ -86,10 +86,6 @@ namespace Draberix.Arquivos.RMS.DADOS
                     + " VDA.COO, 0 AS DETT_SEQ, 1 AS DETT_COD_PGTO, 'DINHEIRO' AS DETT_DESCR_PGTO, VDA.VLRTROCO AS DETT_VLR_TROCO, "
                     + " 'N' AS DETT_CANCELADO, 0 AS DETT_DOC_COFRE, VDA.IDVDAPDV "
                     + " FROM VDAPDV VDA "
-                      + "  INNER JOIN VDAFORMAPGTO PGTO "
-                      + "  ON PGTO.IDVDAPDV = VDA.IDVDAPDV "
-                      + "  INNER JOIN CDFORMAPGTO FORMA "
-                      + "  ON PGTO.CODFORMA = FORMA.CODFORMA "
 
                     + "  WHERE  "
                     + "  VDA.DTMOVTO =  " + sData + " AND  "
