@@ -33,7 +33,7 @@ namespace Draberix.Arquivos.RMS
         public string DET_TIPO_DESC;
         public string DET_T_PDV;
         /// <summary>
-        /// Leaves no string field null: each of the five starts as "" and every number starts at
+        /// Leaves no string field null: each of the six starts as "" and every number starts at
         /// zero.
         /// </summary>
         public DETALHECUPOM()
