@@ -71,6 +71,8 @@ namespace Draberix.Arquivos
             this.lblVarRedBcIcms = new System.Windows.Forms.Label();
             this.nudVarRedBcIcms = new System.Windows.Forms.NumericUpDown();
             this.btnImportarRMS = new System.Windows.Forms.Button();
+            this.btnExportarRMS = new System.Windows.Forms.Button();
+            this.chkGravarEspelho = new System.Windows.Forms.CheckBox();
             ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.nudVarRedBcIcms)).BeginInit();
             this.SuspendLayout();
@@ -262,6 +264,8 @@ namespace Draberix.Arquivos
             this.tabRMS.Controls.Add(this.lblVarRedBcIcms);
             this.tabRMS.Controls.Add(this.nudVarRedBcIcms);
             this.tabRMS.Controls.Add(this.btnImportarRMS);
+            this.tabRMS.Controls.Add(this.btnExportarRMS);
+            this.tabRMS.Controls.Add(this.chkGravarEspelho);
             this.tabRMS.Name = "tabRMS";
             this.tabRMS.Padding = new System.Windows.Forms.Padding(3);
             this.tabRMS.Text = "RMS";
@@ -291,6 +295,23 @@ namespace Draberix.Arquivos
             this.btnImportarRMS.Text = "Importar do RMS";
             this.btnImportarRMS.UseVisualStyleBackColor = true;
             this.btnImportarRMS.Click += new System.EventHandler(this.btnImportarRMS_Click);
+            // 
+            // btnExportarRMS
+            // 
+            this.btnExportarRMS.Location = new System.Drawing.Point(330, 15);
+            this.btnExportarRMS.Name = "btnExportarRMS";
+            this.btnExportarRMS.Size = new System.Drawing.Size(150, 23);
+            this.btnExportarRMS.Text = "Exportar para o RMS";
+            this.btnExportarRMS.UseVisualStyleBackColor = true;
+            this.btnExportarRMS.Click += new System.EventHandler(this.btnExportarRMS_Click);
+            // 
+            // chkGravarEspelho
+            // 
+            this.chkGravarEspelho.AutoSize = true;
+            this.chkGravarEspelho.Location = new System.Drawing.Point(330, 48);
+            this.chkGravarEspelho.Name = "chkGravarEspelho";
+            this.chkGravarEspelho.Text = "Gravar espelho";
+            this.chkGravarEspelho.UseVisualStyleBackColor = true;
             // 
             // pbProgresso
             // 
@@ -363,5 +384,7 @@ namespace Draberix.Arquivos
         private System.Windows.Forms.Label lblVarRedBcIcms;
         public System.Windows.Forms.NumericUpDown nudVarRedBcIcms;
         public System.Windows.Forms.Button btnImportarRMS;
+        public System.Windows.Forms.Button btnExportarRMS;
+        public System.Windows.Forms.CheckBox chkGravarEspelho;
     }
 }

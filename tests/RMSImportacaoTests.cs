@@ -52,9 +52,9 @@ namespace Draberix.Arquivos.Tests
             {
                 Prepara(form,
                     colunasPD + "(1, '7891000100103', 10, 1, 2, 3, 300, 'DISTRIBUIDORA SUL', 'CERVEJA LATA 350ML', 'CERVEJA LATA', "
-                              + "'BEBIDAS', 'ALCOOLICAS', 'CERVEJAS', 'UN', 1, 1.20, 2.00, '20240101', '20991231', 1.80, 20, 18, 33, 'T', '20240101', 1), "
+                              + "'BEBIDAS', 'ALCOOLICAS', 'CERVEJAS', 'UN', 1, 1.20, 2.00, '1240101', '1991231', 1.80, 20, 18, 33, 'T', '1240101', 1), "
                               + "(1, '7891000100110', 20, 1, 2, 3, 300, 'DISTRIBUIDORA SUL', 'CERVEJA LATA CX 6', 'CERVEJA CX6', "
-                              + "'BEBIDAS', 'ALCOOLICAS', 'CERVEJAS', 'CJ', 6, 7.20, 10.00, NULL, NULL, NULL, 20, 18, 33, 'T', '20240101', 3)",
+                              + "'BEBIDAS', 'ALCOOLICAS', 'CERVEJAS', 'CJ', 6, 7.20, 10.00, NULL, NULL, NULL, 20, 18, 33, 'T', '1240101', 3)",
                     "INSERT INTO AG1PDVRE VALUES (1, 20, 10, 6, 2.00, 2.00)",
                     "INSERT INTO AG1PDVOC VALUES (1, 5, 5, 'MARIA', 'MARIA SILVA', 'S', 'O', 'F', '1234')");
                 form.nudVarRedBcIcms.Value = 0.10m;
@@ -90,7 +90,7 @@ namespace Draberix.Arquivos.Tests
             using (Form1 form = Banco.AbreForm1())
             {
                 Prepara(form, colunasPD + "(1, '', 30, 1, 2, 3, 0, NULL, 'SEM CODIGO', 'SEM CODIGO', 'BEBIDAS', 'ALCOOLICAS', "
-                                        + "'CERVEJAS', 'UN', 1, 1.00, 2.00, NULL, NULL, NULL, 20, 18, 0, 'T', '20240101', 1)");
+                                        + "'CERVEJAS', 'UN', 1, 1.00, 2.00, NULL, NULL, NULL, 20, 18, 0, 'T', '1240101', 1)");
 
                 Importa(form);
 
@@ -113,13 +113,13 @@ namespace Draberix.Arquivos.Tests
         }
 
         [Fact]
-        public void DatasDoRMSEmAAAAMMDDEHHMMSS()
+        public void DatasDoRMSEmAAAMMDDEHHMMSS()
         {
             var rms = new Draberix.Arquivos.RMS.DADOS.RMS(null);
-            Assert.Equal("20130123", rms.converteDataAAAMMDD(new DateTime(2013, 1, 23, 8, 5, 9)));
+            Assert.Equal("1130123", rms.converteDataAAAMMDD(new DateTime(2013, 1, 23, 8, 5, 9)));
             Assert.Equal("080509", rms.converteDataHHMMSS(new DateTime(2013, 1, 23, 8, 5, 9)));
-            Assert.Equal(new DateTime(2013, 1, 23), rms.converteDataAAAMMDD("20130123"));
-            Assert.Equal(DateTime.MinValue, rms.converteDataAAAMMDD("20131323"));
+            Assert.Equal(new DateTime(2013, 1, 23), rms.converteDataAAAMMDD("1130123"));
+            Assert.Equal(DateTime.MinValue, rms.converteDataAAAMMDD("1131323"));
             Assert.Equal(DateTime.MinValue, rms.converteDataAAAMMDD(""));
         }
     }
