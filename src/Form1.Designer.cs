@@ -59,6 +59,7 @@ namespace Draberix.Arquivos
             this.tabRMS = new System.Windows.Forms.TabPage();
             this.pbProgresso = new System.Windows.Forms.ProgressBar();
             this.txtLog = new System.Windows.Forms.TextBox();
+            this.btnImportarExcel = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).BeginInit();
             this.SuspendLayout();
             // 
@@ -154,6 +155,7 @@ namespace Draberix.Arquivos
             // 
             // tabExcel
             // 
+            this.tabExcel.Controls.Add(this.btnImportarExcel);
             this.tabExcel.Name = "tabExcel";
             this.tabExcel.Padding = new System.Windows.Forms.Padding(3);
             this.tabExcel.Text = "Excel";
@@ -187,6 +189,15 @@ namespace Draberix.Arquivos
             this.txtLog.ReadOnly = true;
             this.txtLog.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.txtLog.Size = new System.Drawing.Size(644, 150);
+            // 
+            // btnImportarExcel
+            // 
+            this.btnImportarExcel.Location = new System.Drawing.Point(12, 12);
+            this.btnImportarExcel.Name = "btnImportarExcel";
+            this.btnImportarExcel.Size = new System.Drawing.Size(260, 30);
+            this.btnImportarExcel.Text = "Importar planilha do fornecedor...";
+            this.btnImportarExcel.UseVisualStyleBackColor = true;
+            this.btnImportarExcel.Click += new System.EventHandler(this.btnImportarExcel_Click);
             // 
             // Form1
             // 
@@ -231,5 +242,6 @@ namespace Draberix.Arquivos
         public System.Windows.Forms.TabPage tabRMS;
         public System.Windows.Forms.ProgressBar pbProgresso;
         public System.Windows.Forms.TextBox txtLog;
+        public System.Windows.Forms.Button btnImportarExcel;
     }
 }

@@ -55,5 +55,19 @@ namespace Draberix.Arquivos
             pbProgresso.Value = Math.Min(Math.Max(valor, pbProgresso.Minimum), pbProgresso.Maximum);
             Application.DoEvents();
         }
+
+        #region Excel
+
+        /// <summary>Abre a tela de importação da planilha do fornecedor (OBLERA).</summary>
+        private void btnImportarExcel_Click(object sender, EventArgs e)
+        {
+            escreveLog("Excel: importação da planilha do fornecedor aberta.");
+            using (OBLERA.Formularios.frmImportarExcel frm = new OBLERA.Formularios.frmImportarExcel(Global.CodUser, Global.db))
+                frm.ShowDialog(this);
+            string pasta = System.IO.Path.GetDirectoryName(typeof(OBLERA.ValidacaoExcel).Assembly.Location);
+            escreveLog("Excel: importação fechada. Fornecedor em " + pasta + "\\CodForn.xml, etiqueta em " + pasta + "\\Etiqueta_Dia.xml.");
+        }
+
+        #endregion
     }
 }

@@ -1,14 +1,14 @@
 /*
- * Namespaces do fornecedor que o código importa sem usar nada deles (Draberix.Models) ou cujos
- * stand-ins chegam com a tela do Excel (Dialog, Forms, Controls, Framework, Solus...): cada um
- * precisa de um tipo para que o "using" resolva.
+ * Namespaces do fornecedor que o código importa sem usar nada deles (Draberix.Models, e os da tela
+ * do Excel: Class.FileIO, Collections, Func...): cada um precisa de um tipo para que o "using" resolva.
  */
 namespace Draberix.Models { public static class ModelsNamespace { } }
-namespace Draberix.Dialog { public static class DialogNamespace { } }
-namespace Draberix.Forms { public static class FormsNamespace { } }
-namespace Draberix.Controls { public static class ControlsNamespace { } }
-namespace Draberix.Framework.Core { public static class CoreNamespace { } }
-namespace Draberix.Framework.IO { public static class IONamespace { } }
-namespace Draberix.Solus { public static class SolusNamespace { } }
-namespace Draberix.Solus.Historico { public static class HistoricoNamespace { } }
-namespace Draberix.Solus.FindProd { public static class FindProdNamespace { } }
+namespace Draberix.Class.FileIO { public static class FileIONamespace { } }
+namespace Draberix.Class.Excel { public static class ExcelNamespace { } }
+namespace Draberix.Collections { public static class CollectionsNamespace { } }
+namespace Draberix.Enumerators { public static class EnumeratorsNamespace { } }
+namespace Draberix.Func { public static class FuncNamespace { } }
+namespace Draberix.Solus.Hist { public static class HistNamespace { } }
+namespace Draberix.Solus.Vistorias { public static class VistoriasNamespace { } }
+namespace Draberix.Sql_Assistant.Table { public static class TableNamespace { } }
+namespace Draberix.Sql_Assistant.Business { public static class BusinessNamespace { } }

@@ -608,7 +608,7 @@ namespace Draberix.Arquivos.OBLERA
             {
                 column = null;
                 var excelRange = _excelWorksheet.UsedRange;
-                Range r = excelRange.Rows[line];
+                Range r = excelRange.Rows[line - excelRange.Row + 1];
                 foreach (Range cl in r.Columns)
                 {
                     if ((cl.get_Value(Type.Missing) != null)
@@ -806,7 +806,7 @@ namespace Draberix.Arquivos.OBLERA
                                                         prod.Stats = ProdutoExcelStats.Atualizado;
                                                         if (!ean.Equals(eanSolus))
                                                         {
-                                                            Draberix.Solus.FindProd.ChangeBar chagenBar = new Draberix.Solus.FindProd.ChangeBar(this._db, this._userCode, eanSolus, ean);
+                                                            ChangeBar chagenBar = new ChangeBar(this._db, this._userCode, eanSolus, ean);
                                                             if (!chagenBar.RunChangeBar())
                                                             {
                                                                 prod.ErrorMessagesOnUpdate.Add("Não é possivel realizar a troca de código de barras");

@@ -211,7 +211,7 @@ namespace Draberix.Arquivos.OBLERA.Formularios
         {
             try
             {
-                enmTipoEmpresa tipoEmpresa = rbPequena.Checked ? enmTipoEmpresa.pequena : rbMedia.Checked ? enmTipoEmpresa.media : rbGrande.Checked ? enmTipoEmpresa.grande : enmTipoEmpresa.todos;
+                enmTipoEmpresa tipoEmpresa = rbPequena.Checked ? enmTipoEmpresa.Pequena : rbMedia.Checked ? enmTipoEmpresa.Media : rbGrande.Checked ? enmTipoEmpresa.Grande : enmTipoEmpresa.Indefinido;
 
                 ThreadCarregamento = new Thread(new ThreadStart(() =>
                 {
@@ -778,12 +778,12 @@ namespace Draberix.Arquivos.OBLERA.Formularios
                 // always receives a single table at index 0.
                 if (dsEtiqueta.Tables.Count == 0)
                 {
-                    dsEtiqueta.Tables.Add(ListaCompleta.ToDataTable());
+                    dsEtiqueta.Tables.Add(ToDataTable(ListaCompleta));
                 }
                 else
                 {
                     dsEtiqueta = new DataSet("dsEtiqueta");
-                    dsEtiqueta.Tables.Add(ListaCompleta.ToDataTable());
+                    dsEtiqueta.Tables.Add(ToDataTable(ListaCompleta));
                 }
 
                 if (dsEtiqueta.Tables[0].Rows.Count != 0)
@@ -1004,7 +1004,7 @@ namespace Draberix.Arquivos.OBLERA.Formularios
         {
             List<ProdutoExcel> lstProdutos = new List<ProdutoExcel>();
             AlteraCodbarraDescrica(ref lstProdutos);
-            dtgProdutosEtiqueta.DataSource = lstProdutos.ToDataTable();
+            dtgProdutosEtiqueta.DataSource = ToDataTable(lstProdutos);
         }
 
         /// <summary>
@@ -1023,11 +1023,11 @@ namespace Draberix.Arquivos.OBLERA.Formularios
         /// inactive ones when the checkbox is set. Each match gets its description from column 1
         /// and barcode from column 0, and is added to lstProdutos. The found objects are changed in
         /// place, so the lists ExibirEtiqueta later uses carry the same values. Nothing is added
-        /// unless blo.dsetp is set.
+        /// unless blo.dsTab is set.
         /// </summary>
         public void AlteraCodbarraDescrica(ref List<ProdutoExcel> lstProdutos)
         {
-            if (blo.dsetp != null)
+            if (blo.dsTab != null)
             {
                 foreach (DataRow dr in blo.dsTab.Tables[0].Rows)
                 {
