@@ -27,6 +27,7 @@ namespace Draberix.Report
                 DataGridView grade = new DataGridView();
                 grade.Dock = DockStyle.Fill;
                 grade.ReadOnly = true;
+                grade.AllowUserToAddRows = false;
                 grade.DataSource = dados.Tables[0];
                 janela.Text = modulo + " - " + dados.Tables[0].Rows.Count + " etiqueta(s)";
                 janela.Size = new System.Drawing.Size(800, 400);
