@@ -73,6 +73,7 @@ namespace Draberix.Arquivos
             this.btnImportarRMS = new System.Windows.Forms.Button();
             this.btnExportarRMS = new System.Windows.Forms.Button();
             this.chkGravarEspelho = new System.Windows.Forms.CheckBox();
+            this.btnImportarExcel = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.nudVarRedBcIcms)).BeginInit();
             this.SuspendLayout();
@@ -229,6 +230,7 @@ namespace Draberix.Arquivos
             // 
             // tabExcel
             // 
+            this.tabExcel.Controls.Add(this.btnImportarExcel);
             this.tabExcel.Name = "tabExcel";
             this.tabExcel.Padding = new System.Windows.Forms.Padding(3);
             this.tabExcel.Text = "Excel";
@@ -328,6 +330,15 @@ namespace Draberix.Arquivos
             this.txtLog.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.txtLog.Size = new System.Drawing.Size(644, 150);
             // 
+            // btnImportarExcel
+            // 
+            this.btnImportarExcel.Location = new System.Drawing.Point(12, 12);
+            this.btnImportarExcel.Name = "btnImportarExcel";
+            this.btnImportarExcel.Size = new System.Drawing.Size(260, 30);
+            this.btnImportarExcel.Text = "Importar planilha do fornecedor...";
+            this.btnImportarExcel.UseVisualStyleBackColor = true;
+            this.btnImportarExcel.Click += new System.EventHandler(this.btnImportarExcel_Click);
+            // 
             // Form1
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -386,5 +397,6 @@ namespace Draberix.Arquivos
         public System.Windows.Forms.Button btnImportarRMS;
         public System.Windows.Forms.Button btnExportarRMS;
         public System.Windows.Forms.CheckBox chkGravarEspelho;
+        public System.Windows.Forms.Button btnImportarExcel;
     }
 }
