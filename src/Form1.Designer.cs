@@ -18,7 +18,30 @@ namespace Draberix.Arquivos
 
         private void button1_Click(object sender, EventArgs e)
         {
+            stcRegSintegra registros = new stcRegSintegra();
+            registros.R50 = chkR50.Checked;
+            registros.R51 = chkR51.Checked;
+            registros.R53 = chkR53.Checked;
+            registros.R54 = chkR54.Checked;
+            registros.R60M = chkR60M.Checked;
+            registros.R60A = chkR60A.Checked;
+            registros.R60D = chkR60D.Checked;
+            registros.R60I = chkR60I.Checked;
+            registros.R60R = chkR60R.Checked;
+            registros.R61 = chkR61.Checked;
+            registros.R61R = chkR61R.Checked;
 
+            SINTEGRA.progressSintegra.reportProgress += mostraProgresso;
+            try
+            {
+                SINTEGRA sintegra = new SINTEGRA(Global.db, Global.log);
+                bool gerou = sintegra.gerarArquivo(dtpDataDe.Value.Date, dtpDataAte.Value.Date, registros);
+                informaArquivo("SINTEGRA", gerou, gravaNaPasta(sintegra.gravarArquivo));
+            }
+            finally
+            {
+                SINTEGRA.progressSintegra.reportProgress -= mostraProgresso;
+            }
         }
 
         /// <summary>
@@ -59,7 +82,30 @@ namespace Draberix.Arquivos
             this.tabRMS = new System.Windows.Forms.TabPage();
             this.pbProgresso = new System.Windows.Forms.ProgressBar();
             this.txtLog = new System.Windows.Forms.TextBox();
+            this.chkR50 = new System.Windows.Forms.CheckBox();
+            this.chkR51 = new System.Windows.Forms.CheckBox();
+            this.chkR53 = new System.Windows.Forms.CheckBox();
+            this.chkR54 = new System.Windows.Forms.CheckBox();
+            this.chkR60M = new System.Windows.Forms.CheckBox();
+            this.chkR60A = new System.Windows.Forms.CheckBox();
+            this.chkR60D = new System.Windows.Forms.CheckBox();
+            this.chkR60I = new System.Windows.Forms.CheckBox();
+            this.chkR60R = new System.Windows.Forms.CheckBox();
+            this.chkR61 = new System.Windows.Forms.CheckBox();
+            this.chkR61R = new System.Windows.Forms.CheckBox();
+            this.button1 = new System.Windows.Forms.Button();
+            this.lblContabilista = new System.Windows.Forms.Label();
+            this.nudContabilista = new System.Windows.Forms.NumericUpDown();
+            this.lblVersao = new System.Windows.Forms.Label();
+            this.cboVersao = new System.Windows.Forms.ComboBox();
+            this.lblPerfil = new System.Windows.Forms.Label();
+            this.cboPerfil = new System.Windows.Forms.ComboBox();
+            this.lblAtividade = new System.Windows.Forms.Label();
+            this.cboAtividade = new System.Windows.Forms.ComboBox();
+            this.chkInventario = new System.Windows.Forms.CheckBox();
+            this.btnGerarEFD = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudContabilista)).BeginInit();
             this.SuspendLayout();
             // 
             // lblPeriodo
@@ -133,6 +179,18 @@ namespace Draberix.Arquivos
             // 
             // tabSintegra
             // 
+            this.tabSintegra.Controls.Add(this.chkR50);
+            this.tabSintegra.Controls.Add(this.chkR51);
+            this.tabSintegra.Controls.Add(this.chkR53);
+            this.tabSintegra.Controls.Add(this.chkR54);
+            this.tabSintegra.Controls.Add(this.chkR60M);
+            this.tabSintegra.Controls.Add(this.chkR60A);
+            this.tabSintegra.Controls.Add(this.chkR60D);
+            this.tabSintegra.Controls.Add(this.chkR60I);
+            this.tabSintegra.Controls.Add(this.chkR60R);
+            this.tabSintegra.Controls.Add(this.chkR61);
+            this.tabSintegra.Controls.Add(this.chkR61R);
+            this.tabSintegra.Controls.Add(this.button1);
             this.tabSintegra.Name = "tabSintegra";
             this.tabSintegra.Padding = new System.Windows.Forms.Padding(3);
             this.tabSintegra.Text = "SINTEGRA";
@@ -140,6 +198,16 @@ namespace Draberix.Arquivos
             // 
             // tabEFD
             // 
+            this.tabEFD.Controls.Add(this.lblContabilista);
+            this.tabEFD.Controls.Add(this.nudContabilista);
+            this.tabEFD.Controls.Add(this.lblVersao);
+            this.tabEFD.Controls.Add(this.cboVersao);
+            this.tabEFD.Controls.Add(this.lblPerfil);
+            this.tabEFD.Controls.Add(this.cboPerfil);
+            this.tabEFD.Controls.Add(this.lblAtividade);
+            this.tabEFD.Controls.Add(this.cboAtividade);
+            this.tabEFD.Controls.Add(this.chkInventario);
+            this.tabEFD.Controls.Add(this.btnGerarEFD);
             this.tabEFD.Name = "tabEFD";
             this.tabEFD.Padding = new System.Windows.Forms.Padding(3);
             this.tabEFD.Text = "EFD";
@@ -188,6 +256,205 @@ namespace Draberix.Arquivos
             this.txtLog.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.txtLog.Size = new System.Drawing.Size(644, 150);
             // 
+            // chkR50
+            // 
+            this.chkR50.AutoSize = true;
+            this.chkR50.Checked = true;
+            this.chkR50.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkR50.Location = new System.Drawing.Point(12, 12);
+            this.chkR50.Name = "chkR50";
+            this.chkR50.Text = "R50";
+            this.chkR50.UseVisualStyleBackColor = true;
+            // 
+            // chkR51
+            // 
+            this.chkR51.AutoSize = true;
+            this.chkR51.Checked = true;
+            this.chkR51.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkR51.Location = new System.Drawing.Point(92, 12);
+            this.chkR51.Name = "chkR51";
+            this.chkR51.Text = "R51";
+            this.chkR51.UseVisualStyleBackColor = true;
+            // 
+            // chkR53
+            // 
+            this.chkR53.AutoSize = true;
+            this.chkR53.Checked = true;
+            this.chkR53.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkR53.Location = new System.Drawing.Point(172, 12);
+            this.chkR53.Name = "chkR53";
+            this.chkR53.Text = "R53";
+            this.chkR53.UseVisualStyleBackColor = true;
+            // 
+            // chkR54
+            // 
+            this.chkR54.AutoSize = true;
+            this.chkR54.Checked = true;
+            this.chkR54.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkR54.Location = new System.Drawing.Point(252, 12);
+            this.chkR54.Name = "chkR54";
+            this.chkR54.Text = "R54";
+            this.chkR54.UseVisualStyleBackColor = true;
+            // 
+            // chkR60M
+            // 
+            this.chkR60M.AutoSize = true;
+            this.chkR60M.Checked = true;
+            this.chkR60M.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkR60M.Location = new System.Drawing.Point(332, 12);
+            this.chkR60M.Name = "chkR60M";
+            this.chkR60M.Text = "R60M";
+            this.chkR60M.UseVisualStyleBackColor = true;
+            // 
+            // chkR60A
+            // 
+            this.chkR60A.AutoSize = true;
+            this.chkR60A.Checked = true;
+            this.chkR60A.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkR60A.Location = new System.Drawing.Point(412, 12);
+            this.chkR60A.Name = "chkR60A";
+            this.chkR60A.Text = "R60A";
+            this.chkR60A.UseVisualStyleBackColor = true;
+            // 
+            // chkR60D
+            // 
+            this.chkR60D.AutoSize = true;
+            this.chkR60D.Checked = true;
+            this.chkR60D.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkR60D.Location = new System.Drawing.Point(12, 38);
+            this.chkR60D.Name = "chkR60D";
+            this.chkR60D.Text = "R60D";
+            this.chkR60D.UseVisualStyleBackColor = true;
+            // 
+            // chkR60I
+            // 
+            this.chkR60I.AutoSize = true;
+            this.chkR60I.Checked = true;
+            this.chkR60I.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkR60I.Location = new System.Drawing.Point(92, 38);
+            this.chkR60I.Name = "chkR60I";
+            this.chkR60I.Text = "R60I";
+            this.chkR60I.UseVisualStyleBackColor = true;
+            // 
+            // chkR60R
+            // 
+            this.chkR60R.AutoSize = true;
+            this.chkR60R.Checked = true;
+            this.chkR60R.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkR60R.Location = new System.Drawing.Point(172, 38);
+            this.chkR60R.Name = "chkR60R";
+            this.chkR60R.Text = "R60R";
+            this.chkR60R.UseVisualStyleBackColor = true;
+            // 
+            // chkR61
+            // 
+            this.chkR61.AutoSize = true;
+            this.chkR61.Checked = true;
+            this.chkR61.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkR61.Location = new System.Drawing.Point(252, 38);
+            this.chkR61.Name = "chkR61";
+            this.chkR61.Text = "R61";
+            this.chkR61.UseVisualStyleBackColor = true;
+            // 
+            // chkR61R
+            // 
+            this.chkR61R.AutoSize = true;
+            this.chkR61R.Checked = true;
+            this.chkR61R.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkR61R.Location = new System.Drawing.Point(332, 38);
+            this.chkR61R.Name = "chkR61R";
+            this.chkR61R.Text = "R61R";
+            this.chkR61R.UseVisualStyleBackColor = true;
+            // 
+            // button1
+            // 
+            this.button1.Location = new System.Drawing.Point(12, 72);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(120, 25);
+            this.button1.Text = "Gerar SINTEGRA";
+            this.button1.UseVisualStyleBackColor = true;
+            this.button1.Click += new System.EventHandler(this.button1_Click);
+            // 
+            // lblContabilista
+            // 
+            this.lblContabilista.AutoSize = true;
+            this.lblContabilista.Location = new System.Drawing.Point(12, 15);
+            this.lblContabilista.Name = "lblContabilista";
+            this.lblContabilista.Text = "Contabilista";
+            // 
+            // nudContabilista
+            // 
+            this.nudContabilista.Location = new System.Drawing.Point(110, 12);
+            this.nudContabilista.Maximum = new decimal(new int[] { 99999, 0, 0, 0 });
+            this.nudContabilista.Name = "nudContabilista";
+            this.nudContabilista.Size = new System.Drawing.Size(60, 20);
+            this.nudContabilista.Value = new decimal(new int[] { 1, 0, 0, 0 });
+            // 
+            // lblVersao
+            // 
+            this.lblVersao.AutoSize = true;
+            this.lblVersao.Location = new System.Drawing.Point(12, 43);
+            this.lblVersao.Name = "lblVersao";
+            this.lblVersao.Text = "Versão do leiaute";
+            // 
+            // cboVersao
+            // 
+            this.cboVersao.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cboVersao.Items.AddRange(new object[] { "VRS100", "VRS101", "VRS102", "VRS103" });
+            this.cboVersao.Location = new System.Drawing.Point(110, 40);
+            this.cboVersao.Name = "cboVersao";
+            this.cboVersao.Size = new System.Drawing.Size(80, 21);
+            this.cboVersao.SelectedIndex = 3;
+            // 
+            // lblPerfil
+            // 
+            this.lblPerfil.AutoSize = true;
+            this.lblPerfil.Location = new System.Drawing.Point(210, 43);
+            this.lblPerfil.Name = "lblPerfil";
+            this.lblPerfil.Text = "Perfil";
+            // 
+            // cboPerfil
+            // 
+            this.cboPerfil.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cboPerfil.Items.AddRange(new object[] { "A", "B", "C" });
+            this.cboPerfil.Location = new System.Drawing.Point(250, 40);
+            this.cboPerfil.Name = "cboPerfil";
+            this.cboPerfil.Size = new System.Drawing.Size(50, 21);
+            this.cboPerfil.SelectedIndex = 0;
+            // 
+            // lblAtividade
+            // 
+            this.lblAtividade.AutoSize = true;
+            this.lblAtividade.Location = new System.Drawing.Point(12, 71);
+            this.lblAtividade.Name = "lblAtividade";
+            this.lblAtividade.Text = "Atividade";
+            // 
+            // cboAtividade
+            // 
+            this.cboAtividade.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cboAtividade.Items.AddRange(new object[] { "0 - Industrial ou equiparado", "1 - Outros" });
+            this.cboAtividade.Location = new System.Drawing.Point(110, 68);
+            this.cboAtividade.Name = "cboAtividade";
+            this.cboAtividade.Size = new System.Drawing.Size(190, 21);
+            this.cboAtividade.SelectedIndex = 1;
+            // 
+            // chkInventario
+            // 
+            this.chkInventario.AutoSize = true;
+            this.chkInventario.Location = new System.Drawing.Point(12, 98);
+            this.chkInventario.Name = "chkInventario";
+            this.chkInventario.Text = "Inventário (bloco H)";
+            this.chkInventario.UseVisualStyleBackColor = true;
+            // 
+            // btnGerarEFD
+            // 
+            this.btnGerarEFD.Location = new System.Drawing.Point(12, 126);
+            this.btnGerarEFD.Name = "btnGerarEFD";
+            this.btnGerarEFD.Size = new System.Drawing.Size(120, 25);
+            this.btnGerarEFD.Text = "Gerar EFD";
+            this.btnGerarEFD.UseVisualStyleBackColor = true;
+            this.btnGerarEFD.Click += new System.EventHandler(this.btnGerarEFD_Click);
+            // 
             // Form1
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -207,6 +474,7 @@ namespace Draberix.Arquivos
             this.Name = "Form1";
             this.Text = "Gerar Arquivos";
             ((System.ComponentModel.ISupportInitialize)(this.nudLoja)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudContabilista)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -231,5 +499,27 @@ namespace Draberix.Arquivos
         public System.Windows.Forms.TabPage tabRMS;
         public System.Windows.Forms.ProgressBar pbProgresso;
         public System.Windows.Forms.TextBox txtLog;
+        public System.Windows.Forms.CheckBox chkR50;
+        public System.Windows.Forms.CheckBox chkR51;
+        public System.Windows.Forms.CheckBox chkR53;
+        public System.Windows.Forms.CheckBox chkR54;
+        public System.Windows.Forms.CheckBox chkR60M;
+        public System.Windows.Forms.CheckBox chkR60A;
+        public System.Windows.Forms.CheckBox chkR60D;
+        public System.Windows.Forms.CheckBox chkR60I;
+        public System.Windows.Forms.CheckBox chkR60R;
+        public System.Windows.Forms.CheckBox chkR61;
+        public System.Windows.Forms.CheckBox chkR61R;
+        public System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Label lblContabilista;
+        public System.Windows.Forms.NumericUpDown nudContabilista;
+        private System.Windows.Forms.Label lblVersao;
+        public System.Windows.Forms.ComboBox cboVersao;
+        private System.Windows.Forms.Label lblPerfil;
+        public System.Windows.Forms.ComboBox cboPerfil;
+        private System.Windows.Forms.Label lblAtividade;
+        public System.Windows.Forms.ComboBox cboAtividade;
+        public System.Windows.Forms.CheckBox chkInventario;
+        public System.Windows.Forms.Button btnGerarEFD;
     }
 }

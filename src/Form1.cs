@@ -55,5 +55,48 @@ namespace Draberix.Arquivos
             pbProgresso.Value = Math.Min(Math.Max(valor, pbProgresso.Minimum), pbProgresso.Maximum);
             Application.DoEvents();
         }
+
+        #region SINTEGRA e EFD
+
+        private void btnGerarEFD_Click(object sender, EventArgs e)
+        {
+            StructsEFD.stcRegEFD registro = new StructsEFD.stcRegEFD();
+            registro.dataInicial = dtpDataDe.Value.Date;
+            registro.dataFinal = dtpDataAte.Value.Date;
+            registro.indicadorPerfil = cboPerfil.Text;
+            registro.indicadorAtividade = cboAtividade.SelectedIndex;
+            registro.informarInventario = chkInventario.Checked;
+
+            EFD efd = new EFD(Global.db, Global.log);
+            bool gerou = efd.geraArquivoEFD(registro, (int)nudLoja.Value, (int)nudContabilista.Value, (enmVersaoEFD)cboVersao.SelectedIndex);
+            informaArquivo("EFD", gerou, gravaNaPasta(efd.gravarArquivo));
+        }
+
+        /// <summary>
+        /// Grava o arquivo na pasta de txtPasta e devolve o nome do arquivo novo que apareceu nela
+        /// (o nome é montado dentro de gravarArquivo), ou null se nada foi gravado.
+        /// </summary>
+        private string gravaNaPasta(Func<string, bool> gravarArquivo)
+        {
+            string pasta = txtPasta.Text;
+            string[] antes = System.IO.Directory.Exists(pasta) ? System.IO.Directory.GetFiles(pasta) : new string[0];
+            if (!gravarArquivo(pasta) || !System.IO.Directory.Exists(pasta))
+                return null;
+            foreach (string arquivo in System.IO.Directory.GetFiles(pasta))
+                if (Array.IndexOf(antes, arquivo) < 0)
+                    return arquivo;
+            return null;
+        }
+
+        /// <summary>Mostra no quadro de log o resultado do trabalho e o arquivo gravado.</summary>
+        private void informaArquivo(string trabalho, bool gerou, string arquivo)
+        {
+            if (arquivo == null)
+                escreveLog(trabalho + ": nenhum arquivo gravado na pasta \"" + txtPasta.Text + "\".");
+            else
+                escreveLog(trabalho + ": arquivo " + arquivo + " gravado, " + (gerou ? "gerado sem falhas." : "gerado com falhas (veja as mensagens acima)."));
+        }
+
+        #endregion
     }
 }

@@ -197,7 +197,7 @@ namespace Draberix.Arquivos
                        + " NFA.CLI_CNPJ AS CNPJ, NFA.CLI_IE AS IE, NFA.NFFATUF AS UF, NFA.NFMODELO AS MODELO, "
                        + " NFA.SERIE AS SERIE, SUM(NFI.BASESUBST) AS BaseICMSST, "
                        + " SUM(NFI.VLRSUBST) AS ICMSRetido, "
-                       + " SUM(NFA.TOTVLROUTRASDESP + NFA.TOTVLRFRETE + NFA.TOTVLRSEGURO) AS DespesasAcessorias "
+                       + " MAX(NFA.TOTVLROUTRASDESP + NFA.TOTVLRFRETE + NFA.TOTVLRSEGURO) AS DespesasAcessorias "
                        + " FROM NFFAT NFA  INNER JOIN NFFATITEM NFI ON NFA.IDNFFAT = NFI.IDNFFAT "
                        + " WHERE NFA.DTEMISSAO "
                        + " BETWEEN " + Global.dbu.QuotedStr(Global.db.getDbDateValue(enmTypeDateField.DateInsertUpdate, _dataDe)) + " AND "

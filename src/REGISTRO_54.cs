@@ -102,7 +102,7 @@ namespace Draberix.Arquivos
             {
                 _stcR54 = new stcR54();
                 _stcR54.Tipo = "54";
-                _stcR54.CNPJ = ConvertValue.ToString(linha["CNPJ"]);
+                _stcR54.CNPJ = FNC.removeMascara(ConvertValue.ToString(linha["CNPJ"]));
                 _stcR54.Modelo = ConvertValue.ToInt(linha["Modelo"]);
                 _stcR54.Serie = ConvertValue.ToString(linha["Serie"]);
                 _stcR54.NumeroNota = ConvertValue.ToInt(linha["NumeroNota"]);
@@ -243,11 +243,11 @@ namespace Draberix.Arquivos
                         tabelaDados.Rows.Add(aLinha);
                         if (mudouNota)
                         {
+                            ultimaNota = ConvertValue.ToInt(aLinha["NumeroNota"]);
+
                             TotalizarNota(aLinha, oDataSet, enmTipoTotalizacao.FRETE, oTipoNota, i);
                             TotalizarNota(aLinha, oDataSet, enmTipoTotalizacao.SEGURO, oTipoNota, i);
                             TotalizarNota(aLinha, oDataSet, enmTipoTotalizacao.DESPESAS_ACESSORIAS, oTipoNota, i);
-
-                            ultimaNota = ConvertValue.ToInt(aLinha["NumeroNota"]);
                         }
                     }
                 }

@@ -93,6 +93,7 @@ namespace Draberix.Arquivos
             {
                 string msgErro = "Houve uma falha ao gerar o registro 60.";
                 Global.log.Save(msgErro + "\nSrc:" + ex.Source, ex);
+                registro = this.linhasRegistros;
                 this.linhasRegistros.Add(msgErro);
                 return false;
             }

@@ -93,7 +93,7 @@ namespace Draberix.Arquivos
                         SQL(" SELECT PRECOVEND FROM CDPRODUTOS WHERE CODBARRA=" +
                         Global.dbu.QuotedStr(codBarra)).ToDecimal();
 
-                decimal retorno = precoVenda + (precoVenda * aliqICMS);
+                decimal retorno = precoVenda + (precoVenda * aliqICMS / 100);
 
                 return retorno;
 

@@ -87,7 +87,7 @@ namespace Draberix.Arquivos {
                         cLinha.REG = "C370";
                         cLinha.COD_ITEM = ConvertValue.ToString("CODBARRA", i, dsDados);
                         cLinha.NUM_ITEM = i + 1;
-                        cLinha.QTD = ConvertValue.ToDecimal("QTDE", i, dsDados).ToString("#,###0.000");
+                        cLinha.QTD = ConvertValue.ToDecimal("QTDE", i, dsDados).ToString("#,###0.000").Replace(".", "");
                         cLinha.UNID = ConvertValue.ToString("UNIDADE", i, dsDados);
                         cLinha.VL_DESC = ConvertValue.ToDecimal("VLRDESCUNIT", i, dsDados).ToString("#,##0.00").Replace(".", "");
                         cLinha.VL_ITEM = ConvertValue.ToDecimal("VLRTOTAL", i, dsDados).ToString("#,##0.00").Replace(".", "");

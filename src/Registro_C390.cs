@@ -78,9 +78,9 @@ namespace Draberix.Arquivos {
         //Fill the RC390 with Itens
         private void preencheDados() {
             try {
-                string sql = string.Format(" SELECT SITTRIB, CODCFOP, ALIQICMS, VLRTOTAL, BASEICMS, VLRICMS " +
+                string sql = string.Format(" SELECT SITTRIB, CODCFOP, ALIQICMS, SUM(VLRTOTAL) AS VLRTOTAL, SUM(BASEICMS) AS BASEICMS, SUM(VLRICMS) AS VLRICMS " +
                         " FROM NFFATITEM WHERE IDNFFAT = {0} " +
-                        " GROUP BY SITTRIB, CODCFOP, ALIQICMS, VLRTOTAL, BASEICMS, VLRICMS ", this.IDNFFAT);
+                        " GROUP BY SITTRIB, CODCFOP, ALIQICMS ", this.IDNFFAT);
 
                 DataSet dsDados = Global.db.AsDataset(sql);
                 if (dsDados.Tables.Count > 0 && dsDados.Tables[0].Rows.Count > 0) {

@@ -122,15 +122,15 @@ namespace Draberix.Arquivos
                         cLinha.CRO = ConvertValue.ToInt("CRO", i, dsDados);
                         cLinha.CRZ = ConvertValue.ToInt("CONTADOR", i, dsDados);
                         cLinha.DT_DOC = ConvertValue.ToDateTime("DTMOVTO", i, dsDados);
-                        cLinha.GT_FIN = ConvertValue.ToDecimal("VLRGT", i, dsDados).ToString("#,##0.00");
+                        cLinha.GT_FIN = ConvertValue.ToDecimal("VLRGT", i, dsDados).ToString("#,##0.00").Replace(".", "");
                         cLinha.NUM_COO_FIN = ConvertValue.ToInt("COO", i, dsDados);
-                        cLinha.VL_BRT = ConvertValue.ToDecimal("VLRBD", i, dsDados).ToString("#,##0.00");
+                        cLinha.VL_BRT = ConvertValue.ToDecimal("VLRBD", i, dsDados).ToString("#,##0.00").Replace(".", "");
 
                         this.stcRegistro.Add(cLinha);
 
                         Registro_C420 cRegistroC420 = new Registro_C420(ConvertValue.ToInt("IDECFREDUCAOZ", i, dsDados), this.dtInicial, this.dtFinal);
-                        Registro_C460 cRegistroC460 = new Registro_C460(this.IDECF, this.dtInicial, this.dtFinal);
-                        Registro_C490 cRegistroC490 = new Registro_C490(this.IDECF, this.dtInicial, this.dtFinal);
+                        Registro_C460 cRegistroC460 = new Registro_C460(this.IDECF, cLinha.DT_DOC, cLinha.DT_DOC);
+                        Registro_C490 cRegistroC490 = new Registro_C490(this.IDECF, cLinha.DT_DOC, cLinha.DT_DOC);
 
                         List<string> datasetC420 = new List<string>();
                         List<string> datasetC460 = new List<string>();

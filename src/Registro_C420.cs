@@ -140,9 +140,9 @@ namespace Draberix.Arquivos
                         aux.COD_TOT_PAR = ConvertValue.ToString("CODIGO", i, ds);
                         aux.DESCR_NR_TOT= ConvertValue.ToString("DESCRICAO", i, ds);
                         aux.NR_TOT=ConvertValue.ToInt("NUMERO", i, ds);
-                        // The amount gets digit grouping and two decimals, so 1234.5 becomes
-                        // 1,234.50. The separator symbols follow the current culture.
-                        aux.VLR_ACUM_TOT = ConvertValue.ToDecimal("VALOR", i, ds).ToString("#,##0.00");
+                        // Two decimals without the thousands separator, so 1234.5 becomes
+                        // "1234,50" under a Brazilian culture.
+                        aux.VLR_ACUM_TOT = ConvertValue.ToDecimal("VALOR", i, ds).ToString("#,##0.00").Replace(".", "");
                         stcRegistro.Add(aux);
                     }   
                 }

@@ -30,8 +30,8 @@ namespace Draberix.Arquivos
         /// </summary>
         private List<StructsEFD.stcRC460> stcRegistro = new List<StructsEFD.stcRC460>();
         /// <summary>
-        /// Item blocks from C470, one per non-cancelled receipt whose block is not blank, taken in
-        /// order by a running index.
+        /// Item blocks from C470, one per non-cancelled receipt (blank when it has no items), taken
+        /// in order by a running index.
         /// </summary>
         private List<String> linhaItemCupom = new List<string>();
 
@@ -134,9 +134,9 @@ namespace Draberix.Arquivos
                             stc.NOM_ADQ = Class.ConvertValue.ToString("CLI_NOME", i, ds); //Nome do Consumidor, caso tenha sido informado no cupom*
                             stc.DT_DOC = Class.ConvertValue.ToDateTime("DTMOVTO", i, ds).ToString("ddMMyyyy"); // Data da Emissão do Cupom
                             stc.VL_COFINS = "0,00"; //Valor da Contribuição de COFINS oao Programa de Integração Social (PIS/PASEP) 
-                            // Two decimals with grouping; a total of 1234.5 gives "1.234,50" under
-                            // a Brazilian culture.
-                            stc.VL_DOC = Class.ConvertValue.ToDecimal("VLRTOTAL", i, ds).ToString("#,##0.00"); // Valor Total do Cupom Fiscal
+                            // Two decimals without the thousands separator; a total of 1234.5 gives
+                            // "1234,50" under a Brazilian culture.
+                            stc.VL_DOC = Class.ConvertValue.ToDecimal("VLRTOTAL", i, ds).ToString("#,##0.00").Replace(".", ""); // Valor Total do Cupom Fiscal
                             stc.VL_PIS = "0,00"; // Valor da Contribuição para o  Programa de Integração Social (PIS/PASEP) 
                         }
                         else
@@ -161,11 +161,8 @@ namespace Draberix.Arquivos
                             List<String> saida = new List<string>();
                             registroC470.geraRegistro(out saida);
                             // C470 always adds exactly one entry, so index 0 exists; a blank block
-                            // (no items or a missing template) is not queued.
-                            if (saida[0].Trim() != "")
-                            {
-                                linhaItemCupom.Add(saida[0]);
-                            }
+                            // (no items) is queued too, so that each receipt keeps its own items.
+                            linhaItemCupom.Add(saida[0]);
                         }
                     }
                 }

@@ -106,18 +106,17 @@ namespace Draberix.Arquivos
                         // A blank or "0" tax situation becomes "000"; any other value, for example
                         // "60", is passed on unchanged.
                         stc.CST_ICMS = ((sittrib.Trim() == "" || sittrib.Trim() == "0") ? "000" : sittrib);
-                        // Three decimals with grouping; 2.5 units gives "2,500" under a Brazilian
-                        // culture.
-                        stc.QTD = Class.ConvertValue.ToDecimal("QTDE", i, ds).ToString("#,###0.000");
+                        // Three decimals without the thousands separator; 2.5 units gives "2,500"
+                        // under a Brazilian culture.
+                        stc.QTD = Class.ConvertValue.ToDecimal("QTDE", i, ds).ToString("#,###0.000").Replace(".", "");
                         // A cancelled item reports its whole quantity as cancelled; otherwise the
                         // literal "0,000" is used, written with a comma whatever the culture.
                         stc.QTD_CANC = (Class.ConvertValue.ToBool("CANCELADO", i, ds))?stc.QTD:"0,000";
                         stc.UNID = Class.ConvertValue.ToString("UNIDADE", i, ds);
 
                         stc.VL_COFINS = "0,00";
-                        // The item total uses the same two-decimal grouped format as the receipt
-                        // total.
-                        stc.VL_ITEM = Class.ConvertValue.ToDecimal("TOTALITEM", i, ds).ToString("#,##0.00");
+                        // The item total uses the same two-decimal format as the receipt total.
+                        stc.VL_ITEM = Class.ConvertValue.ToDecimal("TOTALITEM", i, ds).ToString("#,##0.00").Replace(".", "");
                         stc.VL_PIS = "0,00";
 
                         stcRegistro.Add(stc);

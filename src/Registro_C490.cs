@@ -120,11 +120,11 @@ namespace Draberix.Arquivos
                         stc.ALIQ_ICMS = Class.ConvertValue.ToDecimal("PERCICMS", i, ds).ToString("#,##0.00");
                         // The group's summed item totals; items of 10.00 and 5.50 with the same
                         // situation and rate give "15,50" under a Brazilian culture.
-                        stc.VL_OPR = Class.ConvertValue.ToDecimal("TOTALITEM", i, ds).ToString("#,##0.00");
+                        stc.VL_OPR = Class.ConvertValue.ToDecimal("TOTALITEM", i, ds).ToString("#,##0.00").Replace(".", "");
                         // Base and tax value are the sums stored on the items, not recomputed from
                         // the rate.
-                        stc.VL_BC_ICMS = Class.ConvertValue.ToDecimal("BASEICMS", i, ds).ToString("#,##0.00");
-                        stc.VL_ICMS = Class.ConvertValue.ToDecimal("VLRICMS", i, ds).ToString("#,##0.00");
+                        stc.VL_BC_ICMS = Class.ConvertValue.ToDecimal("BASEICMS", i, ds).ToString("#,##0.00").Replace(".", "");
+                        stc.VL_ICMS = Class.ConvertValue.ToDecimal("VLRICMS", i, ds).ToString("#,##0.00").Replace(".", "");
                         stc.COD_OBS = "2D"; // Também é um valor fixo.
 
                         stcRegistro.Add(stc);

@@ -127,10 +127,10 @@ namespace Draberix.Arquivos
 
                 stcRegistro = new StructsEFD.stcRE110();
                 stcRegistro.REG = "E110";
-                // Formatted with the current culture's separators, while the fixed fields use the
-                // literal "0,00"; 150.5 gives "150,50" under pt-BR and "150.50" under an English
-                // culture.
-                stcRegistro.VL_TOT_DEBITOS = vlmCof.ToString("#,##0.00");
+                // Formatted with the current culture's decimal separator and without the thousands
+                // separator, while the fixed fields use the literal "0,00"; 1150.5 gives "1150,50"
+                // under pt-BR.
+                stcRegistro.VL_TOT_DEBITOS = vlmCof.ToString("#,##0.00").Replace(".", "");
                 stcRegistro.VL_AJ_DEBITOS = "0,00";
                 stcRegistro.VL_TOT_AJ_DEBITOS = "0,00";
                 stcRegistro.VL_ESTORNOS_CRED = "0,00";
@@ -139,11 +139,11 @@ namespace Draberix.Arquivos
                 stcRegistro.VL_TOT_AJ_CREDITOS = "0,00";
                 stcRegistro.VL_ESTORNOS_DEB = "0,00";
                 stcRegistro.VL_SLD_CREDOR_ANT = "0,00";
-                stcRegistro.VL_SLD_APURADO = vlmCof.ToString("#,##0.00");
+                stcRegistro.VL_SLD_APURADO = vlmCof.ToString("#,##0.00").Replace(".", "");
                 stcRegistro.VL_TOT_DED = "0,00";
                 // Same total as VL_TOT_DEBITOS and VL_SLD_APURADO, since no credits or deductions
                 // are taken from it.
-                stcRegistro.VL_ICMS_RECOLHER = vlmCof.ToString("#,##0.00");
+                stcRegistro.VL_ICMS_RECOLHER = vlmCof.ToString("#,##0.00").Replace(".", "");
                 stcRegistro.VL_SLD_CREDOR_TRANSPORTAR = "0,00";
                 stcRegistro.DEB_ESP = "0,00";
             }

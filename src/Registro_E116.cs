@@ -128,7 +128,7 @@ namespace Draberix.Arquivos
                 // Should equal VL_ICMS_RECOLHER of E110 for the same period; both come from
                 // identical queries in separate classes, so a change to one calculation has to be
                 // repeated in the other.
-                stcRegistro.VL_OR = vlmCof.ToString("#,##0.00");
+                stcRegistro.VL_OR = vlmCof.ToString("#,##0.00").Replace(".", "");
                 // The due date is the period's final date itself.
                 stcRegistro.DT_VCTO = dtFinal;
                 // Fixed code; the NUM_PROC, PROC and TXT_COMPL text fields stay empty, and

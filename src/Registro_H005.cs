@@ -106,9 +106,9 @@ namespace Draberix.Arquivos
                 stcRegistro.REG = "H005";
                 // The inventory date is the database server's current date, not a value passed in.
                 stcRegistro.DT_INV = Global.db.DateTimeServer();
-                // Uses group separators and two decimals under the current culture; 1234.5 becomes
-                // "1.234,50" under a Brazilian culture.
-                stcRegistro.VL_INV = this.vlrTotalEstoque.ToString("#,##0.00");
+                // Two decimals without the thousands separator under the current culture; 1234.5
+                // becomes "1234,50" under a Brazilian culture.
+                stcRegistro.VL_INV = this.vlrTotalEstoque.ToString("#,##0.00").Replace(".", "");
             }
             catch (Exception e)
             {

@@ -37,11 +37,11 @@ namespace Draberix.Arquivos
 
         public void setProgress(int oValue)
         {
+            // The value is stored even without a handler, so steps taken before one is attached
+            // still count.
+            value = oValue;
             if (reportProgress != null)
             {
-                // The value is stored only while a handler is attached, so steps taken without one
-                // are not counted.
-                value = oValue;
                 reportProgress(min, max, value);
             }
         }

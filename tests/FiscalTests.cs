@@ -1,0 +1,171 @@
+/*
+ * SINTEGRA e EFD: os dois trabalhos pelo caminho do Form1 (período, loja, pasta, botão), sobre um
+ * movimento de janeiro/2024 no solus, e as regras que os registros corrigidos seguem.
+ */
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Draberix.Arquivos;
+using Xunit;
+
+namespace Draberix.Arquivos.Tests
+{
+    public class FiscalTests
+    {
+        static readonly string[] tabelas = { "EMPRESA", "CDMUNICIPIOS", "CDCONTABILISTAS", "CDPRODUTOS", "CDALIQUOTA", "CDNCM", "CDUNIDADES",
+            "CDCLASSIFICACAO", "CDTRIBUTACAO", "NFENTRADA", "NFENTRADAITEM", "NFFAT", "NFFATITEM", "CDECFS", "PARAM_PDV", "ECFCUPOM",
+            "ECFREDUCAOZ", "ECFTOTALIZADOR", "VDAPDV", "VDAPDVITEM" };
+
+        /// <summary>
+        /// Movimento de janeiro/2024: uma nota de entrada (frete 10), uma de saída com 2 itens
+        /// (despesas 2+3+1), uma de consumidor com 2 itens iguais, e um ECF com reduções Z nos dias
+        /// 15 e 16; no dia 15 o cupom 102 não tem itens e vem entre os cupons 101 e 103.
+        /// </summary>
+        static void semeia()
+        {
+            Banco.Solus(tabelas.Select(t => "DELETE FROM " + t).ToArray());
+            Banco.Solus(
+                "INSERT INTO EMPRESA VALUES (1, '11.222.333/0001-81', '110.042.490.114', '9876', 'EMPRESA EXEMPLO LTDA', 'EXEMPLO', 'SAO PAULO', 'SP', '(11) 3333-4444', '(11) 3333-4445', 'RUA A', '100', 'SALA 1', 'CENTRO', '01234-567', 'JOSE')",
+                "INSERT INTO CDMUNICIPIOS VALUES (3550308, 'SAO PAULO')",
+                "INSERT INTO CDCONTABILISTAS VALUES (7, 'MARIA CONTADORA', '123.456.789-09', 'SP123456', '', '01234-567', 'RUA B', '20', '', 'CENTRO', '1133335555', '', 'maria@exemplo.com', 'SAO PAULO')",
+                "INSERT INTO CDPRODUTOS VALUES ('7891000000011', 'ARROZ 5KG', 'UN', 1, 1, 100, 12.5, 50, '1006', 'N', 'N', 'N'), ('7891000000028', 'FEIJAO 1KG', 'UN', 1, 1, 20, 5, 8, '1006', 'N', 'N', 'N')",
+                "INSERT INTO CDALIQUOTA VALUES (1, 18)", "INSERT INTO CDNCM VALUES (1, '10063021')", "INSERT INTO CDUNIDADES VALUES ('UN', 'UNIDADE')",
+                "INSERT INTO CDCLASSIFICACAO VALUES ('1006', 0)", "INSERT INTO CDTRIBUTACAO VALUES ('000', 0)",
+                "INSERT INTO NFENTRADA VALUES (1, 101, '2024-01-05', '44.555.666/0001-77', '111222333444', 'SP', '01', '1', 10, 0, 0)",
+                "INSERT INTO NFENTRADAITEM VALUES (1, 1102, 18, 500, 90, 500, 0, 0, 0, 0, 0, 0, '000', '7891000000011', 10, 50, 0, '10063021', 'ARROZ 5KG', 'UN')",
+                "INSERT INTO NFFAT VALUES (1, 201, '2024-01-10', '2024-01-10 10:00', '55.666.777/0001-88', '', '222333444555', '', 'SP', '01', '1', '', 'N', 2, 3, 1, 0, 58, 58, 10.44)," +
+                " (2, 301, '2024-01-12', '2024-01-12 11:00', '', '123.456.789-09', '', '', 'SP', '02', '1', '', 'S', 0, 0, 0, 0, 1200, 1200, 900)",
+                "INSERT INTO NFFATITEM VALUES (1, 5102, 18, 50, 9, 50, 0, 0, 0, '000', '7891000000011', 1, 50, 0, 0, '10063021', 'ARROZ 5KG', 'UN')," +
+                " (1, 5102, 18, 8, 1.44, 8, 0, 0, 0, '000', '7891000000028', 1, 8, 0, 0, '07133399', 'FEIJAO 1KG', 'UN')," +
+                " (2, 5102, 18, 600, 108, 600, 0, 0, 0, '000', '7891000000011', 12, 50, 0, 0, '10063021', 'ARROZ 5KG', 'UN')," +
+                " (2, 5102, 18, 600, 108, 600, 0, 0, 0, '000', '7891000000011', 12, 50, 0, 0, '10063021', 'ARROZ 5KG', 'UN')",
+                "INSERT INTO CDECFS VALUES (1, 1, 'BE0101', 'MP-4000')", "INSERT INTO PARAM_PDV VALUES (1, 1)",
+                "INSERT INTO ECFCUPOM VALUES (10, 1, NULL, '2024-01-15', '2024-01-15', 'RZ', 105, 15), (11, 1, NULL, '2024-01-16', '2024-01-16', 'RZ', 110, 16)," +
+                " (20, 1, 1001, '2024-01-15', '2024-01-15', 'RV', 101, 0), (21, 1, 1002, '2024-01-15', '2024-01-15', 'RV', 102, 0)," +
+                " (22, 1, 1003, '2024-01-15', '2024-01-15', 'RV', 103, 0), (23, 1, 1004, '2024-01-16', '2024-01-16', 'RV', 106, 0)",
+                "INSERT INTO ECFREDUCAOZ VALUES (1, 10, 1, 1508, 123456.78), (2, 11, 1, 8, 123464.78)",
+                "INSERT INTO ECFTOTALIZADOR VALUES (1, '01T1800', 'T', 1508, 1, 'ICMS 18'), (2, '01T1800', 'T', 8, 1, 'ICMS 18')",
+                "INSERT INTO VDAPDV VALUES (1001, 'N', 1500, '', ''), (1002, 'N', 0, '', ''), (1003, 'N', 8, '', ''), (1004, 'N', 8, '', '')",
+                "INSERT INTO VDAPDVITEM VALUES (1001, 1, '7891000000011', 'ARROZ 5KG', 'UN', 30, 1500, 1500, 18, 270, 'T', 'N', 0, '10063021', '000', '2024-01-15')," +
+                " (1003, 1, '7891000000028', 'FEIJAO 1KG', 'UN', 1, 8, 8, 18, 1.44, 'T', 'N', 0, '07133399', '000', '2024-01-15')," +
+                " (1004, 1, '7891000000028', 'FEIJAO 1KG', 'UN', 1, 8, 8, 18, 1.44, 'T', 'N', 0, '07133399', '000', '2024-01-16')");
+        }
+
+        /// <summary>
+        /// Abre o Form1, dá o período, a loja e uma pasta nova, clica o botão da aba e devolve as
+        /// linhas do arquivo que o log diz ter sido gravado.
+        /// </summary>
+        static string[] geraPeloForm1(bool efd)
+        {
+            using (Form1 form = Banco.AbreForm1())
+            {
+                semeia();
+                string pasta = Path.Combine(Path.GetTempPath(), "fiscal-" + Guid.NewGuid().ToString("N"));
+                form.dtpDataDe.Value = new DateTime(2024, 1, 1);
+                form.dtpDataAte.Value = new DateTime(2024, 1, 31);
+                form.nudLoja.Value = 1;
+                form.txtPasta.Text = pasta;
+                form.nudContabilista.Value = 7;
+                form.chkInventario.Checked = true;
+                form.tabPartes.SelectedTab = efd ? form.tabEFD : form.tabSintegra;
+                form.Show();
+                (efd ? form.btnGerarEFD : form.button1).PerformClick();
+
+                string arquivo = Directory.GetFiles(pasta).Single();
+                Assert.Contains((efd ? "EFD: arquivo " : "SINTEGRA: arquivo ") + arquivo + " gravado, gerado sem falhas.", form.txtLog.Text);
+                return File.ReadAllLines(arquivo, Encoding.GetEncoding("ISO-8859-1"));
+            }
+        }
+
+        static string[] linhas(string[] arquivo, string inicio)
+        {
+            return arquivo.Where(l => l.StartsWith(inicio)).ToArray();
+        }
+
+        [Fact]
+        public void SintegraPeloForm1TemRegistros10A90DeLargura126ETotaisCertos()
+        {
+            string[] arquivo = geraPeloForm1(false);
+
+            Assert.StartsWith("1011222333000181", arquivo.First());
+            Assert.StartsWith("90", arquivo.Last());
+            Assert.All(arquivo, l => Assert.Equal(126, l.Length));
+            string totais = string.Concat(linhas(arquivo, "90").Select(l => l.Substring(30, 95)));
+            foreach (string tipo in new[] { "50", "51", "53", "54", "60", "61", "75" })
+                Assert.Contains(tipo + linhas(arquivo, tipo).Length.ToString("00000000"), totais);
+            Assert.Contains("99" + arquivo.Length.ToString("00000000"), totais);
+            Assert.Equal(linhas(arquivo, "90").Length.ToString(), arquivo.Last().Substring(125));
+        }
+
+        [Fact]
+        public void EfdPeloForm1ComecaEm0000ETerminaNo9999ComOTotalDeLinhas()
+        {
+            string[] arquivo = geraPeloForm1(true);
+
+            Assert.StartsWith("|0000|004|0|01012024|31012024|EMPRESA EXEMPLO LTDA|11222333000181|", arquivo.First());
+            Assert.Equal("|9999|" + arquivo.Length + "|", arquivo.Last());
+        }
+
+        [Fact]
+        public void SintegraR75R54ER53SaemCertos()
+        {
+            string[] arquivo = geraPeloForm1(false);
+
+            // R75: base da ST = preço 50 + 18 % = 59,00.
+            Assert.EndsWith("0000000005900", linhas(arquivo, "75").Single(l => l.Substring(18, 13) == "7891000000011"));
+            // R54: a primeira nota (entrada 101) tem a linha 991 do frete, e o CNPJ vem sem máscara.
+            Assert.Single(linhas(arquivo, "5444555666000177011  000101"), l => l.Substring(34, 3) == "991");
+            // R53: despesas da nota de saída de 2 itens = 2 + 3 + 1, uma vez só.
+            Assert.Equal("0000000000600", linhas(arquivo, "5355666777000188").Single().Substring(82, 13));
+        }
+
+        [Fact]
+        public void SintegraLevaOErroDoR60AoArquivo()
+        {
+            using (Banco.AbreForm1())
+                semeia();
+            Banco.Solus("RENAME TABLE ECFREDUCAOZ TO ECFREDUCAOZ_FORA");
+            try
+            {
+                var registros = new stcRegSintegra { R60M = true };
+                var sintegra = new SINTEGRA(Global.db, Global.log);
+                Assert.False(sintegra.gerarArquivo(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), registros));
+                Assert.Contains("Houve uma falha ao gerar o registro 60.", sintegra.getArquivo());
+            }
+            finally
+            {
+                Banco.Solus("RENAME TABLE ECFREDUCAOZ_FORA TO ECFREDUCAOZ");
+            }
+        }
+
+        [Fact]
+        public void EfdCuponsItensEResumosSaemUmaVezSemSeparadorDeMilhar()
+        {
+            string[] arquivo = geraPeloForm1(true);
+
+            // C460/C470: uma vez cada cupom, sob a redução Z do seu dia, cada um com os seus itens.
+            string cupons = string.Join("\n", arquivo.Where(l => l.StartsWith("|C460|") || l.StartsWith("|C470|")).Select(l => l.Split('|')[l.StartsWith("|C460|") ? 4 : 2]));
+            Assert.Equal("101\n7891000000011\n102\n103\n7891000000028\n106\n7891000000028", cupons);
+            Assert.Equal(2, linhas(arquivo, "|C490|").Length);
+            // C390: os dois itens iguais da nota de consumidor somados numa linha.
+            Assert.Equal("|C390|000|5102|18,00|1200,00|1200,00|216,00|0,00||", linhas(arquivo, "|C390|").Single());
+            // Nenhum valor com separador de milhar (C405 GT 123456,78, C460 1500,00 ...).
+            Assert.Contains("|C405|15012024|1|15|105|123456,78|1508,00|", arquivo);
+            Assert.DoesNotContain(arquivo, l => Regex.IsMatch(l, @"\|[\d.]*\d\.\d{3}(,\d*)?\|"));
+        }
+
+        [Fact]
+        public void ProgressoGuardaOsPassosDadosAntesDoOuvinte()
+        {
+            var progresso = new bsProgress { Max = 3 };
+            progresso.setProgress();
+            progresso.setProgress();
+            int visto = 0;
+            progresso.reportProgress += (min, max, valor) => visto = valor;
+            progresso.setProgress();
+            Assert.Equal(3, visto);
+        }
+    }
+}
