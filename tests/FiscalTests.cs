@@ -115,7 +115,7 @@ namespace Draberix.Arquivos.Tests
 
             // R75: base da ST = preço 50 + 18 % = 59,00.
             Assert.EndsWith("0000000005900", linhas(arquivo, "75").Single(l => l.Substring(18, 13) == "7891000000011"));
-            // R54: a primeira nota (entrada 101) tem a linha 991 do frete, e o CNPJ vem sem máscara.
+            // R54: a primeira nota do conjunto (entrada 101) também tem a linha 991 do frete.
             Assert.Single(linhas(arquivo, "5444555666000177011  000101"), l => l.Substring(34, 3) == "991");
             // R53: despesas da nota de saída de 2 itens = 2 + 3 + 1, uma vez só.
             Assert.Equal("0000000000600", linhas(arquivo, "5355666777000188").Single().Substring(82, 13));
