@@ -94,7 +94,7 @@ namespace Draberix.Arquivos
             if (arquivo == null)
                 escreveLog(trabalho + ": nenhum arquivo gravado na pasta \"" + txtPasta.Text + "\".");
             else
-                escreveLog(trabalho + ": arquivo " + arquivo + " gravado, " + (gerou ? "gerado sem falhas." : "gerado com falhas (veja as mensagens acima)."));
+                escreveLog(trabalho + (gerou ? " gerado sem falhas" : " gerado com falhas (veja as mensagens acima)") + "; arquivo gravado: " + arquivo);
         }
 
         #endregion

@@ -74,7 +74,7 @@ namespace Draberix.Arquivos.Tests
                 (efd ? form.btnGerarEFD : form.button1).PerformClick();
 
                 string arquivo = Directory.GetFiles(pasta).Single();
-                Assert.Contains((efd ? "EFD: arquivo " : "SINTEGRA: arquivo ") + arquivo + " gravado, gerado sem falhas.", form.txtLog.Text);
+                Assert.Contains((efd ? "EFD" : "SINTEGRA") + " gerado sem falhas; arquivo gravado: " + arquivo, form.txtLog.Text);
                 return File.ReadAllLines(arquivo, Encoding.GetEncoding("ISO-8859-1"));
             }
         }
