@@ -34,6 +34,8 @@ for banco in solus rms pws; do
   client -e "DROP DATABASE IF EXISTS $banco; CREATE DATABASE $banco CHARACTER SET utf8mb4;"
   client "$banco" < "$here/$banco.sql"
 done
+# As tabelas do RMS também no solus: o espelho que a exportação para o RMS grava ("Gravar espelho").
+client solus < "$here/rms.sql"
 client -e "CREATE USER IF NOT EXISTS 'draberix'@'127.0.0.1' IDENTIFIED BY 'draberix';
            CREATE USER IF NOT EXISTS 'draberix'@'localhost' IDENTIFIED BY 'draberix';
            GRANT ALL ON *.* TO 'draberix'@'127.0.0.1'; GRANT ALL ON *.* TO 'draberix'@'localhost';"
