@@ -239,7 +239,7 @@ namespace Draberix.Arquivos
                         fornecedores.Add(new RMS.CDFORNECEDOR { CODFORN = codForn, RAZAOSOCIAL = nomeForn, FANTASIA = nomeForn, INATIVO = "N" });
                     }
 
-                    // oferta do RMS: início e fim AAAAMMDD e o preço da oferta
+                    // oferta do RMS: início e fim AAAMMDD e o preço da oferta
                     DateTime ofertaIni = rms.converteDataAAAMMDD(ConvertValue.ToString(linha["PDV_OFERTA_INI"]));
                     DateTime ofertaFim = rms.converteDataAAAMMDD(ConvertValue.ToString(linha["PDV_OFERTA_FIM"]));
                     decimal precoOferta = ConvertValue.ToDecimal(linha["PDV_OFERTA_PRECO"]);
