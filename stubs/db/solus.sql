@@ -79,6 +79,7 @@ CREATE TABLE VDAFORMAPGTO (
   CODFORMA INT,
   VLRFORMAPGTO DECIMAL(15,2) NULL
 );
+-- CARTAO = 'S': forma de cartão, que vai para os documentos do cofre (AG2VZBIN).
 CREATE TABLE CDFORMAPGTO (
   CODFORMA INT NOT NULL PRIMARY KEY,
   DESCRICAO VARCHAR(30),
@@ -237,8 +238,6 @@ CREATE TABLE VDAPDVITEM (
   DTEMISSAO DATE
 );
 
--- CARTAO = 'S': forma de cartão, que vai para os documentos do cofre (AG2VZBIN).
-
 CREATE TABLE CDMAPARESUMO (
   PDV INT NULL,
   DTMAPA DATE NULL,
@@ -252,8 +251,6 @@ CREATE TABLE CDMAPARESUMO (
   TOTDESC DECIMAL(15,2) NULL,
   TOTLIQ DECIMAL(15,2) NULL
 );
-
--- Só as colunas que a exportação lê; a importação do RMS grava o cadastro inteiro.
 
 CREATE TABLE LANC_CHEQUES (
   IDLANCFIN INT NULL,
