@@ -85,6 +85,22 @@ namespace Draberix.Arquivos.Tests
         }
 
         [Fact]
+        public void SegundaImportacaoNaoDuplicaGrupoDeMesmoNumeroEmDuasSecoes()
+        {
+            using (Form1 form = Banco.AbreForm1())
+            {
+                Prepara(form, colunasPD + "(1, '7891000100103', 10, 5, 3, 4, 0, NULL, 'A', 'A', 'S5', 'G5', 'SG5', 'UN', 1, 1.00, 2.00, NULL, NULL, NULL, 20, 18, 0, 'T', '1240101', 1), "
+                                        + "(1, '7891000100110', 20, 6, 3, 4, 0, NULL, 'B', 'B', 'S6', 'G6', 'SG6', 'UN', 1, 1.00, 2.00, NULL, NULL, NULL, 20, 18, 0, 'T', '1240101', 1)");
+
+                Importa(form);
+                Importa(form);
+
+                Assert.Equal("5 G5,6 G6", Valor("SELECT GROUP_CONCAT(CONCAT_WS(' ', CODGENERO, GRUPO) ORDER BY CODGENERO) FROM CDGRUPOS WHERE CODGRUPO = 3"));
+                Assert.Equal("5 SG5,6 SG6", Valor("SELECT GROUP_CONCAT(CONCAT_WS(' ', CODGENERO, DESCRICAO) ORDER BY CODGENERO) FROM CDSUBGRUPOS WHERE CODSUBGRUPO = 4"));
+            }
+        }
+
+        [Fact]
         public void ProdutoSemEANNaoEntraNoSolusEFicaNoLog()
         {
             using (Form1 form = Banco.AbreForm1())

@@ -1,7 +1,7 @@
 /*
  * RMS exportação: o botão "Exportar para o RMS" do Form1 leva um dia semeado no solus (uma venda
- * com dois itens, dois pagamentos e troco, uma sangria, abertura e fechamento do caixa, a redução
- * Z e o fechamento do operador) para as tabelas do RMS.
+ * com dois itens, dois pagamentos e troco, outra venda em dinheiro, uma sangria, abertura e
+ * fechamento do caixa, a redução Z e o fechamento do operador) para as tabelas do RMS.
  */
 using System;
 using System.Linq;
@@ -28,11 +28,12 @@ namespace Draberix.Arquivos.Tests
                 + " (1, 2, 99, NULL, '2024-03-15', '08:00:00', 7, 0, NULL, 'N', 101, '2024-03-15', 0),"
                 + " (2, 2, 100, 5, '2024-03-15', '09:30:15', 7, 25.00, '529.982.247-25', 'N', 100, '2024-03-15', 5.00),"
                 + " (3, 2, 101, NULL, '2024-03-15', '10:00:00', 7, 50.00, NULL, 'N', 102, '2024-03-15', 0),"
+                + " (5, 2, 103, NULL, '2024-03-15', '11:00:00', 7, 15.00, NULL, 'N', 100, '2024-03-15', 0),"
                 + " (4, 2, 102, NULL, '2024-03-15', '18:00:00', 7, 0, NULL, 'N', 104, '2024-03-15', 0)",
                 "INSERT INTO VDAPDVITEM (IDVDAPDV, CODBARRA, QTDE, PRECOVENDA, TOTALITEM, CANCELADO, PERCICMS, CODPROD, DESCRALIQ, DTMOVTO) VALUES"
                 + " (2, '7891000100103', 2, 10.00, 20.00, 'N', 18.00, 10, 'T1', '2024-03-15'),"
                 + " (2, '7891000200201', 1, 5.00, 5.00, 'N', 18.00, 11, 'T1', '2024-03-15')",
-                "INSERT INTO VDAFORMAPGTO (IDVDAPDV, CODFORMA, VLRFORMAPGTO) VALUES (2, 1, 20.00), (2, 3, 10.00), (3, 1, 50.00)",
+                "INSERT INTO VDAFORMAPGTO (IDVDAPDV, CODFORMA, VLRFORMAPGTO) VALUES (2, 1, 20.00), (5, 1, 15.00), (2, 3, 10.00), (3, 1, 50.00)",
                 "INSERT INTO CDMAPARESUMO (PDV, DTMAPA, NRREDUC, COOINICIAL, COOFINAL, GTINICIAL, GTTOTAL, TOTBRUTO, TOTCANCEL, TOTDESC, TOTLIQ)"
                 + " VALUES (2, '2024-03-15', 12, 99, 102, 1000.00, 1025.00, 25.00, 0, 0, 25.00)",
                 "INSERT INTO FECHAMENTOCAIXA (IDFECHAMENTO, PDV, CODOPER, DTMOVTO) VALUES (1, 2, 7, '2024-03-15')",
@@ -54,7 +55,7 @@ namespace Draberix.Arquivos.Tests
         {
             using (Form1 form = abreComODia())
             {
-                const string esperado = "AG1PDVRC=1 AG1PDVTB=1 CAPCUPOM=1 DETCUPOM=2 DETCUPOMP1=2 DETCUPOMT1=1 AG2VSANG=1 AG1VIOPE=2 AG2VZBIN=1 AG1PDVOP=2";
+                const string esperado = "AG1PDVRC=1 AG1PDVTB=1 CAPCUPOM=2 DETCUPOM=2 DETCUPOMP1=3 DETCUPOMT1=2 AG2VSANG=1 AG1VIOPE=2 AG2VZBIN=1 AG1PDVOP=2";
                 form.btnExportarRMS.PerformClick();
                 Assert.Equal(esperado, linhas(form.dbRMS));
 
@@ -75,10 +76,11 @@ namespace Draberix.Arquivos.Tests
             {
                 form.btnExportarRMS.PerformClick();
                 var rms = form.dbRMS;
-                Assert.Equal("1240315 1240315 93015 52998224725 F", rms.SQL("SELECT CONCAT_WS(' ', CAP_DATA, CAP_DATA_TRANSACAO, CAP_HORA_TRANSACAO, CAP_CNPJ_CPF, CAP_FIS_JUR) FROM CAPCUPOM").ToString());
+                Assert.Equal("1240315 1240315 93015 52998224725 F", rms.SQL("SELECT CONCAT_WS(' ', CAP_DATA, CAP_DATA_TRANSACAO, CAP_HORA_TRANSACAO, CAP_CNPJ_CPF, CAP_FIS_JUR) FROM CAPCUPOM WHERE CAP_NR_CUPOM = 100").ToString());
                 Assert.Equal("7891000100103,7891000200201", rms.SQL("SELECT GROUP_CONCAT(DET_EAN ORDER BY DET_EAN) FROM DETCUPOM").ToString());
-                Assert.Equal("1 1 5.00", rms.SQL("SELECT CONCAT_WS(' ', COUNT(*), MAX(DETT_SEQ), SUM(DETT_VLR_TROCO)) FROM DETCUPOMT1").ToString());
-                Assert.Equal("3 1240315 2 7 1 20.00|3 1240315 2 7 3 10.00", rms.SQL("SELECT GROUP_CONCAT(CONCAT_WS(' ', IOPE_LOJA, IOPE_DATA, IOPE_CAIXA, IOPE_OPERADOR, IOPE_FINALIZADORA, IOPE_VENDA) ORDER BY IOPE_FINALIZADORA SEPARATOR '|') FROM AG1VIOPE").ToString());
+                Assert.Equal("2 1 5.00", rms.SQL("SELECT CONCAT_WS(' ', COUNT(*), MAX(DETT_SEQ), SUM(DETT_VLR_TROCO)) FROM DETCUPOMT1").ToString());
+                Assert.Equal("3 1240315 2 7 1 35.00 5.00|3 1240315 2 7 3 10.00 0.00", rms.SQL("SELECT GROUP_CONCAT(CONCAT_WS(' ', IOPE_LOJA, IOPE_DATA, IOPE_CAIXA, IOPE_OPERADOR, IOPE_FINALIZADORA, IOPE_VENDA, IOPE_TROCO) ORDER BY IOPE_FINALIZADORA SEPARATOR '|') FROM AG1VIOPE").ToString());
+                Assert.Equal("1,2", rms.SQL("SELECT GROUP_CONCAT(DETP_SEQ ORDER BY DETP_SEQ) FROM DETCUPOMP1 WHERE DETP_NR_CUPOM = 100").ToString());
                 Assert.Equal("3 3 1 100", rms.SQL("SELECT CONCAT_WS(' ', ZBIN_LOJA, ZBIN_FINALIZA, ZBIN_PARCELA, ZBIN_DOCUMENTO) FROM AG2VZBIN").ToString());
                 Assert.Equal("1240315 100000", rms.SQL("SELECT CONCAT_WS(' ', SANG_DATA, SANG_HORA) FROM AG2VSANG").ToString());
                 Assert.Equal("1240315", rms.SQL("SELECT GROUP_CONCAT(DISTINCT PDVRC_DATA) FROM AG1PDVRC").ToString());

@@ -1445,7 +1445,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                 }
                 else
                 {
-                    ret = (this.sa.Update(" where CODGRUPO = " + Tab.CODGRUPO.ToString()));
+                    ret = (this.sa.Update(" where CODGENERO = " + Tab.CODGENERO.ToString() + " AND CODGRUPO = " + Tab.CODGRUPO.ToString()));
                 }
                 return ret;
             }
@@ -1490,7 +1490,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                 }
                 else
                 {
-                    ret = (this.sa.Update(" where CODSUBGRUPO = " + Tab.CODSUBGRUPO.ToString()));
+                    ret = (this.sa.Update(" where CODGENERO = " + Tab.CODGENERO.ToString() + " AND CODGRUPO = " + Tab.CODGRUPO.ToString() + " AND CODSUBGRUPO = " + Tab.CODSUBGRUPO.ToString()));
                 }
                 return ret;
             }

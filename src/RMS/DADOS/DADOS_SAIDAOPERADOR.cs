@@ -201,7 +201,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                             DateTime dsDtAbrir = listDsDtAbrirFecharCupom[x];
                             DateTime dsDtFechar = listDsDtAbrirFecharCupom[x + 1];
 
-                            sqlBuilder = " SELECT " + Global.dbu.QuotedStr(codLoja) + " AS IOPE_LOJA, " + ConvertValue.ToInt(dataYYYMMDD) + " AS IOPE_DATA, VDA.CODPDV AS IOPE_CAIXA, VDA.CODOPER AS IOPE_OPERADOR,  PGTO.CODFORMA AS IOPE_FINALIZADORA, SUM(PGTO.VLRFORMAPGTO) AS IOPE_VENDA, SUM(VDA.VLRTROCO) AS IOPE_TROCO " +
+                            sqlBuilder = " SELECT " + Global.dbu.QuotedStr(codLoja) + " AS IOPE_LOJA, " + ConvertValue.ToInt(dataYYYMMDD) + " AS IOPE_DATA, VDA.CODPDV AS IOPE_CAIXA, VDA.CODOPER AS IOPE_OPERADOR,  PGTO.CODFORMA AS IOPE_FINALIZADORA, SUM(PGTO.VLRFORMAPGTO) AS IOPE_VENDA, SUM(CASE WHEN PGTO.CODFORMA = 1 THEN VDA.VLRTROCO ELSE 0 END) AS IOPE_TROCO " +
                                             " FROM VDAPDV VDA " +
                                             " LEFT OUTER JOIN VDAFORMAPGTO PGTO " +
                                             " ON VDA.IDVDAPDV = PGTO.IDVDAPDV " +

@@ -119,7 +119,8 @@ namespace Draberix.Arquivos.RMS.DADOS
                        " ON PGTO.CODFORMA = FORMA.CODFORMA  " +
                      " WHERE  " +
                         " VDA.DTMOVTO =  " + sData + " AND  " +
-                        " VDA.CODMOVIMENTO = 100 ";
+                        " VDA.CODMOVIMENTO = 100 " +
+                     " ORDER BY VDA.IDVDAPDV ASC";
         myData = Global.db.AsDataset(SQL);
 
         // Verifica se os pagametno na forma do em cheque, para incluir dados adicionais do cheque
