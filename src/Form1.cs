@@ -132,7 +132,7 @@ namespace Draberix.Arquivos
 
             System.Data.DataTable tbEmpresa = PWS.Solus.SolusSQL.Consulta(Global.db,
                 "SELECT E.RAZAOSOCIAL, E.FANTASIA, E.CNPJ, E.IE, E.IM, E.ENDERECO, E.NRCASA, E.COMPLEMENTO, E.BAIRRO, E.CEP, E.FONE, E.EMAIL,"
-                + " M.COD_IBGE AS CODIBGE_MUNICIPIO FROM EMPRESA E LEFT OUTER JOIN CDMUNICIPIOS M ON M.DESCRICAO = E.CIDADE WHERE E.CODLOJA = @p0", codLoja);
+                + " (SELECT COD_IBGE FROM CDMUNICIPIOS WHERE DESCRICAO = E.CIDADE LIMIT 1) AS CODIBGE_MUNICIPIO FROM EMPRESA E WHERE E.CODLOJA = @p0", codLoja);
             if (tbEmpresa.Rows.Count == 0)
             {
                 escreveLog("A loja " + codLoja + " não está na tabela EMPRESA do Solus: nada foi exportado");
@@ -151,7 +151,7 @@ namespace Draberix.Arquivos
 
             System.Data.DataTable tbFavorecidos = PWS.Solus.SolusSQL.Consulta(Global.db,
                 "SELECT C.RAZAOSOCIAL, C.FANTASIA, C.CNPJ, C.IE, C.ENDERECO, C.NRCASA, C.COMPLEMENTO, C.BAIRRO, C.CEP, C.FONE, C.EMAIL,"
-                + " M.COD_IBGE AS CODIBGE_MUNICIPIO FROM CDCLIENTES C LEFT OUTER JOIN CDMUNICIPIOS M ON M.DESCRICAO = C.CIDADE ORDER BY C.CODCLI");
+                + " (SELECT COD_IBGE FROM CDMUNICIPIOS WHERE DESCRICAO = C.CIDADE LIMIT 1) AS CODIBGE_MUNICIPIO FROM CDCLIENTES C ORDER BY C.CODCLI");
             System.Collections.Generic.List<PWS.dadosFAVORECIDO> lstFavorecidos = new System.Collections.Generic.List<PWS.dadosFAVORECIDO>();
             new PWS.DADOS.DADOS_FAVORECIDOS(dbPWS, idEmpresa).GravarDadosFavorecidos(tbFavorecidos, ref erros, ref lstFavorecidos);
             errosTotal += erros;
