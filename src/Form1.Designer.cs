@@ -318,7 +318,7 @@ namespace Draberix.Arquivos
             this.lblExportarPWS.Location = new System.Drawing.Point(12, 15);
             this.lblExportarPWS.Name = "lblExportarPWS";
             this.lblExportarPWS.Size = new System.Drawing.Size(600, 30);
-            this.lblExportarPWS.Text = "Exporta para o banco PWS a empresa da loja, os clientes (favorecidos) e os gêneros (categorias) do Solus.";
+            this.lblExportarPWS.Text = "Exporta para o banco PWS a empresa da loja, os clientes (favorecidos), os gêneros (categorias), os produtos e as vendas do período (pedidos, com os seus produtos e parcelas) do Solus.";
             // 
             // btnExportarPWS
             // 

@@ -120,8 +120,9 @@ namespace Draberix.Arquivos
 
         #region PWS
         /// <summary>
-        /// Exporta para o banco PWS a empresa da loja, os clientes (favorecidos) e os gêneros
-        /// (categorias) do Solus, nesta ordem: as outras tabelas levam o id da empresa.
+        /// Exporta para o banco PWS a empresa da loja, os clientes (favorecidos), os gêneros
+        /// (categorias), os produtos e as vendas do período (pedidos, com os seus produtos e
+        /// parcelas) do Solus, nesta ordem: as outras tabelas levam o id da empresa.
         /// </summary>
         private void btnExportarPWS_Click(object sender, EventArgs e)
         {
@@ -159,6 +160,34 @@ namespace Draberix.Arquivos
             System.Data.DataTable tbGeneros = PWS.Solus.SolusSQL.Consulta(Global.db, "SELECT DESCRICAO FROM CDGENEROS ORDER BY CODGENERO");
             System.Collections.Generic.List<PWS.dadosCATEGORIA> lstCategorias = new System.Collections.Generic.List<PWS.dadosCATEGORIA>();
             new PWS.DADOS.DADOS_CATEGORIAS(dbPWS, idEmpresa).GravarDadosCategorias(tbGeneros, ref erros, ref lstCategorias);
+            errosTotal += erros;
+
+            System.Data.DataTable tbProdutos = PWS.Solus.SolusSQL.Consulta(Global.db,
+                "SELECT CODBARRA, DESCRICAO, CODGENERO, IDNCM, UNIDADE, PRECOCUSTO, PRECOVEND, OBS, ESTOATU FROM CDPRODUTOS ORDER BY CODPROD");
+            System.Collections.Generic.List<PWS.dadosPRODUTO> lstProdutos = new System.Collections.Generic.List<PWS.dadosPRODUTO>();
+            new PWS.DADOS.DADOS_PRODUTOS(dbPWS, idEmpresa).GravarDadosProdutos(tbProdutos, ref erros, ref lstProdutos);
+            errosTotal += erros;
+
+            // Vendas do período não canceladas (@p0 a @p1) e as suas parcelas no financeiro, como bsVDAFORMAPGTO as acha
+            string venda = " V.CODMOVIMENTO = 100 AND IFNULL(V.CANCELADO, 'N') <> 'S' AND V.DTMOVTO BETWEEN @p0 AND @p1";
+            string parcela = " F.IDLANCTELAS = 'C' AND F.TIPOTRANS = 'C' AND F.IDREF = V.IDVDAPDV AND F.CODFORMA IN (SELECT CODFORMA FROM VDAFORMAPGTO WHERE IDVDAPDV = V.IDVDAPDV)";
+            DateTime de = dtpDataDe.Value.Date, ate = dtpDataAte.Value.Date;
+            System.Data.DataTable tbVendas = PWS.Solus.SolusSQL.Consulta(Global.db, "SELECT V.IDVDAPDV, V.COO, V.CODPDV, V.DTMOVTO, V.CODCLI, V.VLRTOTAL, V.VLRDESC,"
+                + " IFNULL((SELECT MAX(F.DTVENCTO) FROM LANC_FIN F WHERE" + parcela + "), V.DTMOVTO) AS DTPREVISTA FROM VDAPDV V WHERE" + venda + " ORDER BY V.IDVDAPDV", de, ate);
+            System.Collections.Generic.List<PWS.dadosPEDIDO> lstPedidos = new System.Collections.Generic.List<PWS.dadosPEDIDO>();
+            PWS.DADOS.DADOS_PEDIDOS pedidos = new PWS.DADOS.DADOS_PEDIDOS(dbPWS, idEmpresa);
+            pedidos.GravarDadosPedidos(tbVendas, ref erros, ref lstPedidos);
+            errosTotal += erros;
+
+            System.Data.DataTable tbItens = PWS.Solus.SolusSQL.Consulta(Global.db, "SELECT V.COO, V.CODPDV, V.DTMOVTO, I.CODBARRA, SUM(I.QTDE) AS QTDE,"
+                + " SUM(I.TOTALITEM) / SUM(I.QTDE) AS VLRUNIT, SUM(I.VLRIPI) AS VLRIPI, SUM(I.VLRDESC) AS VLRDESC FROM VDAPDV V INNER JOIN VDAPDVITEM I ON I.IDVDAPDV = V.IDVDAPDV"
+                + " WHERE IFNULL(I.CANCELADO, 'N') <> 'S' AND" + venda + " GROUP BY V.IDVDAPDV, I.CODBARRA ORDER BY V.IDVDAPDV, I.CODBARRA", de, ate);
+            pedidos.GravarDadosPedidosProdutos(tbItens, ref erros, lstPedidos);
+            errosTotal += erros;
+
+            System.Data.DataTable tbParcelas = PWS.Solus.SolusSQL.Consulta(Global.db, "SELECT V.COO, V.CODPDV, V.DTMOVTO, F.DTVENCTO, F.VLRPARCELA"
+                + " FROM VDAPDV V INNER JOIN LANC_FIN F ON" + parcela + " WHERE" + venda + " ORDER BY V.IDVDAPDV, F.NRSEQPARC", de, ate);
+            pedidos.GravarDadosPedidosParcelas(tbParcelas, ref erros, lstPedidos);
             errosTotal += erros;
 
             escreveLog("Exportação para o PWS concluída (empresa " + idEmpresa + " no banco " + dbPWS.Database + "): "

@@ -63,6 +63,56 @@ namespace Draberix.Arquivos.Tests
         }
 
         [Fact]
+        public void BotaoExportaProdutosEVendasDoPeriodoEUmaSegundaVezAtualiza()
+        {
+            using (Form1 form = Banco.AbreForm1())
+            {
+                Banco.Solus("DELETE FROM EMPRESA", "DELETE FROM CDCLIENTES", "DELETE FROM CDGENEROS", "DELETE FROM CDNCM", "DELETE FROM CDPRODUTOS", "DELETE FROM VDAPDV",
+                    "DELETE FROM VDAPDVITEM", "DELETE FROM VDAFORMAPGTO", "DELETE FROM CDFORMAPGTO", "DELETE FROM LANC_FIN",
+                    "INSERT INTO EMPRESA (CODLOJA, RAZAOSOCIAL, CNPJ) VALUES (7, 'MERCADO MODELO LTDA', '12.345.678/0001-90')",
+                    "INSERT INTO CDCLIENTES (CODCLI, RAZAOSOCIAL, CNPJ) VALUES (1, 'CLIENTE UM LTDA', '11.111.111/0001-11')",
+                    "INSERT INTO CDGENEROS (CODGENERO, DESCRICAO) VALUES (1, 'BEBIDAS')",
+                    "INSERT INTO CDNCM (IDNCM, CODNCM) VALUES (5, '22021000')",
+                    "INSERT INTO CDPRODUTOS (CODPROD, CODBARRA, DESCRICAO, CODGENERO, IDNCM, UNIDADE, PRECOCUSTO, PRECOVEND, ESTOATU) VALUES"
+                    + " (1, '7891000100103', 'REFRIGERANTE 2L', 1, 5, 'UN', 4.5, 7.99, 120), (2, '7891000200200', 'AGUA 500ML', 1, 5, 'UN', 0.8, 2.5, 48)",
+                    "INSERT INTO VDAPDV (IDVDAPDV, COO, CODPDV, DTMOVTO, CODCLI, VLRTOTAL, VLRDESC, CANCELADO, CODMOVIMENTO) VALUES"
+                    + " (1, 101, 2, '2024-03-05', 1, 23.47, 0.5, 'N', 100), (2, 102, 2, '2024-03-06', NULL, 5, 0, 'N', 100)",
+                    "INSERT INTO VDAPDVITEM (IDVDAPDV, CODBARRA, QTDE, TOTALITEM, VLRIPI, VLRDESC, CANCELADO) VALUES"
+                    + " (1, '7891000100103', 2, 15.98, 0.5, 0, 'N'), (1, '7891000100103', 1, 7.49, 0.25, 0.5, 'N'), (2, '7891000200200', 2, 5, 0, 0, 'N')",
+                    "INSERT INTO CDFORMAPGTO (CODFORMA, DESCRICAO) VALUES (1, 'DINHEIRO'), (3, 'CREDIARIO')",
+                    "INSERT INTO VDAFORMAPGTO (IDVDAPDV, CODFORMA) VALUES (1, 3), (2, 1)",
+                    "INSERT INTO LANC_FIN (IDLANCFIN, IDREF, NRSEQPARC, DTVENCTO, VLRPARCELA, IDLANCTELAS, TIPOTRANS, CODFORMA, STATUS) VALUES"
+                    + " (1, 1, 1, '2024-04-04', 11.74, 'C', 'C', 3, 'BT'), (2, 1, 2, '2024-05-04', 11.73, 'C', 'C', 3, 'AB')");
+                Pws(form, "DELETE FROM empresa", "DELETE FROM favorecidos", "DELETE FROM categorias", "DELETE FROM produtos", "DELETE FROM pedidos",
+                    "DELETE FROM pedidos_produtos", "DELETE FROM pedidos_parcelas");
+
+                form.Show();
+                form.tabPartes.SelectedTab = form.tabPWS;
+                form.nudLoja.Value = 7;
+                form.dtpDataDe.Value = new DateTime(2024, 3, 1);
+                form.dtpDataAte.Value = new DateTime(2024, 3, 31);
+                form.btnExportarPWS.PerformClick();
+                Banco.Solus("UPDATE CDPRODUTOS SET PRECOVEND = 8.49 WHERE CODPROD = 1", "UPDATE LANC_FIN SET STATUS = 'BT'");
+                form.btnExportarPWS.PerformClick();
+
+                Assert.Equal("2|2|2|2", Valor(form, "SELECT CONCAT_WS('|', (SELECT COUNT(*) FROM produtos), (SELECT COUNT(*) FROM pedidos),"
+                    + " (SELECT COUNT(*) FROM pedidos_produtos), (SELECT COUNT(*) FROM pedidos_parcelas))"));
+                Assert.Equal("7891000100103|REFRIGERANTE 2L|BEBIDAS|22021000|UN|4.50|8.49|120.000;7891000200200|AGUA 500ML|BEBIDAS|22021000|UN|0.80|2.50|48.000", Valor(form,
+                    "SELECT GROUP_CONCAT(CONCAT_WS('|', p.codigo, p.descricao, c.descricao, p.ncm, p.unidade, p.valor_custo, p.valor, p.estoque_atual) ORDER BY p.id SEPARATOR ';')"
+                    + " FROM produtos p LEFT JOIN categorias c ON c.id = p.id_categoria"));
+                Assert.Equal("101|2|2024-03-05|2024-05-04|23.47|0.50|CREDIARIO|B|CLIENTE UM LTDA;102|2|2024-03-06|2024-03-06|5.00|0.00|DINHEIRO|B|0", Valor(form,
+                    "SELECT GROUP_CONCAT(CONCAT_WS('|', p.numero, p.ordem, p.data, p.data_prevista, p.valor_total, p.valor_desconto, TRIM(p.forma_pagto), p.status,"
+                    + " IFNULL(f.razao, p.id_favorecido)) ORDER BY p.numero SEPARATOR ';') FROM pedidos p LEFT JOIN favorecidos f ON f.id = p.id_favorecido"));
+                Assert.Equal("101|7891000100103|3.000|7.823|0.75|0.50;102|7891000200200|2.000|2.500|0.00|0.00", Valor(form,
+                    "SELECT GROUP_CONCAT(CONCAT_WS('|', p.numero, r.codigo, i.quantidade, i.valor_unitario, i.valor_ipi, i.desconto) ORDER BY p.numero SEPARATOR ';')"
+                    + " FROM pedidos_produtos i JOIN pedidos p ON p.id = i.id_pedido JOIN produtos r ON r.id = i.id_produto"));
+                Assert.Equal("101|30|2024-04-04|11.74;101|60|2024-05-04|11.73", Valor(form,
+                    "SELECT GROUP_CONCAT(CONCAT_WS('|', p.numero, a.dias, a.data, a.valor_parcela) ORDER BY a.data SEPARATOR ';') FROM pedidos_parcelas a JOIN pedidos p ON p.id = a.id_pedido"));
+                Assert.Contains("Parcelas dos pedidos: 2 registro(s) gravado(s), 0 não processado(s)", form.txtLog.Text);
+            }
+        }
+
+        [Fact]
         public void IdDoFavorecidoPeloClienteSoComCnpj()
         {
             using (Form1 form = Banco.AbreForm1())

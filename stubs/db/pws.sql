@@ -1,8 +1,8 @@
 -- Stand-in do banco PWS: as tabelas chegam com a tarefa do PWS.
 
 -- PWS
--- Tabelas que a exportação para o PWS grava (src/PWS): empresa, favorecidos e categorias pelos
--- trabalhos de PWS/DADOS/dados.cs; pedidos, itens e parcelas pelas classes dadosPEDIDO*.
+-- Tabelas que a exportação para o PWS grava (src/PWS) pelos trabalhos de PWS/DADOS/dados.cs:
+-- empresa, favorecidos, categorias, produtos, e pedidos com os seus produtos e parcelas.
 CREATE TABLE empresa (
   id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   razao VARCHAR(100),
@@ -41,6 +41,19 @@ CREATE TABLE categorias (
   id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   id_empresa INT,
   descricao VARCHAR(100)
+);
+CREATE TABLE produtos (
+  id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  id_categoria INT,
+  codigo VARCHAR(20),
+  descricao VARCHAR(100),
+  tipo CHAR(1),
+  valor_custo DECIMAL(12,2),
+  valor DECIMAL(12,2),
+  unidade VARCHAR(6),
+  ncm INT,
+  observacoes VARCHAR(150),
+  estoque_atual DECIMAL(12,3)
 );
 CREATE TABLE pedidos (
   id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,

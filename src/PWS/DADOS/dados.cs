@@ -20,6 +20,39 @@ namespace Draberix.Arquivos.PWS.DADOS
         }
     }
 
+    /// <summary>
+    /// Etapa da exportação como as de empresa, favorecidos e categorias: mostra o cabeçalho, grava cada
+    /// linha (grava devolve a falha, ou null se gravou), mostra o andamento e devolve os não processados
+    /// </summary>
+    static class Etapa
+    {
+        public static int Gravar(string titulo, DataTable tb, Func<DataRow, string> grava)
+        {
+            int countErros = 0;
+            try
+            {
+                if ((tb == null) || (tb.Rows.Count <= 0)) return 0;
+                PWS.MostrarCabecalhoProcesso("     " + titulo, tb.Rows.Count);
+                StringBuilder sbErros = new StringBuilder();
+                int _sqlRegra = 0;
+                foreach (DataRow linha in tb.Rows)
+                {
+                    string erro = grava(linha);
+                    if (erro == null) _sqlRegra++; else countErros++;
+                    PWS.MostrarRegistroAtual(true, _sqlRegra, sbErros.Clear().Append(erro));
+                }
+                PWS.MostrarRegistrosNaoProcessados(countErros);
+            }
+            catch (Exception ex)
+            {
+                string _aviso = "Processo de gravação de " + titulo.ToLower() + " abortado pelo sistema!";
+                Global.log.Save(_aviso + " Src: " + ex.Source, ex);
+                PWS.SetaProgressoTotal(-1, -1, true, "\n" + _aviso, -1);
+            }
+            return countErros;
+        }
+    }
+
     class DADOS_FAVORECIDOS
     {
         private static DatabaseConnection DataBasePWS;
@@ -499,6 +532,169 @@ namespace Draberix.Arquivos.PWS.DADOS
                 Global.log.Save(_aviso + " Src: " + ex.Source, ex);
                 PWS.SetaProgressoTotal(-1, -1, true, "\n" + _aviso, -1);
             }
+        }
+    }
+
+    class DADOS_PRODUTOS
+    {
+        private static DatabaseConnection DataBasePWS;
+        private int id_empresa;
+
+        public DADOS_PRODUTOS(DatabaseConnection aDatabasePWS, int idEmpresa)
+        {
+            DataBasePWS = aDatabasePWS;
+            id_empresa = idEmpresa;
+        }
+
+        public List<dadosPRODUTO> getProdutos()
+        {
+            List<dadosPRODUTO> lst = new List<dadosPRODUTO>();
+            try
+            {
+                foreach (DataRow r in DataBasePWS.AsDataset("SELECT `id`, `codigo` FROM `" + DataBasePWS.Conn.Database + "`.`produtos`").Tables[0].Rows)
+                    lst.Add(new dadosPRODUTO { id = ConvertValue.ToInt(r["id"]), codigo = ConvertValue.ToString(r["codigo"]) });
+            }
+            catch (Exception ex)
+            {
+                Global.log.Save("Erro ao recuperar os produtos existentes no banco de dados PWS! Src: " + ex.Source);
+            }
+            return lst;
+        }
+
+        /// <summary>Grava os produtos do Solus (CDPRODUTOS); o que já está no PWS, pelo código, é atualizado</summary>
+        public void GravarDadosProdutos(DataTable tbProdutos, ref int countErros, ref List<dadosPRODUTO> lstProdutos)
+        {
+            List<dadosPRODUTO> lst = lstProdutos = getProdutos();
+            bsDadosPRODUTO bsProduto = new bsDadosPRODUTO(DataBasePWS, new SqlAssistant(DataBasePWS));
+            countErros = Etapa.Gravar("Produtos", tbProdutos, linha =>
+            {
+                dadosPRODUTO prd = new dadosPRODUTO();
+                prd.codigo = ConvertValue.ToString(linha["CODBARRA"]);
+                prd.descricao = ConvertValue.ToString(linha["DESCRICAO"]);
+                prd.id_categoria = FNC.getIdCategoria(DataBasePWS, id_empresa, ConvertValue.ToInt(linha["CODGENERO"]));
+                prd.ncm = FNC.getCodNCM(ConvertValue.ToInt(linha["IDNCM"]));
+                prd.unidade = ConvertValue.ToString(linha["UNIDADE"]);
+                prd.valor_custo = ConvertValue.ToDecimal(linha["PRECOCUSTO"]);
+                prd.valor = ConvertValue.ToDecimal(linha["PRECOVEND"]);
+                prd.observacoes = ConvertValue.ToString(linha["OBS"]);
+                prd.estoque_atual = ConvertValue.ToDecimal(linha["ESTOATU"]);
+                prd.id = FNC.getIdProduto(lst, prd.codigo);
+                bsProduto.Tab = prd;
+                if (bsProduto.Save(prd.id != -1 ? enmCrud.upd : enmCrud.ins))
+                    return null;
+                return "Houve uma falha ao gravar dados do produto : " + prd.codigo + " | " + prd.descricao;
+            });
+        }
+    }
+
+    /// <summary>
+    /// Vendas do Solus (VDAPDV) como pedidos do PWS, com os seus produtos e as suas parcelas
+    /// </summary>
+    class DADOS_PEDIDOS
+    {
+        private const string formatoDataDBPWS = "yyyy-MM-dd";
+        private static DatabaseConnection DataBasePWS;
+        private static SqlAssistant sqlAss;
+        private int id_empresa;
+
+        public DADOS_PEDIDOS(DatabaseConnection aDatabasePWS, int idEmpresa)
+        {
+            DataBasePWS = aDatabasePWS;
+            sqlAss = new SqlAssistant(aDatabasePWS);
+            id_empresa = idEmpresa;
+        }
+
+        /// <summary>Pedidos da empresa no PWS; filtro (com @p1, @p2...) e valores escolhem alguns</summary>
+        public List<dadosPEDIDO> getPedidos(string filtro, params object[] valores)
+        {
+            List<dadosPEDIDO> lst = new List<dadosPEDIDO>();
+            try
+            {
+                foreach (DataRow r in Solus.SolusSQL.Consulta(DataBasePWS, "SELECT `id`, `numero`, `ordem`, `data` FROM `" + DataBasePWS.Conn.Database
+                    + "`.`pedidos` WHERE `id_empresa` = @p0" + filtro, new object[] { id_empresa }.Concat(valores).ToArray()).Rows)
+                    lst.Add(new dadosPEDIDO { id = ConvertValue.ToInt(r["id"]), numero = ConvertValue.ToString(r["numero"]), ordem = ConvertValue.ToString(r["ordem"]), data = ConvertValue.ToDateTime(r["data"]) });
+            }
+            catch (Exception ex)
+            {
+                Global.log.Save("Erro ao recuperar os pedidos existentes no banco de dados PWS! Src: " + ex.Source);
+            }
+            return lst;
+        }
+
+        /// <summary>Grava uma venda por pedido; lstPedidos fica com os pedidos da empresa, os incluídos com o id lido de volta</summary>
+        public void GravarDadosPedidos(DataTable tbVendas, ref int countErros, ref List<dadosPEDIDO> lstPedidos)
+        {
+            List<dadosPEDIDO> lst = lstPedidos = getPedidos("");
+            bsDadosPEDIDO bsPedido = new bsDadosPEDIDO(DataBasePWS, sqlAss, formatoDataDBPWS);
+            countErros = Etapa.Gravar("Pedidos", tbVendas, linha =>
+            {
+                List<Solus.VDAFORMAPGTO> pagamentos = null;
+                dadosPEDIDO ped = new dadosPEDIDO();
+                ped.id_empresa = id_empresa;
+                ped.id_favorecido = FNC.getIdFavorecido(DataBasePWS, id_empresa, ConvertValue.ToInt(linha["CODCLI"]));
+                ped.numero = ConvertValue.ToString(linha["COO"]);
+                ped.ordem = ConvertValue.ToString(linha["CODPDV"]);
+                ped.data = ConvertValue.ToDateTime(linha["DTMOVTO"]);
+                ped.data_prevista = ConvertValue.ToDateTime(linha["DTPREVISTA"]);
+                ped.valor_total = ConvertValue.ToDecimal(linha["VLRTOTAL"]);
+                ped.valor_desconto = ConvertValue.ToDecimal(linha["VLRDESC"]);
+                ped.forma_pgto = FNC.getDescricaoPgto(ConvertValue.ToInt(linha["IDVDAPDV"]), ref pagamentos);
+                ped.status = FNC.getStatusFinanceiro(pagamentos);
+                ped.id = FNC.getIdPedido(lst, ped.numero, ped.ordem, ped.data);
+                bsPedido.Tab = ped;
+                if (ped.id != -1)
+                    return bsPedido.Save(enmCrud.upd) ? null : "Houve uma falha ao atualizar dados do pedido : " + ped.numero + " | " + ped.ordem;
+                if (!bsPedido.Save(enmCrud.ins))
+                    return "Houve uma falha ao inserir dados do pedido : " + ped.numero + " | " + ped.ordem;
+                ped.id = FNC.getIdPedido(getPedidos(" AND `numero` = @p1 AND `ordem` = @p2 AND `data` = @p3", ped.numero, ped.ordem, ped.data), ped.numero, ped.ordem, ped.data);
+                lst.Add(ped);
+                return null;
+            });
+        }
+
+        /// <summary>Grava os produtos das vendas: uma linha por pedido e produto, com as linhas do produto somadas</summary>
+        public void GravarDadosPedidosProdutos(DataTable tbItens, ref int countErros, List<dadosPEDIDO> lstPedidos)
+        {
+            List<dadosPRODUTO> lstProdutos = new DADOS_PRODUTOS(DataBasePWS, id_empresa).getProdutos();
+            bsDadosPEDIDO_PRODUTO bsItem = new bsDadosPEDIDO_PRODUTO(DataBasePWS, sqlAss);
+            countErros = Etapa.Gravar("Produtos dos pedidos", tbItens, linha =>
+            {
+                dadosPEDIDO_PRODUTO item = new dadosPEDIDO_PRODUTO();
+                item.id_pedido = FNC.getIdPedido(lstPedidos, ConvertValue.ToString(linha["COO"]), ConvertValue.ToString(linha["CODPDV"]), ConvertValue.ToDateTime(linha["DTMOVTO"]));
+                item.id_produto = FNC.getIdProduto(lstProdutos, ConvertValue.ToString(linha["CODBARRA"]));
+                item.quantidade = ConvertValue.ToDecimal(linha["QTDE"]);
+                item.valor_unitario = ConvertValue.ToDecimal(linha["VLRUNIT"]);
+                item.valor_ipi = ConvertValue.ToDecimal(linha["VLRIPI"]);
+                item.desconto = ConvertValue.ToDecimal(linha["VLRDESC"]);
+                bsItem.Tab = item;
+                bool existe = Solus.SolusSQL.Consulta(DataBasePWS, "SELECT 1 FROM `" + DataBasePWS.Conn.Database + "`.`pedidos_produtos` WHERE `id_pedido` = @p0 AND `id_produto` = @p1",
+                    item.id_pedido, item.id_produto).Rows.Count > 0;
+                if (bsItem.Save(existe ? enmCrud.upd : enmCrud.ins))
+                    return null;
+                return "Houve uma falha ao gravar o produto " + linha["CODBARRA"] + " do pedido : " + linha["COO"] + " | " + linha["CODPDV"];
+            });
+        }
+
+        /// <summary>Grava as parcelas das vendas, depois de apagar as que o pedido já tinha no PWS</summary>
+        public void GravarDadosPedidosParcelas(DataTable tbParcelas, ref int countErros, List<dadosPEDIDO> lstPedidos)
+        {
+            bsDadosPEDIDO_PARCELA bsParcela = new bsDadosPEDIDO_PARCELA(DataBasePWS, sqlAss, formatoDataDBPWS);
+            int idPedidoAnterior = -1;
+            countErros = Etapa.Gravar("Parcelas dos pedidos", tbParcelas, linha =>
+            {
+                DateTime data = ConvertValue.ToDateTime(linha["DTMOVTO"]);
+                dadosPEDIDO_PARCELA parcela = new dadosPEDIDO_PARCELA();
+                parcela.id_pedido = FNC.getIdPedido(lstPedidos, ConvertValue.ToString(linha["COO"]), ConvertValue.ToString(linha["CODPDV"]), data);
+                if (parcela.id_pedido != idPedidoAnterior)
+                    FNC.ApagaPedidoParcelasByIdPedido(DataBasePWS, idPedidoAnterior = parcela.id_pedido);
+                parcela.data = ConvertValue.ToDateTime(linha["DTVENCTO"]);
+                parcela.dias = FNC.getQtdeDias(data, parcela.data);
+                parcela.valor_parcela = ConvertValue.ToDecimal(linha["VLRPARCELA"]);
+                bsParcela.Tab = parcela;
+                if (bsParcela.Save(enmCrud.ins))
+                    return null;
+                return "Houve uma falha ao inserir a parcela do pedido : " + linha["COO"] + " | " + linha["CODPDV"];
+            });
         }
     }
 }
