@@ -44,9 +44,10 @@ namespace Draberix.Arquivos
             base.OnFormClosed(e);
         }
 
-        /// <summary>Acrescenta uma linha ao quadro de log.</summary>
+        /// <summary>Acrescenta uma linha ao quadro de log; de outra thread, pelo BeginInvoke.</summary>
         public void escreveLog(string texto)
         {
+            if (txtLog.InvokeRequired) { txtLog.BeginInvoke(new Action<string>(escreveLog), texto); return; }
             txtLog.AppendText(texto.Replace("\r\n", "\n").Replace("\n", Environment.NewLine) + Environment.NewLine);
         }
 

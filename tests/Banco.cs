@@ -13,11 +13,13 @@ namespace Draberix.Arquivos.Tests
 {
     public static class Banco
     {
-        /// <summary>Abre o Form1 como o programa, na cultura do programa.</summary>
+        /// <summary>Abre o Form1 como o programa, na cultura do programa; descartado, sai do log como ao fechar.</summary>
         public static Form1 AbreForm1()
         {
             Thread.CurrentThread.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("pt-BR");
-            return new Form1();
+            Form1 form = new Form1();
+            form.Disposed += (s, e) => Draberix.Log_Events.LogEvents.Gravado -= form.escreveLog;
+            return form;
         }
 
         /// <summary>Executa comandos no banco solus, parando no primeiro erro.</summary>

@@ -214,6 +214,22 @@ namespace Draberix.Arquivos.Tests
             }
         }
 
+        [Fact]
+        public void ArquivoQueNaoEPlanilhaDaErroEOLogChegaPelaThreadDaTela()
+        {
+            string arquivo = Path.Combine(pasta, "ilegivel.xlsx");
+            File.WriteAllText(arquivo, "não é planilha");
+            List<int> threads = new List<int>();
+            form1.Show();
+            form1.txtLog.TextChanged += (s, e) => threads.Add(Thread.CurrentThread.ManagedThreadId);
+            using (frmImportarExcel tela = abreTela())
+                carrega(tela, "rbPequena", false, arquivo);
+
+            Assert.Contains("Erro ao abrir o arquivo.", mensagens);
+            Assert.NotEmpty(threads);
+            Assert.All(threads, t => Assert.Equal(Thread.CurrentThread.ManagedThreadId, t));
+        }
+
         // ---------------------------------------------------------------- apoio
 
         /// <summary>Abre a tela como o botão do Form1, sem ShowDialog.</summary>

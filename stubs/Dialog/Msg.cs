@@ -1,7 +1,8 @@
 /*
  * Stand-in para Draberix.Dialog.Msg (caixas de mensagem do fornecedor, ausentes): mostra a
- * mensagem numa MessageBox. Quem define Resposta (os testes) recebe cada texto no lugar da caixa e
- * dá a resposta das perguntas.
+ * mensagem numa MessageBox, na thread da tela quando chamada de outra (no Mono, uma caixa com laço
+ * de mensagens noutra thread trava a janela quando o quadro de log rola). Quem define Resposta (os
+ * testes) recebe cada texto no lugar da caixa e dá a resposta das perguntas.
  */
 using System;
 using System.Windows.Forms;
@@ -38,6 +39,8 @@ namespace Draberix.Dialog
         {
             Func<string, bool> resposta = Resposta;
             if (resposta != null) return resposta(texto);
+            Form tela = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+            if (tela != null && tela.InvokeRequired) return (bool)tela.Invoke(new Func<bool>(() => mostra(texto, botoes, icone)));
             return MessageBox.Show(texto, Application.ProductName, botoes, icone) == DialogResult.Yes;
         }
     }
