@@ -186,7 +186,7 @@ namespace Draberix.Arquivos
             {
                 SQL = " SELECT MAX(ENT.CNPJFORN) AS CNPJ, ENT.NFMODELO AS Modelo, ENT.SERIE as Serie, " +
                     " ENT.CODNOTA as NumeroNota, IT.CFOP as CFOP , IT.SITTRIB as CST,  " +
-                    " IT.CODBARRA as CodProduto, SUM(IT.QTDE) as Quantidade, IT.PRECOVENDA as Valor, SUM(IT.VLRDESC) as Desconto, " +
+                    " IT.CODBARRA as CodProduto, SUM(IT.QTDE) as Quantidade, SUM(IT.QTDE * IT.PRECOVENDA) as Valor, SUM(IT.VLRDESC) as Desconto, " +
                     " IT.ALIQICMS as AliqICMS, SUM(IT.VLRTOTIPI) as ValorIPI, SUM(IT.BASEICMS) as BaseICMS, SUM(IT.BASESUBS) as BaseICMSST " +
                     " FROM NFENTRADA ENT " +
                     " INNER JOIN NFENTRADAITEM IT ON ENT.IDENF = IT.IDENF " +
@@ -202,7 +202,7 @@ namespace Draberix.Arquivos
                 SQL = " SELECT MAX (FAT.CLI_CNPJ) as CNPJ, FAT.NFMODELO as Modelo, FAT.SERIE as Serie,  " +
                     " FAT.CODNOTA as NumeroNota, IT.CODCFOP as CFOP, IT.SITTRIB as CST, " +
                     " IT.CODBARRA as CodProduto, SUM(IT.QTDE) AS Quantidade, " +
-                    " IT.PRECOVEND as Valor, SUM(IT.VLRDESCUNIT) as Desconto , " +
+                    " SUM(IT.QTDE * IT.PRECOVEND) as Valor, SUM(IT.VLRDESCUNIT) as Desconto , " +
                     " IT.ALIQICMS as AliqICMS, SUM(IT.VLRIPI) as ValorIPI, " +
                     " SUM(IT.BASEICMS) as BaseICMS, SUM(IT.BASESUBST) as BaseICMSST " +
                     " FROM NFFATITEM IT " +

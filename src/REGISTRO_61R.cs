@@ -165,14 +165,14 @@ namespace Draberix.Arquivos
         private DataSet getDataSet(DateTime xInicial, DateTime xFinal)
         {
             string strSql = // Vendas
-                            " SELECT  N.DTEMISSAO AS DataEmissao, I.CODBARRA AS CodProduto, SUM(I.QTDE) AS Quantidade, SUM(I.PRECOVEND) AS ValorBruto,  "
+                            " SELECT  MAX(N.DTEMISSAO) AS DataEmissao, I.CODBARRA AS CodProduto, SUM(I.QTDE) AS Quantidade, SUM(I.QTDE * I.PRECOVEND) AS ValorBruto,  "
                           + " SUM(I.BASEICMS) AS BaseICMS, I.ALIQICMS AS AliqICMS "
                           + " FROM NFFAT N " 
                           + " INNER JOIN NFFATITEM I ON (N.IDNFFAT=I.IDNFFAT) "
                           + " WHERE N.DTEMISSAO "
                           + " BETWEEN " + Global.dbu.QuotedStr(Global.db.getDbDateValue(enmTypeDateField.DateInsertUpdate, xInicial)) + " AND "
                           + " " + Global.dbu.QuotedStr(Global.db.getDbDateValue(enmTypeDateField.DateInsertUpdate, xFinal)) + " AND N.PED='S' "
-                          + " GROUP BY N.DTEMISSAO, I.CODBARRA, I.ALIQICMS "
+                          + " GROUP BY I.CODBARRA, I.ALIQICMS "
                           + " ORDER BY N.DTEMISSAO ";
 
             return Global.db.AsDataset(strSql);

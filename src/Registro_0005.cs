@@ -103,7 +103,7 @@ namespace Draberix.Arquivos
                     // E-mail is always left blank.
                     stcRegistro.EMAIL = "";
                     stcRegistro.COMPL = dadosEmpresa.Complemento;
-                    // CEP is stored as an int, so any leading zero is not kept in the struct.
+                    // CEP is stored as an int; the template (CEP N 8) writes it back with its eight digits.
                     stcRegistro.CEP = ConvertValue.ToInt(dadosEmpresa.CEP);
                     stcRegistro.BAIRRO = dadosEmpresa.Bairro;
                 }

@@ -38,7 +38,7 @@ namespace Draberix.Arquivos {
                     linha = linha.Remove(linha.Length - 2, 2);
                 }
 
-                registro.Add(linha);
+                if (linha != "") registro.Add(linha);
 
                 return true;
             } catch (Exception ex) {

@@ -111,7 +111,9 @@ namespace Draberix.Arquivos
                         string sql = " SELECT SUM(VLRICMS) AS VLRICMS "
                                    + " FROM ECFCUPOM EC "
                                    + "   INNER JOIN VDAPDVITEM  P ON EC.IDREF=P.IDVDAPDV "
+                                   + "   INNER JOIN VDAPDV V ON V.IDVDAPDV=P.IDVDAPDV "
                                    + " WHERE EC.TIPO = 'RV' "
+                                   + " AND V.CANCELADO<>'S' "
                                    + " AND EC.IDECF = {0} "
                                    + " AND EC.DTMOVTO BETWEEN '{1}' AND '{2}' ";
 

@@ -19,9 +19,10 @@ namespace Draberix.Arquivos.Tests
             "ECFREDUCAOZ", "ECFTOTALIZADOR", "VDAPDV", "VDAPDVITEM" };
 
         /// <summary>
-        /// Movimento de janeiro/2024: uma nota de entrada (frete 10), uma de saída com 2 itens
-        /// (despesas 2+3+1), uma de consumidor com 2 itens iguais, e um ECF com reduções Z nos dias
-        /// 15 e 16; no dia 15 o cupom 102 não tem itens e vem entre os cupons 101 e 103.
+        /// Movimento de janeiro/2024 de uma loja de CEP 01234-567: uma nota de entrada (10 × 50,
+        /// frete 10), uma de saída com 2 itens (despesas 2+3+1), duas de consumidor com o arroz nos
+        /// dias 12 (2 itens iguais) e 20, e um ECF com reduções Z nos dias 15 e 16; no dia 15 o
+        /// cupom 102 não tem itens e vem entre os cupons 101 e 103; no dia 16 o cupom 107 é cancelado.
         /// </summary>
         static void semeia()
         {
@@ -36,35 +37,38 @@ namespace Draberix.Arquivos.Tests
                 "INSERT INTO NFENTRADA (IDENF, CODNOTA, DTENTRADA, CNPJFORN, IEFORN, UFFORN, NFMODELO, SERIE, VLRFRETE, VLRDESPACES, VLRSEGURO) VALUES (1, 101, '2024-01-05', '44.555.666/0001-77', '111222333444', 'SP', '01', '1', 10, 0, 0)",
                 "INSERT INTO NFENTRADAITEM (IDENF, CFOP, ALIQICMS, BASEICMS, VLRTOTICMS, VLRTOTAL, VLRTOTIPI, BASESUBS, VLRTOTSUBS, VLRDESPACES, VLRSEGUR, VLRFRETE, SITTRIB, CODBARRA, QTDE, PRECOVENDA, VLRDESC, CODNCM, DESCRNF, UNIDADE) VALUES (1, 1102, 18, 500, 90, 500, 0, 0, 0, 0, 0, 0, '000', '7891000000011', 10, 50, 0, '10063021', 'ARROZ 5KG', 'UN')",
                 "INSERT INTO NFFAT (IDNFFAT, CODNOTA, DTEMISSAO, DHEMISSAO, CLI_CNPJ, CLI_CPF, CLI_IE, CLI_RG, NFFATUF, NFMODELO, SERIE, SUBSERIE, PED, TOTVLROUTRASDESP, TOTVLRFRETE, TOTVLRSEGURO, TOTVLRDESC, TOTVLRNOTA, TOTVLRMERCADORIAS, TOTVLRICMS) VALUES (1, 201, '2024-01-10', '2024-01-10 10:00', '55.666.777/0001-88', '', '222333444555', '', 'SP', '01', '1', '', 'N', 2, 3, 1, 0, 58, 58, 10.44)," +
-                " (2, 301, '2024-01-12', '2024-01-12 11:00', '', '123.456.789-09', '', '', 'SP', '02', '1', '', 'S', 0, 0, 0, 0, 1200, 1200, 900)",
+                " (2, 301, '2024-01-12', '2024-01-12 11:00', '', '123.456.789-09', '', '', 'SP', '02', '1', '', 'S', 0, 0, 0, 0, 1200, 1200, 900)," +
+                " (3, 302, '2024-01-20', '2024-01-20 09:00', '', '123.456.789-09', '', '', 'SP', '02', '1', '', 'S', 0, 0, 0, 0, 100, 100, 18)",
                 "INSERT INTO NFFATITEM (IDNFFAT, CODCFOP, ALIQICMS, BASEICMS, VLRICMS, VLRTOTAL, VLRIPI, BASESUBST, VLRSUBST, SITTRIB, CODBARRA, QTDE, PRECOVEND, VLRDESCUNIT, ALIQIPI, CODNCM, DESCRICAO, UNIDADE) VALUES (1, 5102, 18, 50, 9, 50, 0, 0, 0, '000', '7891000000011', 1, 50, 0, 0, '10063021', 'ARROZ 5KG', 'UN')," +
                 " (1, 5102, 18, 8, 1.44, 8, 0, 0, 0, '000', '7891000000028', 1, 8, 0, 0, '07133399', 'FEIJAO 1KG', 'UN')," +
                 " (2, 5102, 18, 600, 108, 600, 0, 0, 0, '000', '7891000000011', 12, 50, 0, 0, '10063021', 'ARROZ 5KG', 'UN')," +
-                " (2, 5102, 18, 600, 108, 600, 0, 0, 0, '000', '7891000000011', 12, 50, 0, 0, '10063021', 'ARROZ 5KG', 'UN')",
+                " (2, 5102, 18, 600, 108, 600, 0, 0, 0, '000', '7891000000011', 12, 50, 0, 0, '10063021', 'ARROZ 5KG', 'UN')," +
+                " (3, 5102, 18, 100, 18, 100, 0, 0, 0, '000', '7891000000011', 2, 50, 0, 0, '10063021', 'ARROZ 5KG', 'UN')",
                 "INSERT INTO CDECFS (IDECF, NUMECF, NUMSERIE, MODELO) VALUES (1, 1, 'BE0101', 'MP-4000')", "INSERT INTO PARAM_PDV (IDECF, PDV) VALUES (1, 1)",
                 "INSERT INTO ECFCUPOM (IDECFCUPOM, IDECF, IDREF, DTEMISSAO, DTMOVTO, TIPO, COO, CONTADOR) VALUES (10, 1, NULL, '2024-01-15', '2024-01-15', 'RZ', 105, 15), (11, 1, NULL, '2024-01-16', '2024-01-16', 'RZ', 110, 16)," +
                 " (20, 1, 1001, '2024-01-15', '2024-01-15', 'RV', 101, 0), (21, 1, 1002, '2024-01-15', '2024-01-15', 'RV', 102, 0)," +
-                " (22, 1, 1003, '2024-01-15', '2024-01-15', 'RV', 103, 0), (23, 1, 1004, '2024-01-16', '2024-01-16', 'RV', 106, 0)",
+                " (22, 1, 1003, '2024-01-15', '2024-01-15', 'RV', 103, 0), (23, 1, 1004, '2024-01-16', '2024-01-16', 'RV', 106, 0), (24, 1, 1005, '2024-01-16', '2024-01-16', 'RV', 107, 0)",
                 "INSERT INTO ECFREDUCAOZ (IDECFREDUCAOZ, IDECFCUPOM, CRO, VLRBD, VLRGT) VALUES (1, 10, 1, 1508, 123456.78), (2, 11, 1, 8, 123464.78)",
                 "INSERT INTO ECFTOTALIZADOR (IDECFREDUCAOZ, CODIGO, TIPO, VALOR, NUMERO, DESCRICAO) VALUES (1, '01T1800', 'T', 1508, 1, 'ICMS 18'), (2, '01T1800', 'T', 8, 1, 'ICMS 18')",
-                "INSERT INTO VDAPDV (IDVDAPDV, CANCELADO, VLRTOTAL, CLI_NOME, CLI_DOC) VALUES (1001, 'N', 1500, '', ''), (1002, 'N', 0, '', ''), (1003, 'N', 8, '', ''), (1004, 'N', 8, '', '')",
+                "INSERT INTO VDAPDV (IDVDAPDV, CANCELADO, VLRTOTAL, CLI_NOME, CLI_DOC) VALUES (1001, 'N', 1500, '', ''), (1002, 'N', 0, '', ''), (1003, 'N', 8, '', ''), (1004, 'N', 8, '', ''), (1005, 'S', 20, '', '')",
                 "INSERT INTO VDAPDVITEM (IDVDAPDV, NUMITEM, CODBARRA, DESCRICAO, UNIDADE, QTDE, TOTALITEM, BASEICMS, PERCICMS, VLRICMS, DESCRALIQ, CANCELADO, PERCIPI, CODNCM, SITTRIB, DTEMISSAO) VALUES (1001, 1, '7891000000011', 'ARROZ 5KG', 'UN', 30, 1500, 1500, 18, 270, 'T', 'N', 0, '10063021', '000', '2024-01-15')," +
                 " (1003, 1, '7891000000028', 'FEIJAO 1KG', 'UN', 1, 8, 8, 18, 1.44, 'T', 'N', 0, '07133399', '000', '2024-01-15')," +
-                " (1004, 1, '7891000000028', 'FEIJAO 1KG', 'UN', 1, 8, 8, 18, 1.44, 'T', 'N', 0, '07133399', '000', '2024-01-16')");
+                " (1004, 1, '7891000000028', 'FEIJAO 1KG', 'UN', 1, 8, 8, 18, 1.44, 'T', 'N', 0, '07133399', '000', '2024-01-16')," +
+                " (1005, 1, '7891000000028', 'FEIJAO 1KG', 'UN', 2, 20, 20, 12, 2.40, 'T', 'N', 0, '07133399', '000', '2024-01-16')");
         }
 
         /// <summary>
-        /// Abre o Form1, dá o período, a loja e uma pasta nova, clica o botão da aba e devolve as
-        /// linhas do arquivo que o log diz ter sido gravado.
+        /// Abre o Form1, dá o período (de 1º de janeiro até o dia dado), a loja e uma pasta nova, clica
+        /// o botão da aba e devolve as linhas do arquivo que o log diz ter sido gravado.
         /// </summary>
-        static string[] geraPeloForm1(bool efd)
+        static string[] geraPeloForm1(bool efd, int ateDia = 31)
         {
             using (Form1 form = Banco.AbreForm1())
             {
                 semeia();
                 string pasta = Path.Combine(Path.GetTempPath(), "fiscal-" + Guid.NewGuid().ToString("N"));
                 form.dtpDataDe.Value = new DateTime(2024, 1, 1);
-                form.dtpDataAte.Value = new DateTime(2024, 1, 31);
+                form.dtpDataAte.Value = new DateTime(2024, 1, ateDia);
                 form.nudLoja.Value = 1;
                 form.txtPasta.Text = pasta;
                 form.nudContabilista.Value = 7;
@@ -106,10 +110,12 @@ namespace Draberix.Arquivos.Tests
 
             Assert.StartsWith("|0000|004|0|01012024|31012024|EMPRESA EXEMPLO LTDA|11222333000181|", arquivo.First());
             Assert.Equal("|9999|" + arquivo.Length + "|", arquivo.Last());
+            // 0005: o CEP 01234-567 com os oito dígitos.
+            Assert.Equal("01234567", linhas(arquivo, "|0005|").Single().Split('|')[3]);
         }
 
         [Fact]
-        public void SintegraR75R54ER53SaemCertos()
+        public void SintegraR75R54R53ER61RSaemCertos()
         {
             string[] arquivo = geraPeloForm1(false);
 
@@ -117,6 +123,10 @@ namespace Draberix.Arquivos.Tests
             Assert.EndsWith("0000000005900", linhas(arquivo, "75").Single(l => l.Substring(18, 13) == "7891000000011"));
             // R54: a primeira nota do conjunto (entrada 101) também tem a linha 991 do frete.
             Assert.Single(linhas(arquivo, "5444555666000177011  000101"), l => l.Substring(34, 3) == "991");
+            // R54: valor do item de entrada = 10 × 50,00.
+            Assert.Equal("000000050000", linhas(arquivo, "5444555666000177011  000101").Single(l => l.Substring(34, 3) == "001").Substring(62, 12));
+            // R61R: o arroz vendido nos dias 12 e 20 numa linha do mês, 26 unidades e 1300,00.
+            Assert.StartsWith("61R0120247891000000011 00000000260000000000000130000", linhas(arquivo, "61R").Single());
             // R53: despesas da nota de saída de 2 itens = 2 + 3 + 1, uma vez só.
             Assert.Equal("0000000000600", linhas(arquivo, "5355666777000188").Single().Substring(82, 13));
         }
@@ -147,13 +157,25 @@ namespace Draberix.Arquivos.Tests
 
             // C460/C470: uma vez cada cupom, sob a redução Z do seu dia, cada um com os seus itens.
             string cupons = string.Join("\n", arquivo.Where(l => l.StartsWith("|C460|") || l.StartsWith("|C470|")).Select(l => l.Split('|')[l.StartsWith("|C460|") ? 4 : 2]));
-            Assert.Equal("101\n7891000000011\n102\n103\n7891000000028\n106\n7891000000028", cupons);
+            Assert.Equal("101\n7891000000011\n102\n103\n7891000000028\n106\n7891000000028\n107", cupons);
+            // C490/E110/E116 sem o cupom cancelado 107 (item a 12 %): ICMS 900 + 18 das notas + 272,88 dos cupons.
             Assert.Equal(2, linhas(arquivo, "|C490|").Length);
+            Assert.Equal("1190,88", linhas(arquivo, "|E110|").Single().Split('|')[2]);
+            Assert.Equal("1190,88", linhas(arquivo, "|E116|").Single().Split('|')[3]);
             // C390: os dois itens iguais da nota de consumidor somados numa linha.
-            Assert.Equal("|C390|000|5102|18,00|1200,00|1200,00|216,00|0,00||", linhas(arquivo, "|C390|").Single());
+            Assert.Contains("|C390|000|5102|18,00|1200,00|1200,00|216,00|0,00||", arquivo);
             // Nenhum valor com separador de milhar (C405 GT 123456,78, C460 1500,00 ...).
             Assert.Contains("|C405|15012024|1|15|105|123456,78|1508,00|", arquivo);
             Assert.DoesNotContain(arquivo, l => Regex.IsMatch(l, @"\|[\d.]*\d\.\d{3}(,\d*)?\|"));
+        }
+
+        [Fact]
+        public void EfdDeUmPeriodoSemMovimentoDeECFNaoTemLinhaVazia()
+        {
+            string[] arquivo = geraPeloForm1(true, 14);
+
+            Assert.DoesNotContain("", arquivo);
+            Assert.Equal("|9999|" + arquivo.Length + "|", arquivo.Last());
         }
 
         [Fact]
