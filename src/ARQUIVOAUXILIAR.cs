@@ -333,8 +333,7 @@ namespace Draberix.Arquivos
             // doubled one.
             string oFileName = pastaServidor + "\\ArquivoAux.aux";
             // Starts true and is only ANDed with existence checks. An empty ECF list or an empty
-            // qtdePDVs returns true without writing, and an exception returns whatever value had
-            // been reached.
+            // qtdePDVs returns true without writing, and an exception returns false.
             bool vRetorno = true;
 
             try
@@ -371,6 +370,7 @@ namespace Draberix.Arquivos
             catch (Exception exc)
             {
                 erros.Save("Draberix.ARQUIVOS.ARQUIVOAUXILIAR - geraArquivoAuxiliar()", exc);
+                vRetorno = false;
             }
 
             return vRetorno;

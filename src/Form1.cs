@@ -71,8 +71,7 @@ namespace Draberix.Arquivos
             // Com cargaCFG false o id do PDV não entra no nome do arquivo: um id basta.
             bool gravou = aux.geraArquivoAuxPadrao(ecfs, new int[] { 1 }, txtPasta.Text, false);
             mostraProgresso(0, 1, 1);
-            // geraArquivoAuxiliar devolve true mesmo quando a gravação falha; vale o arquivo gravado.
-            escreveLog(gravou && System.IO.File.Exists(arquivoAuxiliar()) ? "Arquivo auxiliar gravado: " + arquivoAuxiliar() : "Arquivo auxiliar não gravado.");
+            escreveLog(gravou ? "Arquivo auxiliar gravado: " + arquivoAuxiliar() : "Arquivo auxiliar não gravado.");
         }
 
         /// <summary>Confere o número de fabricação e o GT do ECF com o arquivo auxiliar da pasta.</summary>

@@ -59,6 +59,14 @@ namespace Draberix.Arquivos.Tests
             Assert.Contains("Número de fabricação do ECF não encontrado", clica(form.btnVerificaECF, "XX9999", "10,00"));
         }
 
+        /// <summary>Gravação que falha (pasta inexistente) não é dada como feita.</summary>
+        [Fact]
+        public void GravacaoQueFalhaNaoEDadaComoFeita()
+        {
+            form.txtPasta.Text = Path.Combine(pasta, "nao-existe");
+            Assert.Contains("Arquivo auxiliar não gravado.", clica(form.btnGeraArquivoAux, "BE0101", "10,00"));
+        }
+
         [Fact]
         public void ConfereApontaArquivoInexistente()
         {
