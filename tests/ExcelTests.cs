@@ -38,6 +38,7 @@ namespace Draberix.Arquivos.Tests
         {
             form1 = Banco.AbreForm1();
             Banco.Solus("DELETE FROM CDFORNECEDOR", "DELETE FROM CDPRODUTOS", "DELETE FROM PRODFORN", "DELETE FROM CDALTERNATIVO", "DELETE FROM HISTORICO",
+                "DELETE FROM CDCOMPOSICAO", "DELETE FROM CDEMBALAGEM", "DELETE FROM CDPRODUTOSACES",
                 "INSERT INTO CDFORNECEDOR (CODFORN, RAZAOSOCIAL, INATIVO) VALUES (7, 'ATACADO SETE', 'N'), (8, 'FORNECEDOR INATIVO', 'S')");
             XmlFileHelper.TrySerialize(pasta + "\\CodForn.xml", typeof(int), 7);
             Msg.Resposta = texto => { lock (mensagens) mensagens.Add(texto); return true; };
@@ -99,6 +100,15 @@ namespace Draberix.Arquivos.Tests
         }
 
         [Fact]
+        public void GravaOFornecedorPassadoNaChamada()
+        {
+            using (frmImportarExcel tela = abreTela())
+                campo<OBLERA.ValidacaoExcel>(tela, "blo").SalvarFornecedorXML(9);
+
+            Assert.Equal(9, XmlFileHelper.TryDeserialize(pasta + "\\CodForn.xml", typeof(int)));
+        }
+
+        [Fact]
         public void CarregaAPlanilhaDoPorteEscolhidoENoFluxoEPintaNovosEExistentes()
         {
             Banco.Solus("INSERT INTO CDPRODUTOS (CODPROD, CODBARRA, DESCRICAO, PRECOVEND) VALUES (1, '7891000000017', 'ARROZ TIO 1KG', 5.99)",
@@ -113,6 +123,20 @@ namespace Draberix.Arquivos.Tests
 
                 Assert.Equal(new[] { "12345:Green", "22222:OrangeRed" }, linhas(campo<DataGridView>(tela, "dtgTodos")));
                 Assert.Empty(mensagens);
+            }
+        }
+
+        [Fact]
+        public void LinhasEmBrancoEntreOsGruposNaoEncerramALeitura()
+        {
+            using (frmImportarExcel tela = abreTela())
+            {
+                carrega(tela, "rbPequena", false, planilha(
+                    produto("11111", "ARROZ", "TIO", "1KG", "7890000000001", 5.99, 3.5, "PODE PEDIR", "FLUXO"), null, null, null,
+                    produto("22222", "SUCO", "XYZ", "1L", "7890000000002", 7.49, 4.1, "PODE PEDIR", "FLUXO"), null, null, null,
+                    produto("33333", "SAL", "XYZ", "1KG", "7890000000003", 2.5, 1, "PODE PEDIR", "FLUXO")));
+
+                Assert.Equal(new[] { "11111:OrangeRed", "22222:OrangeRed", "33333:OrangeRed" }, linhas(campo<DataGridView>(tela, "dtgTodos")));
             }
         }
 
@@ -143,7 +167,10 @@ namespace Draberix.Arquivos.Tests
             Banco.Solus("INSERT INTO CDPRODUTOS (CODPROD, CODBARRA, DESCRICAO, PRECOVEND, PRECOCUSTO) VALUES"
                     + " (1, '7891000000017', 'ARROZ TIO 1KG', 5.00, 3.00), (2, '7891000000031', 'FEIJAO XYZ 1KG', 8.00, 6.00)",
                 "INSERT INTO PRODFORN (CODBARRA, CODFORN, CODPRODFORN) VALUES ('7891000000017', 7, '12345'), ('7891000000031', 7, '55555')",
-                "INSERT INTO CDESTOQUE (CODBARRA) VALUES ('7891000000017')");
+                "INSERT INTO CDESTOQUE (CODBARRA) VALUES ('7891000000017')",
+                "INSERT INTO CDCOMPOSICAO (CODCOMPOSICAO, CODBARRA_COMP, CODBARRA_PROD) VALUES (1, '7891000000017', '7891000000048'), (2, '7891000000055', '7891000000017')",
+                "INSERT INTO CDEMBALAGEM (CODEMBAL, CODBARRA_EMBAL, CODBARRA_PROD) VALUES (1, '7891000000017', '7891000000048'), (2, '7891000000055', '7891000000017')",
+                "INSERT INTO CDPRODUTOSACES (CODBARRA_PRIN, CODBARRA_ACES) VALUES ('7891000000017', '7891000000048'), ('7891000000055', '7891000000017')");
             using (frmImportarExcel tela = abreTela())
             {
                 carrega(tela, "rbGrande", false, planilha(
@@ -158,6 +185,10 @@ namespace Draberix.Arquivos.Tests
                 Assert.Equal(3.50m, p["PRECOCUSTO"]);
                 Assert.Equal("7891000000024", Global.db.SQL("SELECT CODBARRA FROM PRODFORN WHERE CODPRODFORN = '12345'").ToString());
                 Assert.Equal("7891000000024", Global.db.SQL("SELECT CODBARRA FROM CDESTOQUE").ToString());
+                const string pares = "7891000000024>7891000000048 7891000000055>7891000000024";
+                Assert.Equal(pares, Global.db.SQL("SELECT GROUP_CONCAT(CODBARRA_COMP, '>', CODBARRA_PROD ORDER BY CODCOMPOSICAO SEPARATOR ' ') FROM CDCOMPOSICAO").ToString());
+                Assert.Equal(pares, Global.db.SQL("SELECT GROUP_CONCAT(CODBARRA_EMBAL, '>', CODBARRA_PROD ORDER BY CODEMBAL SEPARATOR ' ') FROM CDEMBALAGEM").ToString());
+                Assert.Equal(pares, Global.db.SQL("SELECT GROUP_CONCAT(CODBARRA_PRIN, '>', CODBARRA_ACES ORDER BY CODBARRA_PRIN SEPARATOR ' ') FROM CDPRODUTOSACES").ToString());
                 Assert.Equal("7891000000024", Global.db.SQL("SELECT CODBARRA FROM CDALTERNATIVO WHERE BARRA = '7891000000017'").ToString());
                 Assert.Equal(1, Global.db.SQL("SELECT COUNT(*) FROM HISTORICO WHERE DESCRICAO LIKE '%Código Novo: 7891000000024%'").ToInt());
                 Assert.Equal(8.00m, Global.db.SQL("SELECT PRECOVEND FROM CDPRODUTOS WHERE CODPROD = 2").ToDecimal());
@@ -168,6 +199,23 @@ namespace Draberix.Arquivos.Tests
                 Assert.Equal("55555", resultados.Rows.Cast<DataRow>().Single()["Artigo"]);
                 Assert.Equal("- Preço de custo e/ou venda igual a 0;\n", resultados.Rows[0]["Error"]);
             }
+        }
+
+        [Fact]
+        public void EanDaPlanilhaQueEAlternativoDoProdutoNaoTrocaOCodigoDeBarras()
+        {
+            Banco.Solus("INSERT INTO CDPRODUTOS (CODPROD, CODBARRA, DESCRICAO, PRECOVEND, PRECOCUSTO) VALUES (1, '7891000000017', 'ARROZ TIO 1KG', 5.99, 3.50)",
+                "INSERT INTO PRODFORN (CODBARRA, CODFORN, CODPRODFORN) VALUES ('7891000000017', 7, '12345')",
+                "INSERT INTO CDALTERNATIVO (CODALTERNATIVO, BARRA, CODBARRA) VALUES (1, '7891000000024', '7891000000017')");
+            using (frmImportarExcel tela = abreTela())
+            {
+                carrega(tela, "rbGrande", false, planilha(produto("12345", "ARROZ", "TIO", "1KG", "7891000000024", 5.99, 3.5, "PODE PEDIR", "FLUXO")));
+                campo<Button>(tela, "btnAtualizar").PerformClick();
+                espera(tela);
+            }
+
+            Assert.Equal("7891000000017", Global.db.SQL("SELECT CODBARRA FROM CDPRODUTOS WHERE CODPROD = 1").ToString());
+            Assert.Contains("Não há registros para importar, verifique os dados.", mensagens);
         }
 
         [Fact]

@@ -250,6 +250,7 @@ namespace Draberix.Arquivos.OBLERA
                             object value = _excelWorksheet.get_Range("B" + linhaAtual).Text;
                             if (!String.IsNullOrEmpty(Convert.ToString(value)))
                             {
+                                qtdeLinhasSemConteudo = 0;
                                 var Produtos = _excelWorksheet.Range["C" + linhaAtual].EntireRow.get_Value(Type.Missing) as object[,];
                                 string nomeProduto = null;
                                 string nomeDescr = null;
@@ -467,6 +468,7 @@ namespace Draberix.Arquivos.OBLERA
                             object value = _excelWorksheet.get_Range(colunaArtigo + i).Text;
                             if (!String.IsNullOrEmpty(Convert.ToString(value)))
                             {
+                                qtdeLinhasSemConteudo = 0;
                                 var Produtos = _excelWorksheet.Range[colunaNome + i].EntireRow.get_Value(Type.Missing) as object[,];
                                 string nomeProduto = null;
                                 RoundingRule roundingRule = param.Vendas.Truncar_Vlr_Prod
@@ -525,7 +527,6 @@ namespace Draberix.Arquivos.OBLERA
                             }
                             i++;
                         }
-                        _excelWorksheet.Application.Quit();
                     }
                     else
                     {
@@ -538,7 +539,8 @@ namespace Draberix.Arquivos.OBLERA
                 }
                 finally
                 {
-
+                    if (_excelWorksheet != null)
+                        _excelWorksheet.Application.Quit();
                 }
                 return ds;
             }

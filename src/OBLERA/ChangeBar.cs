@@ -310,10 +310,7 @@ namespace Draberix.Arquivos.OBLERA
             DataSet ds = _db.AsDataset(sql);
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
-                string codBarraComp = ConvertValue.ToString("CODBARRA_COMP", ds);
-                string codBarraProd = ConvertValue.ToString("CODBARRA_PROD", ds);
-
-                if (codBarraComp == codBarraOriginal)
+                if (ds.Tables[0].Select($"CODBARRA_COMP = {codBarraOriginal.ToQuoted()}").Length > 0)
                 {
                     sql = $"UPDATE CDCOMPOSICAO SET CODBARRA_COMP = {codBarraDestino.ToQuoted()} WHERE CODBARRA_COMP = {codBarraOriginal.ToQuoted()};";
                     if (!SaveChanges(sql))
@@ -321,7 +318,7 @@ namespace Draberix.Arquivos.OBLERA
                         log.Save($"Erro gravando no banco. Sql original: {_db.LastSql}");
                     }
                 }
-                else if (codBarraProd == codBarraOriginal)
+                if (ds.Tables[0].Select($"CODBARRA_PROD = {codBarraOriginal.ToQuoted()}").Length > 0)
                 {
                     sql = $"UPDATE CDCOMPOSICAO SET CODBARRA_PROD = {codBarraDestino.ToQuoted()} WHERE CODBARRA_PROD = {codBarraOriginal.ToQuoted()};";
                     if (!SaveChanges(sql))
@@ -345,10 +342,7 @@ namespace Draberix.Arquivos.OBLERA
             DataSet ds = _db.AsDataset(sql);
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
-                string codBarraEmbal = ConvertValue.ToString("CODBARRA_EMBAL", ds);
-                string codBarraProd = ConvertValue.ToString("CODBARRA_PROD", ds);
-
-                if (codBarraEmbal == codBarraOriginal)
+                if (ds.Tables[0].Select($"CODBARRA_EMBAL = {codBarraOriginal.ToQuoted()}").Length > 0)
                 {
                     sql = $"UPDATE CDEMBALAGEM SET CODBARRA_EMBAL = {codBarraDestino.ToQuoted()} WHERE CODBARRA_EMBAL = {codBarraOriginal.ToQuoted()};";
                     if (!SaveChanges(sql))
@@ -356,7 +350,7 @@ namespace Draberix.Arquivos.OBLERA
                         log.Save($"Erro gravando no banco. Sql original: {_db.LastSql}");
                     }
                 }
-                else if (codBarraProd == codBarraOriginal)
+                if (ds.Tables[0].Select($"CODBARRA_PROD = {codBarraOriginal.ToQuoted()}").Length > 0)
                 {
                     sql = $"UPDATE CDEMBALAGEM SET CODBARRA_PROD = {codBarraDestino.ToQuoted()} WHERE CODBARRA_PROD = {codBarraOriginal.ToQuoted()};";
                     if (!SaveChanges(sql))
@@ -380,10 +374,7 @@ namespace Draberix.Arquivos.OBLERA
             DataSet ds = _db.AsDataset(sql);
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
-                string codBarraPrin = ConvertValue.ToString("CODBARRA_PRIN", ds);
-                string codBarraAces = ConvertValue.ToString("CODBARRA_ACES", ds);
-
-                if (codBarraPrin == codBarraOriginal)
+                if (ds.Tables[0].Select($"CODBARRA_PRIN = {codBarraOriginal.ToQuoted()}").Length > 0)
                 {
                     sql = $"UPDATE CDPRODUTOSACES SET CODBARRA_PRIN = {codBarraDestino.ToQuoted()} WHERE CODBARRA_PRIN = {codBarraOriginal.ToQuoted()};";
                     if (!SaveChanges(sql))
@@ -391,7 +382,7 @@ namespace Draberix.Arquivos.OBLERA
                         log.Save($"Erro gravando no banco. Sql original: {_db.LastSql}");
                     }
                 }
-                else if (codBarraAces == codBarraOriginal)
+                if (ds.Tables[0].Select($"CODBARRA_ACES = {codBarraOriginal.ToQuoted()}").Length > 0)
                 {
                     sql = $"UPDATE CDPRODUTOSACES SET CODBARRA_ACES = {codBarraDestino.ToQuoted()} WHERE CODBARRA_ACES = {codBarraOriginal.ToQuoted()};";
                     if (!SaveChanges(sql))

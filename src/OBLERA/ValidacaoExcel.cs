@@ -93,7 +93,7 @@ namespace Draberix.Arquivos.OBLERA {
                 "P.PRECOVEND, " +
                 "P.INATIVO FROM CDPRODUTOS P " +
                 "LEFT JOIN PRODFORN PF ON P.CODBARRA = PF.CODBARRA  " +
-                "LEFT JOIN CDALTERNATIVO A ON A.BARRA = P.CODBARRA  " +
+                "LEFT JOIN CDALTERNATIVO A ON A.CODBARRA = P.CODBARRA  " +
                 "WHERE " +
                 "P.CODBARRA = PF.CODBARRA AND " +
                 "PF.CODFORN = " + CodFornecedor + " AND " +
@@ -111,7 +111,7 @@ namespace Draberix.Arquivos.OBLERA {
         public void SalvarFornecedorXML(int codFonecedor) {
             ArquivoCodFornecedor = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             ArquivoCodFornecedor += "\\CodForn.xml";
-            XmlFileHelper.TrySerialize(ArquivoCodFornecedor, typeof(int), this.CodFornecedor);
+            XmlFileHelper.TrySerialize(ArquivoCodFornecedor, typeof(int), codFonecedor);
         }
 
         public int RecuperarFornecedorXML() {
