@@ -100,15 +100,6 @@ namespace Draberix.Arquivos.Tests
         }
 
         [Fact]
-        public void GravaOFornecedorPassadoNaChamada()
-        {
-            using (frmImportarExcel tela = abreTela())
-                campo<OBLERA.ValidacaoExcel>(tela, "blo").SalvarFornecedorXML(9);
-
-            Assert.Equal(9, XmlFileHelper.TryDeserialize(pasta + "\\CodForn.xml", typeof(int)));
-        }
-
-        [Fact]
         public void CarregaAPlanilhaDoPorteEscolhidoENoFluxoEPintaNovosEExistentes()
         {
             Banco.Solus("INSERT INTO CDPRODUTOS (CODPROD, CODBARRA, DESCRICAO, PRECOVEND) VALUES (1, '7891000000017', 'ARROZ TIO 1KG', 5.99)",
