@@ -101,6 +101,52 @@ namespace Draberix.Arquivos.Tests
         }
 
         [Fact]
+        public void ProdutoComOutroEANNoRMSTrocaOCodigoDeBarrasNoSolus()
+        {
+            using (Form1 form = Banco.AbreForm1())
+            {
+                Prepara(form, colunasPD + "(1, '7891000100103', 10, 1, 2, 3, 0, NULL, 'A', 'A', 'S1', 'G1', 'SG1', 'UN', 1, 1.00, 2.00, NULL, NULL, NULL, 20, 18, 0, 'T', '1240101', 1)");
+                Importa(form);
+                Assert.True(form.dbRMS.ToModify("UPDATE AG1PDVPD SET PDV_CODIGO_EAN13 = '7891000100202', PDV_DESCRICAO = 'B'"), form.dbRMS.LastError);
+
+                Importa(form);
+
+                Assert.Equal("10|7891000100202|B", Valor("SELECT GROUP_CONCAT(CONCAT_WS('|', CODPROD, CODBARRA, DESCRICAO)) FROM CDPRODUTOS"));
+            }
+        }
+
+        [Fact]
+        public void ReceitaComComponenteInexistenteNaoEntraNoSolus()
+        {
+            using (Form1 form = Banco.AbreForm1())
+            {
+                Prepara(form,
+                    colunasPD + "(1, '7891000100103', 10, 1, 2, 3, 0, NULL, 'LATA', 'LATA', 'S1', 'G1', 'SG1', 'UN', 1, 1.20, 2.00, NULL, NULL, NULL, 20, 18, 0, 'T', '1240101', 1), "
+                              + "(1, '7891000100110', 20, 1, 2, 3, 0, NULL, 'CX6', 'CX6', 'S1', 'G1', 'SG1', 'CJ', 6, 7.20, 10.00, NULL, NULL, NULL, 20, 18, 0, 'T', '1240101', 3)",
+                    "INSERT INTO AG1PDVRE VALUES (1, 20, 10, 6, 2.00, 2.00), (1, 20, 99, 1, 2.00, 2.00)");
+
+                Importa(form);
+
+                Assert.Equal("7891000100103", Valor("SELECT GROUP_CONCAT(CODBARRA_PROD) FROM CDEMBALAGEM WHERE CODBARRA_EMBAL = '7891000100110'"));
+                Assert.Contains("O valor de PDV_COMPONENTE do produto  não pode ser 99", form.txtLog.Text);
+            }
+        }
+
+        [Fact]
+        public void OperadorImportadoComASenhaDoPDVEGerenciaSoSeSupervisor()
+        {
+            using (Form1 form = Banco.AbreForm1())
+            {
+                Prepara(form, "INSERT INTO AG1PDVOC VALUES (1, 5, 5, 'MARIA', 'MARIA SILVA', 'S', 'O', 'F', '1234'), (1, 6, 6, 'JOSE', 'JOSE SOUZA', 'S', 'S', 'F', '4321')");
+
+                Importa(form);
+
+                Assert.Equal("5 S N N N,6 S S S S", Valor("SELECT GROUP_CONCAT(CONCAT_WS(' ', CODOPER, FECHAPDV, GERENCIA, CANCELACUPOM, LIBERADESCONTO) ORDER BY CODOPER) FROM CDOPERADORES"));
+                Assert.Equal(Draberix.Class.Criptografy.Crypto("1234"), Valor("SELECT SENHA FROM CDOPERADORES WHERE CODOPER = 5"));
+            }
+        }
+
+        [Fact]
         public void ProdutoSemEANNaoEntraNoSolusEFicaNoLog()
         {
             using (Form1 form = Banco.AbreForm1())

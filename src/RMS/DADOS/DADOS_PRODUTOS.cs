@@ -1354,7 +1354,8 @@ namespace Draberix.Arquivos.RMS.DADOS
                 }
                 else
                 {
-                    ret = (this.sa.Update(" where CODBARRA = " + Global.dbu.QuotedStr(Tab.CODBARRA)));
+                    this.sa.AddField("CODBARRA", Tab.CODBARRA);
+                    ret = (this.sa.Update(" where CODPROD = " + Tab.CODPROD.ToString()));
                 }
                 return ret;
             }

@@ -142,9 +142,13 @@ namespace Draberix.Arquivos.RMS.DADOS
                                 registro.Append(ex.Message);
                                 Global.log.Save(ex);
                                 countErros++;
+                                linhaComErro = true;
                             }
                             
                             #endregion [ Verifica e Adiciona valores ]
+
+                            if (linhaComErro)
+                                continue;
 
                             //tem composição
                             if (lstReceitas.FindIndex((comp => { return comp.CODBARRA_COMP == codbarraEmbal; })) > -1)
