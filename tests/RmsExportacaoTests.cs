@@ -86,5 +86,23 @@ namespace Draberix.Arquivos.Tests
                 Assert.Equal("1240315", rms.SQL("SELECT GROUP_CONCAT(DISTINCT PDVRC_DATA) FROM AG1PDVRC").ToString());
             }
         }
+
+        [Fact]
+        public void ChequeDaVendaVaiParaOPagamentoEmChequeENaoParaODinheiro()
+        {
+            using (Form1 form = abreComODia())
+            {
+                Banco.Solus("DELETE FROM LANC_FIN", "DELETE FROM LANC_CHEQUES",
+                    "INSERT INTO CDFORMAPGTO (CODFORMA, DESCRICAO, CARTAO) VALUES (2, 'CHEQUE', 'N')",
+                    "UPDATE VDAFORMAPGTO SET VLRFORMAPGTO = 5.00 WHERE IDVDAPDV = 5",
+                    "INSERT INTO VDAFORMAPGTO (IDVDAPDV, CODFORMA, VLRFORMAPGTO) VALUES (5, 2, 10.00)",
+                    "INSERT INTO LANC_FIN (IDLANCFIN, IDREF, NRSEQPARC, IDLANCTELAS, TIPOTRANS, CODFORMA) VALUES (1, 5, 1, 'C', 'C', 2)",
+                    "INSERT INTO LANC_CHEQUES (IDLANCFIN, CODBANCO, AGENCIA, CTACORRENTE, NRCHEQUE) VALUES (1, 341, '1234', '56789', 1001)");
+
+                form.btnExportarRMS.PerformClick();
+
+                Assert.Equal("1 0 0|2 341 1001", form.dbRMS.SQL("SELECT GROUP_CONCAT(CONCAT_WS(' ', DETP_COD_PGTO, DETP_CHQ_BANCO, DETP_CHQ_NUMERO) ORDER BY DETP_COD_PGTO SEPARATOR '|') FROM DETCUPOMP1 WHERE DETP_NR_CUPOM = 103").ToString());
+            }
+        }
     }
 }

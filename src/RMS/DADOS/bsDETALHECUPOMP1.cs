@@ -129,6 +129,7 @@ namespace Draberix.Arquivos.RMS.DADOS
           RMS dmrms = new RMS(Global.db);
           int idNotaI = 0;
           int seqNota = 1;
+          int seqCheque = 0;
 
           for (int i = 0; i < myData.Tables[0].Rows.Count; i++)
           {
@@ -139,10 +140,13 @@ namespace Draberix.Arquivos.RMS.DADOS
               {
                 idNotaI = idNota;
                 seqNota = 1;
+                seqCheque = 0;
               }
               
               int seq = seqNota++;
               myData.Tables[0].Rows[i]["DETP_SEQ"] = seq;
+              if (Draberix.Class.ConvertValue.ToInt("DETP_COD_PGTO", i, myData) != 2)
+                continue;
 
               string SQLSF =
                       " SELECT  FIN.IDLANCFIN, FIN.IDREF, FIN.NRSEQPARC,  " +
@@ -161,8 +165,8 @@ namespace Draberix.Arquivos.RMS.DADOS
               if (myDataSF.Tables.Count > 0 && myDataSF.Tables[0].Rows.Count > 0)
               {
                 // Linha onde o cheque foi lançado
-                int r = seq - 1;
-                if (myDataSF.Tables[0].Rows.Count < seq)
+                int r = seqCheque++;
+                if (myDataSF.Tables[0].Rows.Count <= r)
                 {
                   continue;
                 }
