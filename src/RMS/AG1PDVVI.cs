@@ -18,7 +18,7 @@ namespace Draberix.Arquivos.RMS
     {
         public int PDV_FILIAL;
         public string PDV_DATA;
-        public int PDV_EAN;
+        public string PDV_EAN;
         public int PDV_COD_ITEM;
         public decimal PDV_QUANTIDADE;
         public decimal PDV_VLR_TOTAL;

@@ -60,6 +60,6 @@ namespace Draberix.Arquivos.RMS
         public int CAP_NR_COO;
         public string CAP_NF_CONJUGADA;
         public string CAP_FIS_JUR;
-        public int CAP_CNPJ_CPF;
+        public long CAP_CNPJ_CPF;
     }
 }

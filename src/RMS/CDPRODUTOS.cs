@@ -312,7 +312,7 @@ namespace Draberix.Arquivos.RMS
             }
             set
             {
-                this._dtalterpreco = Global.db.DateTimeServer();
+                this._dtalterpreco = value;
             }
         }
 
@@ -324,7 +324,7 @@ namespace Draberix.Arquivos.RMS
             }
             set
             {
-                this._dtcadast = Global.db.DateTimeServer();
+                this._dtcadast = value;
             }
         }
 
@@ -336,7 +336,7 @@ namespace Draberix.Arquivos.RMS
             }
             set
             {
-                this._dtvalidpreco = Global.db.DateTimeServer();
+                this._dtvalidpreco = value;
             }
         }
 
@@ -441,7 +441,7 @@ namespace Draberix.Arquivos.RMS
             }
             set
             {
-                this._hralter = Global.db.DateTimeServer();
+                this._hralter = value;
             }
         }
 
@@ -1634,6 +1634,11 @@ namespace Draberix.Arquivos.RMS
             this.PONTOS = tb.PONTOS;
             this.EXIGE_IDENTIFICACAOCLI = tb.EXIGE_IDENTIFICACAOCLI;
             this.AG1PDVPD_PDV_T_PDV = tb.AG1PDVPD_PDV_T_PDV;
+            this.CODMUNFG = tb.CODMUNFG;
+            this.PERCENTSIMPLES = tb.PERCENTSIMPLES;
+            this.SERIAL_PESO = tb.SERIAL_PESO;
+            this.SERIAL_PORTA = tb.SERIAL_PORTA;
+            this.SERIAL_TIPO = tb.SERIAL_TIPO;
         }
 
         public decimal LIMITECRED { get; set; }

@@ -35,7 +35,7 @@ namespace Draberix.Arquivos.RMS
         public int DET_NR_PDV;
         public int DET_NR_CUPOM;
         public int DET_SEQ;
-        public int DET_EAN;
+        public string DET_EAN;
         public decimal DET_QTDE;
         public decimal DET_PRECO;
         public decimal DET_DESCONTO;

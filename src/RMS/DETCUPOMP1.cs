@@ -70,7 +70,7 @@ namespace Draberix.Arquivos.RMS
         public int DETP_CHQ_CONTA;
         public int DETP_CHQ_NUMERO;
         public string DETP_CHQ_SERIE;
-        public int DETP_CHQ_CPF;
+        public long DETP_CHQ_CPF;
         public int DETP_CHQ_VENCIMENTO;
         public decimal DETP_JUROS;
         public decimal DETP_ENCARGOS;
