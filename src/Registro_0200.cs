@@ -26,6 +26,7 @@ namespace Draberix.Arquivos
 
         /// Produtos 
         public List<StructsEFD.stcProdutos> produtos = new List<StructsEFD.stcProdutos>();
+        private bool dadosOk = true;
 
         public Registro_0200(DateTime aDataInicial ,DateTime aDataFinal)
         {
@@ -42,6 +43,7 @@ namespace Draberix.Arquivos
 
                 if (criaTabelaDados(fields, "R0200"))
                 {
+                    funcaoOk = true;
                     minerarDados();
 
                    
@@ -52,17 +54,18 @@ namespace Draberix.Arquivos
                         {
                             string linaheader;
 
-                            funcaoOk |= codificaLinha(out linaheader);
+                            funcaoOk &= codificaLinha(out linaheader);
                             registro.Add(linaheader);
                         }
                         else
                         {
                             registro.Add("Houve uma falha ao gerar o Registro 0200!");
+                            funcaoOk = false;
                         }
                     }
                 }
                 this.produtos = listaProdutos;
-                return true;
+                return funcaoOk && dadosOk;
             }
             catch (Exception ex)
             {
@@ -137,6 +140,7 @@ namespace Draberix.Arquivos
             catch (Exception e)
             {
                 Global.log.Save("Houve uma falha ao tentar minerar os dados do registro 0200!\nSrc: " + e.Source, e);
+                dadosOk = false;
             }
         }
 
@@ -165,6 +169,7 @@ namespace Draberix.Arquivos
             }catch(Exception e)
             {
                 Global.log.Save("Houve uma falha ao preencher a tabela do registro 0200!\nSrc: " + e.Source, e);
+                dadosOk = false;
             }
         }
 
@@ -191,6 +196,7 @@ namespace Draberix.Arquivos
             catch (Exception e)
             {
                 Global.log.Save("Houve uma falha ao preencher a lista de produtos!\nSrc: " + e.Source, e);
+                dadosOk = false;
                 
             }
         }
@@ -268,6 +274,7 @@ namespace Draberix.Arquivos
             catch (Exception e)
             {
                 Global.log.Save("Houve uma falha ao tentar preencher os datasets do registro 0200!\nSrc: " + e.Source, e);
+                dadosOk = false;
                 return new DataSet();
             }
         }

@@ -30,7 +30,7 @@ namespace Draberix.Arquivos {
 
                 registro.Add(linha);
 
-                return true;
+                return ret;
             } catch (Exception ex) {
                 registro.Add("ERRO AO GERAR O REGISTRO C001");
                 Global.log.Save("Ocorreu um falha com o Registro C001.\nSrc: " + ex.Source, ex);

@@ -12,6 +12,7 @@ namespace Draberix.Arquivos {
         
         private List<string> linha405 = new List<string>();
         private List<StructsEFD.stcRC400> stcRegistro = new List<StructsEFD.stcRC400>();
+        private bool dadosOk = true;
 
         public Registro_C400(DateTime dtInicial, DateTime dtFinal) {
             this.dtInicial = dtInicial;
@@ -40,7 +41,7 @@ namespace Draberix.Arquivos {
 
                 if (linha != "") registro.Add(linha);
 
-                return true;
+                return ret && dadosOk;
             } catch (Exception ex) {
                 registro.Add("ERRO AO GERAR O REGISTRO C400");
                 Global.log.Save("Ocorreu um falha com o Registro C400.\nSrc: " + ex.Source, ex);
@@ -110,12 +111,13 @@ namespace Draberix.Arquivos {
 
                         List<string> datasetC405 = new List<string>();
                         
-                        cRegistroC405.geraRegistro(out datasetC405);
+                        dadosOk &= cRegistroC405.geraRegistro(out datasetC405);
                         this.linha405.Add(datasetC405[0]);
                     }
                 }
             } catch (Exception ex) {
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro C400!\nSrc: " + ex.Source, ex);
+                dadosOk = false;
             }
         }
 

@@ -18,6 +18,7 @@ namespace Draberix.Arquivos
         private List<string> linhasDescrReducoes = new List<string>();
         private List<string> linhasCupomPorEcf = new List<string>();
         private List<string> linhasTotalizadorCupom = new List<string>();
+        private bool dadosOk = true;
 
         public Registro_C405(int IDECF, DateTime dtInicial, DateTime dtFinal)
         {
@@ -45,7 +46,7 @@ namespace Draberix.Arquivos
 
                 registro.Add(linha);
 
-                return true;
+                return ret && dadosOk;
             }
             catch (Exception ex)
             {
@@ -136,13 +137,13 @@ namespace Draberix.Arquivos
                         List<string> datasetC460 = new List<string>();
                         List<string> datasetC490 = new List<string>();
 
-                        cRegistroC420.geraRegistro(out datasetC420);
+                        dadosOk &= cRegistroC420.geraRegistro(out datasetC420);
                         this.linhasDescrReducoes.Add(datasetC420[0]);
 
-                        cRegistroC460.geraRegistro(out datasetC460);
+                        dadosOk &= cRegistroC460.geraRegistro(out datasetC460);
                         this.linhasCupomPorEcf.Add(datasetC460[0]);
 
-                        cRegistroC490.geraRegistro(out datasetC490);
+                        dadosOk &= cRegistroC490.geraRegistro(out datasetC490);
                         this.linhasTotalizadorCupom.Add(datasetC490[0]);
                     }
                 }
@@ -152,6 +153,7 @@ namespace Draberix.Arquivos
             catch (Exception ex)
             {
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro C405!\nSrc: " + ex.Source, ex);
+                dadosOk = false;
             }
         }
 

@@ -34,6 +34,7 @@ namespace Draberix.Arquivos
         /// in order by a running index.
         /// </summary>
         private List<String> linhaItemCupom = new List<string>();
+        private bool dadosOk = true;
 
         public Registro_C460(int IDECF, DateTime dtInicial, DateTime dtFinal)
         {
@@ -52,9 +53,9 @@ namespace Draberix.Arquivos
                 preencheDados();
                 resultado = codificaLinha(out linha);
                 registro.Add(linha);
-                // Returns true whenever no exception escapes, whatever codificaLinha reported;
-                // linha holds every receipt and item line joined with CRLF.
-                return true;
+                // False when the data or the template failed; linha holds every receipt and item
+                // line joined with CRLF.
+                return resultado && dadosOk;
             }
             catch (Exception e)
             {
@@ -155,11 +156,11 @@ namespace Draberix.Arquivos
                         //Gera o código do Registro C470
                         if (!Class.ConvertValue.ToBool("CANCELADO", i, ds))
                         {
-                            // A new Registro_C470 runs its own item query for this sale; its
-                            // result flag is ignored and only the first output entry is used.
+                            // A new Registro_C470 runs its own item query for this sale; a failure
+                            // there fails this record, and only the first output entry is used.
                             Registro_C470 registroC470 = new Registro_C470(Class.ConvertValue.ToInt("IDVDAPDV", i, ds));
                             List<String> saida = new List<string>();
-                            registroC470.geraRegistro(out saida);
+                            dadosOk &= registroC470.geraRegistro(out saida);
                             // C470 always adds exactly one entry, so index 0 exists; a blank block
                             // (no items) is queued too, so that each receipt keeps its own items.
                             linhaItemCupom.Add(saida[0]);
@@ -171,6 +172,7 @@ namespace Draberix.Arquivos
             catch (Exception e)
             {
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro C460!\nSrc: " + e.Source, e);
+                dadosOk = false;
             }
         }
     }

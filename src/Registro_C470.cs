@@ -25,6 +25,7 @@ namespace Draberix.Arquivos
         /// returns an empty string with true.
         /// </summary>
         private List<StructsEFD.stcRC470> stcRegistro = new List<StructsEFD.stcRC470>();
+        private bool dadosOk = true;
 
         public Registro_C470(int IDVDAPDV)
         {
@@ -41,9 +42,9 @@ namespace Draberix.Arquivos
                 preencheDados();
                 resultado = codificaLinha(out linha);
                 registro.Add(linha);
-                // Returns true unless an exception escapes; exactly one entry is added on either
+                // False when the items or the template failed; exactly one entry is added on every
                 // path, which C460 relies on when it reads saida[0].
-                return true;
+                return resultado && dadosOk;
             }
             catch (Exception e)
             {
@@ -127,6 +128,7 @@ namespace Draberix.Arquivos
             catch (Exception e)
             {
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro C460!\nSrc: " + e.Source, e);
+                dadosOk = false;
             }
         }
 

@@ -26,6 +26,7 @@ namespace Draberix.Arquivos
         /// One struct per group returned by the query, kept in query order.
         /// </summary>
         private List<StructsEFD.stcRC490> stcRegistro = new List<StructsEFD.stcRC490>();
+        private bool dadosOk = true;
 
         public Registro_C490(int IDECF, DateTime dtInicial, DateTime dtFinal)
         {
@@ -44,9 +45,8 @@ namespace Draberix.Arquivos
                 preencheDados();
                 resultado = codificaLinha(out linha);
                 registro.Add(linha);
-                // Returns true unless an exception escapes, even when a missing template left the
-                // line empty.
-                return true;
+                // False when the data or the template failed, so the caller reports the failure.
+                return resultado && dadosOk;
             }
             catch (Exception e)
             {
@@ -90,9 +90,9 @@ namespace Draberix.Arquivos
             {
                 string dt1 = Global.db.getDbDateValue(Database.enmTypeDateField.dfDate, dtInicial);
                 String dt2 = Global.db.getDbDateValue(Database.enmTypeDateField.dfDate, dtFinal);
-                // Grouping uses the raw SITTRIB, so rows with "" and rows with "0" form separate
-                // groups that both become CST "000" below.
-                string sql = " SELECT P.SITTRIB, P.PERCICMS, SUM(P.TOTALITEM) AS TOTALITEM, SUM(BASEICMS) AS BASEICMS, SUM(VLRICMS) AS VLRICMS " +
+                // A blank, NULL or "0" SITTRIB is grouped as "000", so those rows and the "000" rows
+                // of a rate give one line.
+                string sql = " SELECT CASE WHEN TRIM(COALESCE(P.SITTRIB, '')) IN ('', '0') THEN '000' ELSE P.SITTRIB END AS SITTRIB, P.PERCICMS, SUM(P.TOTALITEM) AS TOTALITEM, SUM(BASEICMS) AS BASEICMS, SUM(VLRICMS) AS VLRICMS " +
                             " FROM ECFCUPOM EC  " +
                             "  INNER JOIN VDAPDVITEM  P ON EC.IDREF=P.IDVDAPDV " +
                             "  INNER JOIN VDAPDV V ON V.IDVDAPDV=P.IDVDAPDV " +
@@ -100,7 +100,7 @@ namespace Draberix.Arquivos
                             "  AND V.CANCELADO<>'S' " +
                             "  AND EC.IDECF = {0} " +
                             " AND EC.DTMOVTO BETWEEN '{1}' AND '{2}' " +
-                            " GROUP BY P.SITTRIB, P.PERCICMS ";
+                            " GROUP BY CASE WHEN TRIM(COALESCE(P.SITTRIB, '')) IN ('', '0') THEN '000' ELSE P.SITTRIB END, P.PERCICMS ";
                 // Fills in the placeholders: IDECF is an int and the dates are the database's date
                 // literals.
                 sql = string.Format(sql, IDECF, dt1, dt2);
@@ -136,6 +136,7 @@ namespace Draberix.Arquivos
             catch (Exception e)
             {
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro C490!\nSrc: " + e.Source, e);
+                dadosOk = false;
             }
         }
     }

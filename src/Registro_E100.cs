@@ -39,13 +39,12 @@ namespace Draberix.Arquivos
                 string linha = "";
 
                 preencheDados();
-                // The result is not checked, so a missing template yields an empty line while true
-                // is still returned.
+                // A missing template yields an empty line, and false is returned.
                 chkCodLinha = codificaLinha(out linha);
 
                 registro.Add(linha);
 
-                return true;
+                return chkCodLinha;
             }
             catch (Exception ex)
             {

@@ -22,6 +22,7 @@ namespace Draberix.Arquivos
         private DateTime dtFinal;
 
         StructsEFD.stcRE110 stcRegistro = new StructsEFD.stcRE110();
+        bool dadosOk = true;
         
         public Registro_E110(DateTime dtInicial, DateTime dtFinal)
         {
@@ -43,7 +44,7 @@ namespace Draberix.Arquivos
 
                 registro.Add(linha);
 
-                return true;
+                return chkCodLinha && dadosOk;
             }
             catch (Exception ex)
             {
@@ -152,8 +153,9 @@ namespace Draberix.Arquivos
             catch (Exception exc)
             {
                 // A failed query is logged before the struct is replaced, so stcRegistro keeps its
-                // earlier content, and the line is still built from it.
+                // earlier content; the line is still built from it, and geraRegistro returns false.
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro E110!\nSrc: " + exc.Source, exc);
+                dadosOk = false;
             }
         }
     }

@@ -21,6 +21,7 @@ namespace Draberix.Arquivos
         private DateTime dtFinal;
 
         StructsEFD.stcRE116 stcRegistro = new StructsEFD.stcRE116();
+        bool dadosOk = true;
 
         public Registro_E116(DateTime dtInicial, DateTime dtFinal)
         {
@@ -42,7 +43,7 @@ namespace Draberix.Arquivos
 
                 registro.Add(linha);
 
-                return true;
+                return chkCodLinha && dadosOk;
             }
             catch (Exception ex)
             {
@@ -144,8 +145,9 @@ namespace Draberix.Arquivos
             catch (Exception exc)
             {
                 // A failed query is logged before the struct is replaced, so the line is built
-                // from the previous content.
+                // from the previous content, and geraRegistro returns false.
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro E116!\nSrc: " + exc.Source, exc);
+                dadosOk = false;
             }
         }
     }

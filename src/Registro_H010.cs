@@ -22,6 +22,7 @@ namespace Draberix.Arquivos
     {
         private StructsEFD.stcRH010 stcRegistro;
         private List<StructsEFD.stcProdutos> produtos = new List<StructsEFD.stcProdutos>();
+        private bool tabelaOk = true;
 
         public Registro_H010(List<StructsEFD.stcProdutos> produtos)
         {
@@ -58,7 +59,7 @@ namespace Draberix.Arquivos
                         }
                     }
                 }
-                return resultado;
+                return resultado && tabelaOk;
             }
             catch (Exception e)
             {
@@ -144,6 +145,7 @@ namespace Draberix.Arquivos
             catch (Exception e)
             {
                 Global.log.Save("Houve uma falha ao preencher a tabela do registro 0200!\nSrc: " + e.Source, e);
+                tabelaOk = false;
             }
         }//fim da função.
 

@@ -179,6 +179,39 @@ namespace Draberix.Arquivos.Tests
         }
 
         [Fact]
+        public void EfdC490JuntaSituacaoEmBrancoE0ComA000DaMesmaAliquota()
+        {
+            using (Banco.AbreForm1())
+                semeia();
+            // No cupom 103 do dia 15, mais dois itens a 18 %: um de situação em branco e um de situação "0".
+            Banco.Solus("INSERT INTO VDAPDVITEM (IDVDAPDV, NUMITEM, CODBARRA, DESCRICAO, UNIDADE, QTDE, TOTALITEM, BASEICMS, PERCICMS, VLRICMS, DESCRALIQ, CANCELADO, PERCIPI, CODNCM, SITTRIB, DTEMISSAO) VALUES" +
+                " (1003, 2, '7891000000028', 'FEIJAO 1KG', 'UN', 1, 8, 8, 18, 1.44, 'T', 'N', 0, '07133399', '', '2024-01-15'), (1003, 3, '7891000000028', 'FEIJAO 1KG', 'UN', 1, 8, 8, 18, 1.44, 'T', 'N', 0, '07133399', '0', '2024-01-15')");
+            var efd = new EFD(Global.db, Global.log);
+            Assert.True(efd.geraArquivoEFD(new StructsEFD.stcRegEFD { dataInicial = new DateTime(2024, 1, 15), dataFinal = new DateTime(2024, 1, 15) }, 1, 7, enmVersaoEFD.VRS103));
+            string arquivo = Path.GetTempFileName();
+            Assert.True(efd.gravarArquivoEFD(arquivo));
+
+            Assert.Equal("|C490|000|5102|18,00|1524,00|1524,00|274,32|2D|", linhas(File.ReadAllLines(arquivo), "|C490|").Single());
+        }
+
+        [Fact]
+        public void EfdInformaFalhaAoLerAsReducoesZ()
+        {
+            using (Banco.AbreForm1())
+                semeia();
+            Banco.Solus("RENAME TABLE ECFREDUCAOZ TO ECFREDUCAOZ_FORA");
+            try
+            {
+                var efd = new EFD(Global.db, Global.log);
+                Assert.False(efd.geraArquivoEFD(new StructsEFD.stcRegEFD { dataInicial = new DateTime(2024, 1, 1), dataFinal = new DateTime(2024, 1, 31) }, 1, 7, enmVersaoEFD.VRS103));
+            }
+            finally
+            {
+                Banco.Solus("RENAME TABLE ECFREDUCAOZ_FORA TO ECFREDUCAOZ");
+            }
+        }
+
+        [Fact]
         public void ProgressoGuardaOsPassosDadosAntesDoOuvinte()
         {
             var progresso = new bsProgress { Max = 3 };
