@@ -22,6 +22,7 @@ namespace Draberix.Arquivos
 
         /// Estrutura com os dados da empresa
         private StructsEFD.stcEmpresa dadosEmpresa = new StructsEFD.stcEmpresa();
+        private bool dadosOk = true;
 
         /// Construtor da classe
         /// Estrutura populada pela tela
@@ -50,7 +51,7 @@ namespace Draberix.Arquivos
 
                 funcaoOk = this.codificaLinha(out linha);
                 registro.Add(linha);
-                return true;
+                return funcaoOk && dadosOk;
             }
             catch (Exception ex)
             {
@@ -107,6 +108,7 @@ namespace Draberix.Arquivos
             catch (Exception ex)
             {
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro 0000!\nSrc: " + ex.Source, ex);
+                dadosOk = false;
             }
         }
     }

@@ -35,7 +35,7 @@ namespace Draberix.Arquivos
 
                 funcaoOk = this.codificaLinha(out linha);
                 registro.Add(linha);
-                return true;
+                return funcaoOk;
             }
             catch (Exception ex)
             {

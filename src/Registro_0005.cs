@@ -23,6 +23,7 @@ namespace Draberix.Arquivos
         /// </summary>
         StructsEFD.stcR0005 stcRegistro = new StructsEFD.stcR0005();
         StructsEFD.stcEmpresa dadosEmpresa;
+        bool dadosOk = true;
 
         int codLoja;
 
@@ -41,13 +42,12 @@ namespace Draberix.Arquivos
                 string linha = "";
 
                 preencheDados();
-                // The result is not checked, so a missing template gives an empty line, and true
-                // is still returned.
+                // A missing template gives an empty line, and false is returned.
                 chkCodLinha = codificaLinha(out linha);
 
                 registro.Add(linha);
 
-                return true;
+                return chkCodLinha && dadosOk;
             }
             catch (Exception ex)
             {
@@ -111,6 +111,7 @@ namespace Draberix.Arquivos
             catch (Exception exc)
             {
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro 0005!\nSrc: " + exc.Source, exc);
+                dadosOk = false;
             }
         }
     }

@@ -20,6 +20,7 @@ namespace Draberix.Arquivos
 
         private DateTime dataInicial;
         private DateTime dataFinal;
+        private bool dadosOk = true;
 
         public Registro_0190(DateTime aDataInicial ,DateTime aDataFinal)
         {
@@ -37,6 +38,7 @@ namespace Draberix.Arquivos
                 if (criaTabelaDados(fields, "R0190"))
                 {
                   minerarDados();
+                  funcaoOk = tabelaDados.Rows.Count > 0;
 
                    
                   for (int i = 0; i < tabelaDados.Rows.Count; i++)
@@ -46,17 +48,18 @@ namespace Draberix.Arquivos
                       {
                           string linaheader;
 
-                          funcaoOk |= codificaLinha(out linaheader);
+                          funcaoOk &= codificaLinha(out linaheader);
                           registro.Add(linaheader);
                       }
                       else
                       {
                           registro.Add("Houve uma falha ao gerar o Registro 0190!");
+                          funcaoOk = false;
                       }
                   }
                 }
 
-                return funcaoOk;
+                return funcaoOk && dadosOk;
             }
             catch (Exception e)
             {
@@ -116,6 +119,7 @@ namespace Draberix.Arquivos
             catch (Exception e)
             {
                 Global.log.Save("Houve uma falha ao minerar os dados do Registro 0190!\nSrc: " + e.Source, e);
+                dadosOk = false;
             }
         }
 
@@ -145,6 +149,7 @@ namespace Draberix.Arquivos
             catch (Exception e)
             {
                 Global.log.Save("Houve uma falha ao tentar preencher um dataset no registro 0190!\nSrc: " + e.Source, e);
+                dadosOk = false;
                 return new DataSet();
             }
         }
@@ -176,6 +181,7 @@ namespace Draberix.Arquivos
             catch (Exception e)
             {
                 Global.log.Save("Houve uma falha ao preencher a tabela do registro 0190!\nSrc: " + e.Source, e);
+                dadosOk = false;
             }
         }
 

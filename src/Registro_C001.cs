@@ -8,6 +8,7 @@ namespace Draberix.Arquivos {
         StructsEFD.stcRC001 stcRegistro;
         private DateTime DtInicial;
         private DateTime DtFinal;
+        private bool dadosOk = true;
 
         public Registro_C001(DateTime DtInicial, DateTime DtFinal) {
             this.DtInicial = DtInicial;
@@ -32,7 +33,7 @@ namespace Draberix.Arquivos {
 
                 registro.Add("|" + linha + "|");
 
-                return true;
+                return ret && dadosOk;
             } catch (Exception ex) {
                 registro.Add("ERRO AO GERAR O REGISTRO C001");
                 Global.log.Save("Ocorreu um falha com o Registro C001.\nSrc: " + ex.Source, ex);
@@ -90,6 +91,7 @@ namespace Draberix.Arquivos {
                 }
             } catch (Exception ex) {
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro C001!\nSrc: " + ex.Source, ex);
+                dadosOk = false;
             }
         }
 

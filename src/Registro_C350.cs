@@ -16,6 +16,7 @@ namespace Draberix.Arquivos {
         public List<StructsEFD.stcRC350> stcRegistro = new List<StructsEFD.stcRC350>();
         private List<string> linhaItens = new List<string>();
         private List<string> linhasTributacao = new List<string>();
+        private bool dadosOk = true;
 
         /// <summary>
         /// Contructor of Registro_C350
@@ -44,7 +45,7 @@ namespace Draberix.Arquivos {
                     registro.Add(linha);    
                 }                
 
-                return true;
+                return ret && dadosOk;
             } catch (Exception ex) {
                 registro.Add("ERRO AO GERAR O REGISTRO C350");
                 Global.log.Save("Ocorreu um falha com o Registro C350.\nSrc: " + ex.Source, ex);
@@ -130,16 +131,17 @@ namespace Draberix.Arquivos {
                         List<string> datasetC370 = new List<string>();
                         List<string> datasetC390 = new List<string>();
 
-                        cRegistroC370.geraRegistro(out datasetC370);
+                        dadosOk &= cRegistroC370.geraRegistro(out datasetC370);
                         this.linhaItens.Add(datasetC370[0]);
 
-                        cRegistroC390.geraRegistro(out datasetC390);
+                        dadosOk &= cRegistroC390.geraRegistro(out datasetC390);
                         this.linhasTributacao.Add(datasetC390[0]);
                     }//fim do for
                 }
                 
             } catch (Exception ex) {
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro C350!\nSrc: " + ex.Source, ex);
+                dadosOk = false;
             }
         }
         #endregion

@@ -12,6 +12,7 @@ namespace Draberix.Arquivos {
         private int IDNFFAT;
         
         private List<StructsEFD.stcRC370> stcRegistro = new List<StructsEFD.stcRC370>();
+        private bool dadosOk = true;
 
         /// <summary>
         /// Contructor of Registro_C370
@@ -38,7 +39,7 @@ namespace Draberix.Arquivos {
 
                 registro.Add(linha);
 
-                return true;
+                return ret && dadosOk;
             } catch (Exception ex) {
                 registro.Add("ERRO AO GERAR O REGISTRO C370");
                 Global.log.Save("Ocorreu um falha com o Registro C370.\nSrc: " + ex.Source, ex);
@@ -98,6 +99,7 @@ namespace Draberix.Arquivos {
                 
             } catch (Exception ex) {
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro C370!\nSrc: " + ex.Source, ex);
+                dadosOk = false;
             }
         }
 

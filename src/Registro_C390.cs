@@ -14,6 +14,7 @@ namespace Draberix.Arquivos {
         private int IDNFFAT;
         
         private List<StructsEFD.stcRC390> stcRegistro = new List<StructsEFD.stcRC390>();
+        private bool dadosOk = true;
 
         /// <summary>
         /// Contructor of Registro_C390
@@ -39,7 +40,7 @@ namespace Draberix.Arquivos {
 
                 registro.Add(linha);
 
-                return true;
+                return ret && dadosOk;
             } catch (Exception ex) {
                 registro.Add("ERRO AO GERAR O REGISTRO C001");
                 Global.log.Save("Ocorreu um falha com o Registro C001.\nSrc: " + ex.Source, ex);
@@ -103,6 +104,7 @@ namespace Draberix.Arquivos {
                 
             } catch (Exception ex) {
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro C390!\nSrc: " + ex.Source, ex);
+                dadosOk = false;
             }
         }
         #endregion

@@ -31,6 +31,7 @@ namespace Draberix.Arquivos
         /// returned by the query.
         /// </summary>
         List<StructsEFD.stcRC420> stcRegistro = new List<StructsEFD.stcRC420>();
+        bool dadosOk = true;
 
         public Registro_C420(int IDECFREDUCAOZ, DateTime dtInicial, DateTime dtFinal)
         {
@@ -52,7 +53,7 @@ namespace Draberix.Arquivos
                 preencheDados();
                 retorno = codificaLinha(out linha);
                 registro.Add(linha);
-                return true;
+                return retorno && dadosOk;
             }
             catch (Exception e)
             {
@@ -149,8 +150,9 @@ namespace Draberix.Arquivos
             }
             catch (Exception e)
             {
-                // Errors are only logged here. Rows added before the failure stay in stcRegistro.
+                // Rows added before the failure stay in stcRegistro, and geraRegistro returns false.
                 Global.log.Save("Ocorreu uma falha ao tentar preencher os dados do Registro C420!\nSrc: " + e.Source, e);
+                dadosOk = false;
             }
         }
     }

@@ -41,11 +41,11 @@ namespace Draberix.Arquivos
                 string linha = "";
                 //Preenche os dados....
                 preencheDados();
-                //Sempre irá retornar como verdadeiro, visto que campos não são necessários preenchimento.
+                //Retorna falso se o template faltar ou falhar.
                 resultado = codificaLinha(out linha);
                 // A missing template still adds one entry, an empty string.
                 registro.Add(linha);
-                return true;
+                return resultado;
             }
             catch (Exception e)
             {

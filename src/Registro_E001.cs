@@ -1,8 +1,8 @@
 /*
  * Builds the single line of the E001 record that opens block E. preencheDados fills a fresh struct
  * with fixed values, and codificaLinha formats it with the layout template RE001.bin, wrapped in
- * "|". geraRegistro returns that line in a one-item list, or an error text and false when an
- * exception escapes.
+ * "|". geraRegistro returns that line in a one-item list, false when the template is missing,
+ * or an error text and false when an exception escapes.
  */
 using System;
 using System.Collections.Generic;
@@ -31,13 +31,12 @@ namespace Draberix.Arquivos
                 string linha = "";
 
                 preencheDados();
-                // The result is not checked: a missing template gives an empty line, and true is
-                // still returned.
+                // A missing template gives an empty line, and false is returned.
                 chkCodLinha = codificaLinha(out linha);
 
                 registro.Add(linha);
 
-                return true;
+                return chkCodLinha;
             }
             catch (Exception ex)
             {

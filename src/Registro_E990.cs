@@ -38,13 +38,12 @@ namespace Draberix.Arquivos
                 string linha = "";
 
                 preencheDados();
-                // The result is not checked: a missing template gives an empty line, and true is
-                // still returned.
+                // A missing template gives an empty line, and false is returned.
                 chkCodLinha = codificaLinha(out linha);
 
                 registro.Add(linha);
 
-                return true;
+                return chkCodLinha;
             }
             catch (Exception ex)
             {
