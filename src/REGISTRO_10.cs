@@ -185,9 +185,9 @@ namespace Draberix.Arquivos
 
                 string Linha = "";
 
-                preencheDados();
+                ret = preencheDados();
 
-                ret = codificaLinha(out Linha);
+                ret &= codificaLinha(out Linha);
 
                 registro.Add(Linha);
                 

@@ -127,9 +127,9 @@ namespace Draberix.Arquivos
 
                 string Linha = "";
 
-                preencheDados();
+                ret = preencheDados();
 
-                ret = codificaLinha(out Linha);
+                ret &= codificaLinha(out Linha);
 
                 registro.Add(Linha);
 

@@ -231,6 +231,7 @@ namespace Draberix.Arquivos
                         else
                         {
                             registro.Add("Ocorreu uma falha ao gerar o registro 50!");
+                            ret = false;
                         }
 
                         SINTEGRA.setProgress(SINTEGRA.progressRegistro);

@@ -138,7 +138,10 @@ namespace Draberix.Arquivos
                             registro.Add(strReg);
                         }
                         else
+                        {
                             registro.Add("Ocorreu uma falha ao gerar o registro 51!");
+                            b = false;
+                        }
 
                         SINTEGRA.setProgress(SINTEGRA.progressRegistro);
                     }

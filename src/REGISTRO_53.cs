@@ -140,7 +140,10 @@ namespace Draberix.Arquivos
                             registro.Add(strReg);
                         }
                         else
+                        {
                             registro.Add("Ocorreu uma falha ao gerar o registro 53!");
+                            b = false;
+                        }
 
                         SINTEGRA.setProgress(SINTEGRA.progressRegistro);
                     }

@@ -44,6 +44,7 @@ namespace Draberix.Arquivos
         private DateTime _dataAte;
         private stcR54 _stcR54 = new stcR54();
         private int ultimaNota = 0;
+        private string ultimoEmitente = "";
         private int contador = 0;
         private bool mudouNota = false;
 
@@ -153,6 +154,7 @@ namespace Draberix.Arquivos
                         else
                         {
                             registro.Add("Ocorreu uma falha ao gerar o registro 54!");
+                            resultado = false;
                         }
                         SINTEGRA.setProgress(SINTEGRA.progressRegistro);
                     }
@@ -193,7 +195,7 @@ namespace Draberix.Arquivos
                     " WHERE ENT.DTENTRADA " +
                     " BETWEEN " + Global.dbu.QuotedStr(Global.db.getDbDateValue(enmTypeDateField.dbDateTime, _dataDe)) +
                     " AND " + Global.dbu.QuotedStr(Global.db.getDbDateValue(enmTypeDateField.dbDateTime, _dataAte)) +
-                    " GROUP BY ENT.CODNOTA, ENT.NFMODELO, ENT.SERIE, " +
+                    " GROUP BY ENT.CNPJFORN, ENT.CODNOTA, ENT.NFMODELO, ENT.SERIE, " +
                     " IT.CODBARRA, IT.CFOP, IT.PRECOVENDA, IT.ALIQICMS, IT.SITTRIB " +
                     " ORDER BY ENT.CNPJFORN, ENT.SERIE, ENT.CODNOTA ";
             }
@@ -212,7 +214,7 @@ namespace Draberix.Arquivos
                     " BETWEEN " + Global.dbu.QuotedStr(Global.db.getDbDateValue(enmTypeDateField.dbDateTime, _dataDe)) +
                     " AND " + Global.dbu.QuotedStr(Global.db.getDbDateValue(enmTypeDateField.dbDateTime, _dataAte)) +
                     " AND FAT.PED<>'S' " +
-                    " GROUP BY FAT.CODNOTA, FAT.NFMODELO, FAT.SERIE, " +
+                    " GROUP BY FAT.CLI_CNPJ, FAT.CODNOTA, FAT.NFMODELO, FAT.SERIE, " +
                     " IT.CODBARRA, IT.CODCFOP, " +
                     " IT.PRECOVEND, IT.ALIQICMS, IT.SITTRIB " +
                     " ORDER BY FAT.CLI_CNPJ, FAT.SERIE, FAT.CODNOTA ";
@@ -237,13 +239,14 @@ namespace Draberix.Arquivos
                             string nomeColuna = oDataSet.Tables[0].Columns[x].ColumnName;
                             aLinha[nomeColuna] = ConvertValue.ToString(nomeColuna, i, oDataSet);
                         }
-                        mudouNota = ConvertValue.ToInt(aLinha["NumeroNota"]) == ultimaNota ? false : true;
+                        mudouNota = ConvertValue.ToInt(aLinha["NumeroNota"]) == ultimaNota && aLinha["CNPJ"] + "|" + aLinha["Modelo"] + "|" + aLinha["Serie"] == ultimoEmitente ? false : true;
                         contador = mudouNota ? 1 : contador + 1;
                         aLinha["NumeroItem"] = contador;
                         tabelaDados.Rows.Add(aLinha);
                         if (mudouNota)
                         {
                             ultimaNota = ConvertValue.ToInt(aLinha["NumeroNota"]);
+                            ultimoEmitente = aLinha["CNPJ"] + "|" + aLinha["Modelo"] + "|" + aLinha["Serie"];
 
                             TotalizarNota(aLinha, oDataSet, enmTipoTotalizacao.FRETE, oTipoNota, i);
                             TotalizarNota(aLinha, oDataSet, enmTipoTotalizacao.SEGURO, oTipoNota, i);
@@ -258,7 +261,7 @@ namespace Draberix.Arquivos
             }
         }
 
-        decimal pesquisaValorTotalizar(enmTipoTotalizacao oTipoTotalizacao, enmTipoNota oTipoNota, int nrNota)
+        decimal pesquisaValorTotalizar(enmTipoTotalizacao oTipoTotalizacao, enmTipoNota oTipoNota, int nrNota, DataRow aLinha)
         {
             try
             {
@@ -302,11 +305,14 @@ namespace Draberix.Arquivos
                             break;
                     }
                 }
+                // A nota é a do emitente (fornecedor, na entrada), modelo e série da linha
                 string SQL =
                    " SELECT " + Coluna +
                    " FROM " + Tabela +
-                   " WHERE CODNOTA = '" + nrNota.ToString() + "'";
-                return Global.db.SQL(SQL).ToDecimal();
+                   " WHERE CODNOTA = @p0 AND NFMODELO = @p1 AND SERIE = @p2" +
+                   (oTipoNota == enmTipoNota.ENTRADA ? " AND CNPJFORN = @p3" : "");
+                DataTable valor = PWS.Solus.SolusSQL.Consulta(Global.db, SQL, nrNota, ConvertValue.ToString(aLinha["Modelo"]), ConvertValue.ToString(aLinha["Serie"]), ConvertValue.ToString(aLinha["CNPJ"]));
+                return valor.Rows.Count > 0 ? ConvertValue.ToDecimal(valor.Rows[0][0]) : 0;
             }
             catch (Exception E)
             {
@@ -327,15 +333,15 @@ namespace Draberix.Arquivos
                     switch (oTipoTotalizacao)
                     {
                         case enmTipoTotalizacao.FRETE:
-                            valorTotalizar = pesquisaValorTotalizar(enmTipoTotalizacao.FRETE, oTipoNota, nrNota);
+                            valorTotalizar = pesquisaValorTotalizar(enmTipoTotalizacao.FRETE, oTipoNota, nrNota, aLinha);
                             Tipo = "991";
                             break;
                         case enmTipoTotalizacao.DESPESAS_ACESSORIAS:
-                            valorTotalizar = pesquisaValorTotalizar(enmTipoTotalizacao.DESPESAS_ACESSORIAS, oTipoNota, nrNota);
+                            valorTotalizar = pesquisaValorTotalizar(enmTipoTotalizacao.DESPESAS_ACESSORIAS, oTipoNota, nrNota, aLinha);
                             Tipo = "999";
                             break;
                         case enmTipoTotalizacao.SEGURO:
-                            valorTotalizar = pesquisaValorTotalizar(enmTipoTotalizacao.SEGURO, oTipoNota, nrNota);
+                            valorTotalizar = pesquisaValorTotalizar(enmTipoTotalizacao.SEGURO, oTipoNota, nrNota, aLinha);
                             Tipo = "992";
                             break;
                     }

@@ -141,6 +141,7 @@ namespace Draberix.Arquivos
                         else
                         {
                             registro.Add("Ocorreu uma falha ao gerar o registro 60A!");
+                            valRetorno = false;
                         }
                     }
                 }
@@ -176,8 +177,8 @@ namespace Draberix.Arquivos
                        + " BETWEEN " + Global.dbu.QuotedStr(Global.db.getDbDateValue(Database.enmTypeDateField.Default,dataInicial)) + " AND " + Global.dbu.QuotedStr(Global.db.getDbDateValue(Database.enmTypeDateField.Default,dataFinal))
                        + " AND E.NUMECF=" + numeroECF.ToString()
                        + " AND T.TIPO<>'O' AND T.TIPO<>'A' "
-                       + " GROUP BY E.NUMSERIE, T.CODIGO, T.TIPO "
-                       + " ORDER BY E.NUMECF, E.NUMSERIE, T.CODIGO, T.TIPO ";
+                       + " GROUP BY E.NUMECF, E.NUMSERIE, R.IDECFREDUCAOZ, T.CODIGO, T.TIPO "
+                       + " ORDER BY E.NUMECF, E.NUMSERIE, R.IDECFREDUCAOZ, T.CODIGO, T.TIPO ";
 
             return Global.db.AsDataset(sql);
         }

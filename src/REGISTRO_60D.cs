@@ -148,6 +148,7 @@ namespace Draberix.Arquivos
                         else
                         {
                             registro.Add("Ocorreu uma falha ao gerar o registro 60D!");
+                            valRetorno = false;
                         }
                     }
                 }

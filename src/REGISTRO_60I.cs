@@ -155,6 +155,7 @@ namespace Draberix.Arquivos
                         else
                         {
                             registro.Add("Ocorreu uma falha ao gerar o registro 60I!");
+                            valRetorno = false;
                         }
                     }
                 }

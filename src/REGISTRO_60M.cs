@@ -161,6 +161,7 @@ namespace Draberix.Arquivos
                         else
                         {
                             registro.Add("Ocorreu uma falha ao gerar o registro 60M!");
+                            valRetorno = false;
                         }
                     }
                 }
@@ -216,7 +217,7 @@ namespace Draberix.Arquivos
                             + " FROM ECFCUPOM C "
                             + " INNER JOIN CDECFS E ON (C.IDECF=E.IDECF) "
                             + " WHERE C.DTEMISSAO "
-                            + " BETWEEN " + Global.dbu.QuotedStr(Global.db.getDbDateValue(Database.enmTypeDateField.Default, dataInicial)) + " AND " + Global.dbu.QuotedStr(Global.db.getDbDateValue(Database.enmTypeDateField.Default, dataFinal))
+                            + " BETWEEN " + Global.dbu.QuotedStr(Global.db.getDbDateValue(Database.enmTypeDateField.Default, this.R60M.DataEmissao)) + " AND " + Global.dbu.QuotedStr(Global.db.getDbDateValue(Database.enmTypeDateField.Default, this.R60M.DataEmissao))
                             + " AND E.NUMECF=" + numeroECF.ToString()
                             + " AND C.COO<>'0' "
                             + " GROUP BY C.DTEMISSAO, E.NUMECF, E.NUMSERIE "

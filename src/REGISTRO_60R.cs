@@ -165,9 +165,9 @@ namespace Draberix.Arquivos
                         ret &= preencheRegistros(out linha, Inicial, Final);
 
                         registro.AddRange(linha);
-
-                        Inicial = Inicial.AddMonths(1);
                     }
+
+                    Inicial = Final.AddDays(1);
                 }
                 
 
@@ -232,6 +232,7 @@ namespace Draberix.Arquivos
                     else
                     {
                         registro.Add("Ocorreu uma falha ao gerar o registro 60R!");
+                        ret = false;
                     }
                 }
 
@@ -252,7 +253,7 @@ namespace Draberix.Arquivos
 
                 xFinal = new DateTime();
 
-                if (xInicial < dataFinal)
+                if (xInicial <= dataFinal)
                 {
                     int mesInicial = xInicial.Month;
                     int anoInicial = xInicial.Year;
@@ -260,6 +261,9 @@ namespace Draberix.Arquivos
                     string diasDoMes = DateTime.DaysInMonth(anoInicial, mesInicial).ToString();
 
                     xFinal = ConvertValue.ToDateTime(diasDoMes + "/" + mesInicial.ToString() + "/" + anoInicial.ToString());
+
+                    if (xFinal > dataFinal)
+                        xFinal = dataFinal;
 
                     ret = true;
                 }

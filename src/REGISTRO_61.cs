@@ -162,7 +162,10 @@ namespace Draberix.Arquivos
                             registro.Add(strReg);
                         }
                         else
+                        {
                             registro.Add("Ocorreu uma falha ao gerar o registro 61!");
+                            b = false;
+                        }
 
                         SINTEGRA.setProgress(SINTEGRA.progressRegistro);
                     }

@@ -134,9 +134,9 @@ namespace Draberix.Arquivos
                         List<string> lstDados;
                         b &= preencheRegistros(out lstDados, xInicial, xFinal);
                         registro.AddRange(lstDados);
-
-                        xInicial = xInicial.AddMonths(1);
                     }
+
+                    xInicial = xFinal.AddDays(1);
                 }
 
                 return b;
@@ -173,7 +173,7 @@ namespace Draberix.Arquivos
                           + " BETWEEN " + Global.dbu.QuotedStr(Global.db.getDbDateValue(enmTypeDateField.DateInsertUpdate, xInicial)) + " AND "
                           + " " + Global.dbu.QuotedStr(Global.db.getDbDateValue(enmTypeDateField.DateInsertUpdate, xFinal)) + " AND N.PED='S' "
                           + " GROUP BY I.CODBARRA, I.ALIQICMS "
-                          + " ORDER BY N.DTEMISSAO ";
+                          + " ORDER BY I.CODBARRA, I.ALIQICMS ";
 
             return Global.db.AsDataset(strSql);
         }
@@ -201,7 +201,10 @@ namespace Draberix.Arquivos
                         registro.Add(strReg);
                     }
                     else
+                    {
                         registro.Add("Ocorreu uma falha ao gerar o registro 61R!");
+                        b = false;
+                    }
                 }
 
                 return b;
@@ -230,6 +233,10 @@ namespace Draberix.Arquivos
                     int numAno =  xInicial.Year;
                     string numDias = DateTime.DaysInMonth(numAno,numMes).ToString();
                     xFinal = ConvertValue.ToDateTime(numDias + "/" + numMes.ToString() + "/" + numAno.ToString());            
+                    
+                    // Sem passar da data máxima
+                    if (xFinal > dataAte)
+                        xFinal = dataAte;
                     
                     // Retorno True 
                     b = true;

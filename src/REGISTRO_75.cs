@@ -216,6 +216,7 @@ namespace Draberix.Arquivos
                     else
                     {
                         registro.Add("Ocorreu uma falha ao gerar o registro 75!");
+                        retorno = false;
                     }
 
                     SINTEGRA.setProgress(SINTEGRA.progressRegistro);
@@ -418,6 +419,8 @@ namespace Draberix.Arquivos
             catch (Exception ex)
             {
                 Global.log.Save("Houve uma falha ao ordenar o registro 75!\nSrc:" + ex.Source, ex);
+
+                throw;
             }
 
         }

@@ -145,7 +145,7 @@ namespace Draberix.Arquivos
 
                     string Totalizador = linhasTotalizadas[i];
 
-                    preencheDados(Totalizador, totalR90);
+                    ret &= preencheDados(Totalizador, totalR90);
 
                     ret &= codificaLinha(out Linha);
 
@@ -191,6 +191,14 @@ namespace Draberix.Arquivos
 
                     if (oTipoRegistro == enmTipoRegistro.GERAL)
                     {
+                        // O total geral que não coube na linha abre mais uma linha 90, que ele também conta
+                        if (R90B.TotalRegistros < oTotalRegistros + linhasTotalizadas.Count + 1)
+                        {
+                            R90B.TotalRegistros++;
+                            linhaTotalizada = "";
+                            ret = codificaTotalizador(R90B);
+                        }
+
                         linhasTotalizadas.Add(linhaTotalizada);
 
                         linhaTotalizada = "";

@@ -108,6 +108,9 @@ namespace Draberix.Arquivos
 
             setProgress(progressSintegra, qtde);
             // Iniciar Variáveis de controle...
+            this.qtdeR10 = this.qtdeR11 = this.qtdeR50 = this.qtdeR51 = this.qtdeR53 = this.qtdeR54 = 0;
+            this.qtdeR60 = this.qtdeR60R = this.qtdeR61 = this.qtdeR61R = this.qtdeR75 = 0;
+            linhasArquivo.Clear();
 
             setAtributos();
 

@@ -3,6 +3,7 @@
  * movimento de janeiro/2024 no solus, e as regras que os registros corrigidos seguem.
  */
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -148,6 +149,112 @@ namespace Draberix.Arquivos.Tests
             {
                 Banco.Solus("RENAME TABLE ECFREDUCAOZ_FORA TO ECFREDUCAOZ");
             }
+        }
+
+        /// <summary>Gera o SINTEGRA do período com os registros dados e devolve as linhas (e se gerou sem falhas).</summary>
+        static string[] geraSintegra(DateTime de, DateTime ate, stcRegSintegra registros, out bool gerou)
+        {
+            var sintegra = new SINTEGRA(Global.db, Global.log);
+            gerou = sintegra.gerarArquivo(de, ate, registros);
+            return sintegra.getArquivo().ToArray();
+        }
+
+        [Fact]
+        public void SintegraSemEmpresaNaoDaSucessoNos10_11E90()
+        {
+            using (Banco.AbreForm1())
+                semeia();
+            Banco.Solus("DELETE FROM EMPRESA");
+            bool gerou;
+            geraSintegra(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), new stcRegSintegra(), out gerou);
+            List<string> linhas;
+
+            Assert.False(gerou);
+            Assert.False(new REGISTRO_11().geraRegistros(out linhas));
+            var r90 = new REGISTRO_90();
+            r90.totalizaRegistro(enmTipoRegistro.GERAL, 2);
+            Assert.False(r90.geraRegistros(out linhas));
+        }
+
+        [Fact]
+        public void SintegraGeradoDuasVezesPeloMesmoObjetoNaoRepeteLinhasNemTotais()
+        {
+            using (Banco.AbreForm1())
+                semeia();
+            var sintegra = new SINTEGRA(Global.db, Global.log);
+            sintegra.gerarArquivo(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), new stcRegSintegra { R50 = true });
+            Assert.True(sintegra.gerarArquivo(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), new stcRegSintegra()));
+
+            string[] arquivo = sintegra.getArquivo().ToArray();
+            Assert.Single(linhas(arquivo, "10"));
+            Assert.Equal("99" + arquivo.Length.ToString("00000000"), linhas(arquivo, "90").Single().Substring(30, 95).Trim());
+        }
+
+        [Fact]
+        public void SintegraR54SeparaNotasDeMesmoNumeroDeFornecedoresDiferentes()
+        {
+            using (Banco.AbreForm1())
+                semeia();
+            Banco.Solus("INSERT INTO NFENTRADA (IDENF, CODNOTA, DTENTRADA, CNPJFORN, IEFORN, UFFORN, NFMODELO, SERIE, VLRFRETE, VLRDESPACES, VLRSEGURO) VALUES (2, 101, '2024-01-06', '77.888.999/0001-00', '555666777888', 'SP', '01', '1', 20, 0, 0)",
+                "INSERT INTO NFENTRADAITEM (IDENF, CFOP, ALIQICMS, BASEICMS, VLRTOTICMS, VLRTOTAL, VLRTOTIPI, BASESUBS, VLRTOTSUBS, VLRDESPACES, VLRSEGUR, VLRFRETE, SITTRIB, CODBARRA, QTDE, PRECOVENDA, VLRDESC, CODNCM, DESCRNF, UNIDADE) VALUES (2, 1102, 18, 250, 45, 250, 0, 0, 0, 0, 0, 0, '000', '7891000000011', 5, 50, 0, '10063021', 'ARROZ 5KG', 'UN')");
+            bool gerou;
+            string[] arquivo = geraSintegra(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), new stcRegSintegra { R54 = true }, out gerou);
+
+            Assert.True(gerou);
+            // Cada nota 101 com o seu arroz no item 001 e a sua linha 991 do frete (10,00 e 20,00).
+            foreach (var nota in new[] { new { cnpj = "44555666000177", frete = "000000001000" }, new { cnpj = "77888999000100", frete = "000000002000" } })
+            {
+                string[] itens = linhas(arquivo, "54" + nota.cnpj + "011  000101");
+                Assert.Equal(new[] { "0017891000000011", "991" }, itens.Select(l => (l.Substring(34, 3) + l.Substring(37, 13)).Trim()));
+                Assert.Equal(nota.frete, itens[1].Substring(74, 12));
+            }
+        }
+
+        [Fact]
+        public void SintegraR60AER60MDeUmPeriodoTemCadaReducaoZComOsSeusValores()
+        {
+            using (Banco.AbreForm1())
+                semeia();
+            new SINTEGRA(Global.db, Global.log);
+            List<string> r60A, r60M;
+
+            // Reduções Z dos dias 15 (1508,00, cupons 101 a 105) e 16 (8,00, cupons 106 a 110) do ECF 1.
+            Assert.True(new REGISTRO_60A(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), 1).geraRegistros(out r60A));
+            Assert.Equal(new[] { "20240115000000150800", "20240116000000000800" }, r60A.Select(l => l.Substring(3, 8) + l.Substring(35, 12)));
+            Assert.True(new REGISTRO_60M(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), 1).geraRegistros(out r60M));
+            Assert.Equal(new[] { "20240115000101000105", "20240116000106000110" }, r60M.Select(l => l.Substring(3, 8) + l.Substring(36, 12)));
+        }
+
+        [Fact]
+        public void SintegraR60RER61RDeUmPeriodoQueComecaEAcabaNoMeioDoMes()
+        {
+            using (Banco.AbreForm1())
+                semeia();
+            bool gerou;
+            string[] arquivo = geraSintegra(new DateTime(2023, 12, 15), new DateTime(2024, 1, 15), new stcRegSintegra { R60R = true, R61R = true }, out gerou);
+
+            Assert.True(gerou);
+            // 60R de 1º a 15 de janeiro: o arroz e um feijão do dia 15, sem o feijão do dia 16.
+            Assert.Equal(new[] { "7891000000011 00000000300000000000000150000", "7891000000028 00000000010000000000000000800" }, linhas(arquivo, "60R012024").Select(l => l.Substring(9, 43)));
+            // 61R: as 24 unidades da nota do dia 12, sem a nota do dia 20.
+            Assert.StartsWith("61R0120247891000000011 00000000240000000000000120000", linhas(arquivo, "61R").Single());
+            // Período de um dia só: o 60R do dia 16.
+            arquivo = geraSintegra(new DateTime(2024, 1, 16), new DateTime(2024, 1, 16), new stcRegSintegra { R60R = true }, out gerou);
+            Assert.Equal("7891000000028 00000000010000000000000000800", linhas(arquivo, "60R").Single().Substring(9, 43));
+        }
+
+        [Fact]
+        public void SintegraR75ComFalhaAoOrdenarOsProdutosNaoDaSucesso()
+        {
+            using (Banco.AbreForm1())
+                semeia();
+            // Item de cupom sem código de produto, que a ordenação do 75 não consegue tratar.
+            Banco.Solus("INSERT INTO VDAPDVITEM (IDVDAPDV, NUMITEM, CODBARRA, DESCRICAO, UNIDADE, QTDE, TOTALITEM, BASEICMS, PERCICMS, VLRICMS, DESCRALIQ, CANCELADO, PERCIPI, CODNCM, SITTRIB, DTEMISSAO) VALUES (1003, 2, '', 'AVULSO', 'UN', 1, 5, 5, 18, 0.9, 'T', 'N', 0, '', '000', '2024-01-15')");
+            bool gerou;
+            string[] arquivo = geraSintegra(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), new stcRegSintegra { R60R = true }, out gerou);
+
+            Assert.False(gerou);
+            Assert.Contains("Houve uma falha ao gerar o registro 75.", arquivo);
         }
 
         [Fact]
