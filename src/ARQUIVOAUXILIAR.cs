@@ -392,14 +392,14 @@ namespace Draberix.Arquivos
         /// <summary>
         /// Método para ler as informações do arquivo auxiliar e armazenas na propriedade ConteudoArquivo
         /// </summary>
-        /// <param name="infoEcf">Informações montadas a partir do arquivo auxiliar. </param>
+        /// <param name="infoIdent">Informações montadas a partir do arquivo auxiliar. </param>
         /// <param name="pastaAplicacao">Diretório local do arquivo auxiliar.</param>
         /// <returns>True caso o método fo executado com sucesso</returns>
-        public bool getArquivoAuxiliar(out informacoesIdentificacao infoEcf, string pastaAplicacao)
+        public bool getArquivoAuxiliar(out informacoesIdentificacao infoIdent, string pastaAplicacao)
         {
             // Assigned first so the out value is never null, even on an early return or a logged
             // exception.
-            infoEcf = new informacoesIdentificacao();
+            infoIdent = new informacoesIdentificacao();
 
             try
             {
@@ -426,13 +426,13 @@ namespace Draberix.Arquivos
                         //Caso tenha sido encontrada a linha de detalhe no arquivo auxiliar
                         if (splitStConteudo.Length >= 8)
                         {
-                            infoEcf.CNPJ = splitStConteudo[1].Trim();
-                            infoEcf.IE = splitStConteudo[2].Trim();
-                            infoEcf.IM = splitStConteudo[3].Trim();
-                            infoEcf.RAZAOSOCIAL = splitStConteudo[4].Trim();
-                            infoEcf.NOMEPDV = splitStConteudo[5].Trim();
-                            infoEcf.VERSAOPDV = splitStConteudo[6].Trim();
-                            infoEcf.MD5PDV = splitStConteudo[7].Trim();
+                            infoIdent.CNPJ = splitStConteudo[1].Trim();
+                            infoIdent.IE = splitStConteudo[2].Trim();
+                            infoIdent.IM = splitStConteudo[3].Trim();
+                            infoIdent.RAZAOSOCIAL = splitStConteudo[4].Trim();
+                            infoIdent.NOMEPDV = splitStConteudo[5].Trim();
+                            infoIdent.VERSAOPDV = splitStConteudo[6].Trim();
+                            infoIdent.MD5PDV = splitStConteudo[7].Trim();
 
                             //Neste ponto o value 9 desconsidera o caracter | que está inserido logo após o MD
                             if (splitStConteudo.Length > 9)
@@ -456,7 +456,7 @@ namespace Draberix.Arquivos
                                     // overwrites the same object.
                                     if (i >= splitStConteudo.Length || splitStConteudo[i] == "R02")
                                     {
-                                        infoEcf.EcfCadastrados.Add(infoEC);
+                                        infoIdent.EcfCadastrados.Add(infoEC);
                                         infoEC = new informacoesECF();
                                     }
                                 }
@@ -483,7 +483,7 @@ namespace Draberix.Arquivos
             }
             catch (Exception exc)
             {
-                // A read or decrypt failure is logged and false is returned, with infoEcf holding
+                // A read or decrypt failure is logged and false is returned, with infoIdent holding
                 // whatever had been filled so far.
                 erros.Save("Draberix.ARQUIVOS.ARQUIVOAUXILIAR - getArquivoAuxiliar()", exc);
             }
