@@ -239,14 +239,14 @@ namespace Draberix.Arquivos
         /// Método para geração do arquivo auxiliar padrão para carga em lote
         /// </summary>
         /// <param name="detalhesEcf">Informações do ECF que serão gravadas no arquivo auxiliar</param>
-        public bool geraArquivoAuxPadrao(informacoesECF[] detalhesEcf, int[] QtdePDVs, string pastaServidor)
+        public bool geraArquivoAuxPadrao(informacoesECF[] detalhesEcf, int[] idsPDV, string pastaServidor)
         {
             // Defaults cargaCFG to true, so one file per PDV id is written with the id appended to
             // the name.
-            return geraArquivoAuxPadrao(detalhesEcf, QtdePDVs, pastaServidor, true);
+            return geraArquivoAuxPadrao(detalhesEcf, idsPDV, pastaServidor, true);
         }
 
-        public bool geraArquivoAuxPadrao(informacoesECF[] detalhesEcf, int[] QtdePDVs, string pastaServidor, bool cargaCFG)
+        public bool geraArquivoAuxPadrao(informacoesECF[] detalhesEcf, int[] idsPDV, string pastaServidor, bool cargaCFG)
         {
             informacoesIdentificacao infoIdent = new informacoesIdentificacao();
             bool chk = false;
@@ -273,7 +273,7 @@ namespace Draberix.Arquivos
                     }
                 }
 
-                chk = geraArquivoAuxiliar(infoIdent, QtdePDVs, pastaServidor, cargaCFG);
+                chk = geraArquivoAuxiliar(infoIdent, idsPDV, pastaServidor, cargaCFG);
             }
             catch (Exception exc)
             {
@@ -315,25 +315,25 @@ namespace Draberix.Arquivos
         /// ConteudoArquivo para montar o arquivo
         /// </summary>
         /// <param name="pastaServidor">Pasta/local para grava do arquivo</param>
-        public bool geraArquivoAuxiliar(int[] qtdePDVs, string pastaServidor)
+        public bool geraArquivoAuxiliar(int[] idsPDV, string pastaServidor)
         {
             // Writes ConteudoArquivo, so it must hold the issuer data and at least one ECF for
             // anything to be written.
-            return geraArquivoAuxiliar(conteudoArquivo, qtdePDVs, pastaServidor);
+            return geraArquivoAuxiliar(conteudoArquivo, idsPDV, pastaServidor);
         }
 
-        public bool geraArquivoAuxiliar(informacoesIdentificacao infoIdent, int[] qtdePDVs, string pastaServidor)
+        public bool geraArquivoAuxiliar(informacoesIdentificacao infoIdent, int[] idsPDV, string pastaServidor)
         {
-            return geraArquivoAuxiliar(infoIdent, qtdePDVs, pastaServidor, true);
+            return geraArquivoAuxiliar(infoIdent, idsPDV, pastaServidor, true);
         }
 
-        public bool geraArquivoAuxiliar(informacoesIdentificacao infoIdent, int[] qtdePDVs, string pastaServidor, bool cargaCFG)
+        public bool geraArquivoAuxiliar(informacoesIdentificacao infoIdent, int[] idsPDV, string pastaServidor, bool cargaCFG)
         {
             // The separator is always added here, so a pastaServidor ending in a backslash gives a
             // doubled one.
             string oFileName = pastaServidor + "\\ArquivoAux.aux";
             // Starts true and is only ANDed with existence checks. An empty ECF list or an empty
-            // qtdePDVs returns true without writing, and an exception returns false.
+            // idsPDV returns true without writing, and an exception returns false.
             bool vRetorno = true;
 
             try
@@ -345,9 +345,9 @@ namespace Draberix.Arquivos
                     // PDV id.
                     string conteudoArqAux = Draberix.Security.Criptografy.CriptoDecripto.Crypto(stConteudo.ToString());
 
-                    if (qtdePDVs.Length > 0)
+                    if (idsPDV.Length > 0)
                     {
-                        foreach (int idecf in qtdePDVs)
+                        foreach (int idPDV in idsPDV)
                         {
                             // The unnumbered file is removed before each write; with cargaCFG
                             // false it is then written again under the same name, so only the last
@@ -358,7 +358,7 @@ namespace Draberix.Arquivos
                             // With cargaCFG the id is appended after the extension, e.g. id 3
                             // gives pastaServidor\ArquivoAux.aux3; without it every id shares
                             // ArquivoAux.aux.
-                            string fileName = cargaCFG ? oFileName + idecf : oFileName;
+                            string fileName = cargaCFG ? oFileName + idPDV : oFileName;
 
                             File.WriteAllText(fileName, conteudoArqAux);
 
