@@ -340,10 +340,9 @@ namespace Draberix.Arquivos
             {
                 if (infoIdent.EcfCadastrados.Count > 0)
                 {
-                    string stConteudo = geraStringArqAux(infoIdent);
                     // Text is built and encrypted once, and the same content is written for every
                     // PDV id.
-                    string conteudoArqAux = Draberix.Security.Criptografy.CriptoDecripto.Crypto(stConteudo.ToString());
+                    string conteudoArqAux = Draberix.Security.Criptografy.CriptoDecripto.Crypto(geraStringArqAux(infoIdent));
 
                     if (idsPDV.Length > 0)
                     {
