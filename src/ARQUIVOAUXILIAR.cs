@@ -239,14 +239,14 @@ namespace Draberix.Arquivos
         /// Método para geração do arquivo auxiliar padrão para carga em lote
         /// </summary>
         /// <param name="detalhesEcf">Informações do ECF que serão gravadas no arquivo auxiliar</param>
-        public bool geraArquivoAuxPadrao(informacoesECF[] detalhesEcf, int[] QtdePDVs, string pastaServidor)
+        public bool geraArquivoAuxPadrao(informacoesECF[] detalhesEcf, int[] idsPDV, string pastaServidor)
         {
             // Defaults cargaCFG to true, so one file per PDV id is written with the id appended to
             // the name.
-            return geraArquivoAuxPadrao(detalhesEcf, QtdePDVs, pastaServidor, true);
+            return geraArquivoAuxPadrao(detalhesEcf, idsPDV, pastaServidor, true);
         }
 
-        public bool geraArquivoAuxPadrao(informacoesECF[] detalhesEcf, int[] QtdePDVs, string pastaServidor, bool cargaCFG)
+        public bool geraArquivoAuxPadrao(informacoesECF[] detalhesEcf, int[] idsPDV, string pastaServidor, bool cargaCFG)
         {
             informacoesIdentificacao infoIdent = new informacoesIdentificacao();
             bool chk = false;
@@ -273,7 +273,7 @@ namespace Draberix.Arquivos
                     }
                 }
 
-                chk = geraArquivoAuxiliar(infoIdent, QtdePDVs, pastaServidor, cargaCFG);
+                chk = geraArquivoAuxiliar(infoIdent, idsPDV, pastaServidor, cargaCFG);
             }
             catch (Exception exc)
             {
@@ -315,39 +315,38 @@ namespace Draberix.Arquivos
         /// ConteudoArquivo para montar o arquivo
         /// </summary>
         /// <param name="pastaServidor">Pasta/local para grava do arquivo</param>
-        public bool geraArquivoAuxiliar(int[] qtdePDVs, string pastaServidor)
+        public bool geraArquivoAuxiliar(int[] idsPDV, string pastaServidor)
         {
             // Writes ConteudoArquivo, so it must hold the issuer data and at least one ECF for
             // anything to be written.
-            return geraArquivoAuxiliar(conteudoArquivo, qtdePDVs, pastaServidor);
+            return geraArquivoAuxiliar(conteudoArquivo, idsPDV, pastaServidor);
         }
 
-        public bool geraArquivoAuxiliar(informacoesIdentificacao infoIdent, int[] qtdePDVs, string pastaServidor)
+        public bool geraArquivoAuxiliar(informacoesIdentificacao infoIdent, int[] idsPDV, string pastaServidor)
         {
-            return geraArquivoAuxiliar(infoIdent, qtdePDVs, pastaServidor, true);
+            return geraArquivoAuxiliar(infoIdent, idsPDV, pastaServidor, true);
         }
 
-        public bool geraArquivoAuxiliar(informacoesIdentificacao infoIdent, int[] qtdePDVs, string pastaServidor, bool cargaCFG)
+        public bool geraArquivoAuxiliar(informacoesIdentificacao infoIdent, int[] idsPDV, string pastaServidor, bool cargaCFG)
         {
             // The separator is always added here, so a pastaServidor ending in a backslash gives a
             // doubled one.
             string oFileName = pastaServidor + "\\ArquivoAux.aux";
             // Starts true and is only ANDed with existence checks. An empty ECF list or an empty
-            // qtdePDVs returns true without writing, and an exception returns false.
+            // idsPDV returns true without writing, and an exception returns false.
             bool vRetorno = true;
 
             try
             {
                 if (infoIdent.EcfCadastrados.Count > 0)
                 {
-                    string stConteudo = geraStringArqAux(infoIdent);
                     // Text is built and encrypted once, and the same content is written for every
                     // PDV id.
-                    string conteudoArqAux = Draberix.Security.Criptografy.CriptoDecripto.Crypto(stConteudo.ToString());
+                    string conteudoArqAux = Draberix.Security.Criptografy.CriptoDecripto.Crypto(geraStringArqAux(infoIdent));
 
-                    if (qtdePDVs.Length > 0)
+                    if (idsPDV.Length > 0)
                     {
-                        foreach (int idecf in qtdePDVs)
+                        foreach (int idPDV in idsPDV)
                         {
                             // The unnumbered file is removed before each write; with cargaCFG
                             // false it is then written again under the same name, so only the last
@@ -358,7 +357,7 @@ namespace Draberix.Arquivos
                             // With cargaCFG the id is appended after the extension, e.g. id 3
                             // gives pastaServidor\ArquivoAux.aux3; without it every id shares
                             // ArquivoAux.aux.
-                            string fileName = cargaCFG ? oFileName + idecf : oFileName;
+                            string fileName = cargaCFG ? oFileName + idPDV : oFileName;
 
                             File.WriteAllText(fileName, conteudoArqAux);
 
@@ -392,14 +391,14 @@ namespace Draberix.Arquivos
         /// <summary>
         /// Método para ler as informações do arquivo auxiliar e armazenas na propriedade ConteudoArquivo
         /// </summary>
-        /// <param name="infoEcf">Informações montadas a partir do arquivo auxiliar. </param>
+        /// <param name="infoIdent">Informações montadas a partir do arquivo auxiliar. </param>
         /// <param name="pastaAplicacao">Diretório local do arquivo auxiliar.</param>
         /// <returns>True caso o método fo executado com sucesso</returns>
-        public bool getArquivoAuxiliar(out informacoesIdentificacao infoEcf, string pastaAplicacao)
+        public bool getArquivoAuxiliar(out informacoesIdentificacao infoIdent, string pastaAplicacao)
         {
             // Assigned first so the out value is never null, even on an early return or a logged
             // exception.
-            infoEcf = new informacoesIdentificacao();
+            infoIdent = new informacoesIdentificacao();
 
             try
             {
@@ -426,13 +425,13 @@ namespace Draberix.Arquivos
                         //Caso tenha sido encontrada a linha de detalhe no arquivo auxiliar
                         if (splitStConteudo.Length >= 8)
                         {
-                            infoEcf.CNPJ = splitStConteudo[1].Trim();
-                            infoEcf.IE = splitStConteudo[2].Trim();
-                            infoEcf.IM = splitStConteudo[3].Trim();
-                            infoEcf.RAZAOSOCIAL = splitStConteudo[4].Trim();
-                            infoEcf.NOMEPDV = splitStConteudo[5].Trim();
-                            infoEcf.VERSAOPDV = splitStConteudo[6].Trim();
-                            infoEcf.MD5PDV = splitStConteudo[7].Trim();
+                            infoIdent.CNPJ = splitStConteudo[1].Trim();
+                            infoIdent.IE = splitStConteudo[2].Trim();
+                            infoIdent.IM = splitStConteudo[3].Trim();
+                            infoIdent.RAZAOSOCIAL = splitStConteudo[4].Trim();
+                            infoIdent.NOMEPDV = splitStConteudo[5].Trim();
+                            infoIdent.VERSAOPDV = splitStConteudo[6].Trim();
+                            infoIdent.MD5PDV = splitStConteudo[7].Trim();
 
                             //Neste ponto o value 9 desconsidera o caracter | que está inserido logo após o MD
                             if (splitStConteudo.Length > 9)
@@ -456,7 +455,7 @@ namespace Draberix.Arquivos
                                     // overwrites the same object.
                                     if (i >= splitStConteudo.Length || splitStConteudo[i] == "R02")
                                     {
-                                        infoEcf.EcfCadastrados.Add(infoEC);
+                                        infoIdent.EcfCadastrados.Add(infoEC);
                                         infoEC = new informacoesECF();
                                     }
                                 }
@@ -483,7 +482,7 @@ namespace Draberix.Arquivos
             }
             catch (Exception exc)
             {
-                // A read or decrypt failure is logged and false is returned, with infoEcf holding
+                // A read or decrypt failure is logged and false is returned, with infoIdent holding
                 // whatever had been filled so far.
                 erros.Save("Draberix.ARQUIVOS.ARQUIVOAUXILIAR - getArquivoAuxiliar()", exc);
             }
