@@ -175,13 +175,13 @@ namespace Draberix.Arquivos.OBLERA
             {
                 try
                 {
-                    DataSet dsPostgres = this._db.AsDataset("SELECT DESCRICAO, DTCADAST FROM CDPRODUTOS WHERE CODPROD = " + codprod);
-                    if (dsPostgres != null
-                        && dsPostgres.Tables.Count > 0
-                        && dsPostgres.Tables[0] != null)
+                    DataSet dsProduto = this._db.AsDataset("SELECT DESCRICAO, DTCADAST FROM CDPRODUTOS WHERE CODPROD = " + codprod);
+                    if (dsProduto != null
+                        && dsProduto.Tables.Count > 0
+                        && dsProduto.Tables[0] != null)
                     {
-                        string descricaoAtual = ConvertValue.ToString("DESCRICAO", dsPostgres);
-                        DateTime dtCadast = ConvertValue.ToDateTime("DTCADAST", dsPostgres);
+                        string descricaoAtual = ConvertValue.ToString("DESCRICAO", dsProduto);
+                        DateTime dtCadast = ConvertValue.ToDateTime("DTCADAST", dsProduto);
                         if (!string.IsNullOrEmpty(descricaoAnt) && codprod > 0)
                         {
                             SqlAssistant sqlUpdate = new SqlAssistant(this._db, "CDALTERPRODUTOS");
@@ -242,7 +242,6 @@ namespace Draberix.Arquivos.OBLERA
                         int qtdeLinhasSemConteudo = 0;
                         int linhaAtual = 12;
                         int limiteColunaAtual = linhaAtual;
-                        DateTime dataHoraServer = DateTime.Now;
                         while (qtdeLinhasSemConteudo < 5)
                         {
                             int numberCol = 0;
@@ -251,7 +250,7 @@ namespace Draberix.Arquivos.OBLERA
                             if (!String.IsNullOrEmpty(Convert.ToString(value)))
                             {
                                 qtdeLinhasSemConteudo = 0;
-                                var Produtos = _excelWorksheet.Range["C" + linhaAtual].EntireRow.get_Value(Type.Missing) as object[,];
+                                var valoresLinha = _excelWorksheet.Range["C" + linhaAtual].EntireRow.get_Value(Type.Missing) as object[,];
                                 string nomeProduto = null;
                                 string nomeDescr = null;
                                 RoundingRule roundingRule = param.Vendas.Truncar_Vlr_Prod
@@ -264,28 +263,28 @@ namespace Draberix.Arquivos.OBLERA
                                     && param.Geral.DigitsQtde <= 4 ? param.Geral.DigitsQtde : 2;
                                 int decimalsAT = param.Geral.DigitsQtde >= 1
                                     && param.Geral.DigitsQtde <= 4 ? param.Geral.DigitsQtde : 2;
-                                Dados[numberCol++] = ConvertType.ToString(Produtos[1, 2]);
-                                Dados[numberCol++] = nomeProduto = ConvertType.ToString(Produtos[1, 3]);
-                                Dados[numberCol++] = ConvertType.ToString(Produtos[1, 4]);
-                                Dados[numberCol++] = ConvertType.ToString(Produtos[1, 5]);
+                                Dados[numberCol++] = ConvertType.ToString(valoresLinha[1, 2]);
+                                Dados[numberCol++] = nomeProduto = ConvertType.ToString(valoresLinha[1, 3]);
+                                Dados[numberCol++] = ConvertType.ToString(valoresLinha[1, 4]);
+                                Dados[numberCol++] = ConvertType.ToString(valoresLinha[1, 5]);
 
-                                decimal precoSeco = ConvertType.ToDecimal(Produtos[1, 15], decimalsVenda, roundingRule);
+                                decimal precoSeco = ConvertType.ToDecimal(valoresLinha[1, 15], decimalsVenda, roundingRule);
                                 if (precoSeco == 0)
                                 {
-                                    precoSeco = ConvertType.ToDecimal(Produtos[1, 16], decimalsVenda, roundingRule);
+                                    precoSeco = ConvertType.ToDecimal(valoresLinha[1, 16], decimalsVenda, roundingRule);
                                     if (precoSeco == 0)
                                     {
-                                        precoSeco = ConvertType.ToDecimal(Produtos[1, 17], decimalsVenda, roundingRule);
+                                        precoSeco = ConvertType.ToDecimal(valoresLinha[1, 17], decimalsVenda, roundingRule);
                                         if (precoSeco == 0)
                                         {
-                                            precoSeco = ConvertType.ToDecimal(Produtos[1, 18], decimalsVenda, roundingRule);
+                                            precoSeco = ConvertType.ToDecimal(valoresLinha[1, 18], decimalsVenda, roundingRule);
                                         }
                                     }
                                 }
                                 Dados[numberCol++] = precoSeco;
 
-                                Dados[numberCol++] = ConvertType.ToDecimal(Produtos[1, 21], decimalsCusto, roundingRule);
-                                Dados[numberCol++] = nomeDescr = ConvertType.ToString(Produtos[1, 11]);
+                                Dados[numberCol++] = ConvertType.ToDecimal(valoresLinha[1, 21], decimalsCusto, roundingRule);
+                                Dados[numberCol++] = nomeDescr = ConvertType.ToString(valoresLinha[1, 11]);
                                 tbl.Rows.Add(Dados);
                             }
                             else
@@ -324,96 +323,86 @@ namespace Draberix.Arquivos.OBLERA
                     if (_excelWorksheet != null)
                     {
                         int qtdeLinhasSemConteudo = 0;
-                        int linhaAtual = -1;
-                        string msg_Exception = "Erro ao localizar o cabeçalho \"{0}\" no arquivo";
+                        int linhaCabecalho = -1;
+                        string formatoMsgErro = "Erro ao localizar o cabeçalho \"{0}\" no arquivo";
 
-                        enmColunas Artigo = enmColunas.Artigo;
                         string colunaArtigo = null;
-                        GetPositionOfValue(_excelWorksheet, Artigo.ToString(), out colunaArtigo, out linhaAtual);
-                        if (colunaArtigo == null || linhaAtual == -1)
+                        GetPositionOfValue(_excelWorksheet, enmColunas.Artigo.ToString(), out colunaArtigo, out linhaCabecalho);
+                        if (colunaArtigo == null || linhaCabecalho == -1)
                         {
-                            msgErro = String.Format(msg_Exception, Artigo.ToString());
+                            msgErro = String.Format(formatoMsgErro, enmColunas.Artigo.ToString());
                             return ds;
                         }
 
-                        enmColunas Nome = enmColunas.Nome;
                         string colunaNome = null;
-                        GetColumnOfValue(_excelWorksheet, Nome.ToString(), linhaAtual, out colunaNome);
+                        GetColumnOfValue(_excelWorksheet, enmColunas.Nome.ToString(), linhaCabecalho, out colunaNome);
                         if (colunaNome == null)
                         {
-                            msgErro = String.Format(msg_Exception, Nome.ToString());
+                            msgErro = String.Format(formatoMsgErro, enmColunas.Nome.ToString());
                             return ds;
                         }
 
-                        enmColunas Marca = enmColunas.Marca;
                         string colunaMarca = null;
-                        GetColumnOfValue(_excelWorksheet, Marca.ToString(), linhaAtual, out colunaMarca);
+                        GetColumnOfValue(_excelWorksheet, enmColunas.Marca.ToString(), linhaCabecalho, out colunaMarca);
                         if (colunaMarca == null)
                         {
-                            msgErro = String.Format(msg_Exception, Marca.ToString());
+                            msgErro = String.Format(formatoMsgErro, enmColunas.Marca.ToString());
                             return ds;
                         }
 
-                        enmColunas Formato = enmColunas.Formato;
                         string colunaFormato = null;
-                        GetColumnOfValue(_excelWorksheet, Formato.ToString(), linhaAtual, out colunaFormato);
+                        GetColumnOfValue(_excelWorksheet, enmColunas.Formato.ToString(), linhaCabecalho, out colunaFormato);
                         if (colunaFormato == null)
                         {
-                            msgErro = String.Format(msg_Exception, Formato.ToString());
+                            msgErro = String.Format(formatoMsgErro, enmColunas.Formato.ToString());
                             return ds;
                         }
 
-                        enmColunas EAN = enmColunas.EAN;
                         string colunaEAN = null;
-                        GetColumnOfValue(_excelWorksheet, EAN.ToString(), linhaAtual, out colunaEAN);
+                        GetColumnOfValue(_excelWorksheet, enmColunas.EAN.ToString(), linhaCabecalho, out colunaEAN);
                         if (colunaEAN == null)
                         {
-                            msgErro = String.Format(msg_Exception, EAN.ToString());
+                            msgErro = String.Format(formatoMsgErro, enmColunas.EAN.ToString());
                             return ds;
                         }
 
-                        enmColunas Seco = enmColunas.SECO;
                         string colunaSeco = null;
-                        GetColumnOfValue(_excelWorksheet, Seco.ToString(), linhaAtual, out colunaSeco);
+                        GetColumnOfValue(_excelWorksheet, enmColunas.SECO.ToString(), linhaCabecalho, out colunaSeco);
                         if (colunaSeco == null)
                         {
-                            msgErro = String.Format(msg_Exception, Seco.ToString());
+                            msgErro = String.Format(formatoMsgErro, enmColunas.SECO.ToString());
                             return ds;
                         }
 
-                        enmColunas Cmmd = enmColunas.CMMD;
                         string colunaCmmd = null;
-                        GetColumnOfValue(_excelWorksheet, Cmmd.ToString(), linhaAtual, out colunaCmmd);
+                        GetColumnOfValue(_excelWorksheet, enmColunas.CMMD.ToString(), linhaCabecalho, out colunaCmmd);
                         if (colunaCmmd == null)
                         {
-                            msgErro = String.Format(msg_Exception, Cmmd.ToString());
+                            msgErro = String.Format(formatoMsgErro, enmColunas.CMMD.ToString());
                             return ds;
                         }
 
-                        enmColunas Flv = enmColunas.FLV;
                         string colunaFlv = null;
-                        GetColumnOfValue(_excelWorksheet, Flv.ToString(), linhaAtual, out colunaFlv);
+                        GetColumnOfValue(_excelWorksheet, enmColunas.FLV.ToString(), linhaCabecalho, out colunaFlv);
                         if (colunaFlv == null)
                         {
-                            msgErro = String.Format(msg_Exception, Flv.ToString());
+                            msgErro = String.Format(formatoMsgErro, enmColunas.FLV.ToString());
                             return ds;
                         }
 
-                        enmColunas LIquidos = enmColunas.LIQUIDOS;
                         string colunaLiquidos = null;
-                        GetColumnOfValue(_excelWorksheet, LIquidos.ToString().Replace("LI", ""), linhaAtual, out colunaLiquidos);
+                        GetColumnOfValue(_excelWorksheet, enmColunas.LIQUIDOS.ToString().Replace("LI", ""), linhaCabecalho, out colunaLiquidos);
                         if (colunaLiquidos == null)
                         {
-                            msgErro = String.Format(msg_Exception, LIquidos.ToString());
+                            msgErro = String.Format(formatoMsgErro, enmColunas.LIQUIDOS.ToString());
                             return ds;
                         }
 
-                        enmColunas Custo = enmColunas.Custo;
                         string colunaCusto = null;
-                        GetColumnOfValue(_excelWorksheet, Custo.ToString(), linhaAtual, out colunaCusto);
+                        GetColumnOfValue(_excelWorksheet, enmColunas.Custo.ToString(), linhaCabecalho, out colunaCusto);
                         if (colunaCusto == null)
                         {
-                            msgErro = String.Format(msg_Exception, Custo.ToString());
+                            msgErro = String.Format(formatoMsgErro, enmColunas.Custo.ToString());
                             return ds;
                         }
 
@@ -421,55 +410,49 @@ namespace Draberix.Arquivos.OBLERA
 
                         if (tipoEmpresa == enmTipoEmpresa.Pequena)
                         {
-                            enmColunas Pequena = enmColunas.Pequena;
-                            GetColumnOfValue(_excelWorksheet, Pequena.ToString(), linhaAtual, out colunaTipoEmpresa);
+                            GetColumnOfValue(_excelWorksheet, enmColunas.Pequena.ToString(), linhaCabecalho, out colunaTipoEmpresa);
                             if (colunaTipoEmpresa == null)
                             {
-                                msgErro = "Erro ao localizar o cabeçalho " + Pequena.ToString() + " no arquivo";
+                                msgErro = "Erro ao localizar o cabeçalho " + enmColunas.Pequena.ToString() + " no arquivo";
                                 return ds;
                             }
                         }
                         else if (tipoEmpresa == enmTipoEmpresa.Media)
                         {
-                            enmColunas Media = enmColunas.Media;
-                            GetColumnOfValue(_excelWorksheet, Media.ToString().Replace("e", "é"), linhaAtual, out colunaTipoEmpresa);
+                            GetColumnOfValue(_excelWorksheet, enmColunas.Media.ToString().Replace("e", "é"), linhaCabecalho, out colunaTipoEmpresa);
                             if (colunaTipoEmpresa == null)
                             {
-                                msgErro = "Erro ao localizar o cabeçalho " + Media.ToString() + " no arquivo";
+                                msgErro = "Erro ao localizar o cabeçalho " + enmColunas.Media.ToString() + " no arquivo";
                                 return ds;
                             }
                         }
                         else if (tipoEmpresa == enmTipoEmpresa.Grande)
                         {
-                            enmColunas Grande = enmColunas.Grande;
-                            GetColumnOfValue(_excelWorksheet, Grande.ToString(), linhaAtual, out colunaTipoEmpresa);
+                            GetColumnOfValue(_excelWorksheet, enmColunas.Grande.ToString(), linhaCabecalho, out colunaTipoEmpresa);
                             if (colunaTipoEmpresa == null)
                             {
-                                msgErro = "Erro ao localizar o cabeçalho " + Grande.ToString() + " no arquivo";
+                                msgErro = "Erro ao localizar o cabeçalho " + enmColunas.Grande.ToString() + " no arquivo";
                                 return ds;
                             }
                         }
 
-                        enmColunas Fluxo = enmColunas.Fluxo;
                         string colunaFluxo = null;
-                        GetColumnOfValue(_excelWorksheet, Fluxo.ToString(), linhaAtual, out colunaFluxo);
+                        GetColumnOfValue(_excelWorksheet, enmColunas.Fluxo.ToString(), linhaCabecalho, out colunaFluxo);
                         if (colunaFluxo == null)
                         {
-                            msgErro = "Erro ao localizar o cabeçalho " + Fluxo.ToString() + " no arquivo";
+                            msgErro = "Erro ao localizar o cabeçalho " + enmColunas.Fluxo.ToString() + " no arquivo";
                             return ds;
                         }
 
-                        var XlBaseReg = linhaAtual + 1;
-                        var i = XlBaseReg;
-                        DateTime dataHoraServer = DateTime.Now;
+                        int linhaAtual = linhaCabecalho + 1;
                         while (qtdeLinhasSemConteudo < 5)
                         {
                             object[] Dados = new object[tbl.Columns.Count];
-                            object value = _excelWorksheet.get_Range(colunaArtigo + i).Text;
+                            object value = _excelWorksheet.get_Range(colunaArtigo + linhaAtual).Text;
                             if (!String.IsNullOrEmpty(Convert.ToString(value)))
                             {
                                 qtdeLinhasSemConteudo = 0;
-                                var Produtos = _excelWorksheet.Range[colunaNome + i].EntireRow.get_Value(Type.Missing) as object[,];
+                                var valoresLinha = _excelWorksheet.Range[colunaNome + linhaAtual].EntireRow.get_Value(Type.Missing) as object[,];
                                 string nomeProduto = null;
                                 RoundingRule roundingRule = param.Vendas.Truncar_Vlr_Prod
                                     ? RoundingRule.Truncar : RoundingRule.Arredondar;
@@ -483,33 +466,33 @@ namespace Draberix.Arquivos.OBLERA
                                     && param.Geral.DigitsQtde <= 4 ? param.Geral.DigitsQtde : 2;
 
                                 //pegar a coluna "Tipo por Empresa" para validar o "PODE PEDIR" 
-                                string tipoPorEmpresaStr = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaTipoEmpresa)]).ToUpper().TrimStart().TrimEnd();//pegar todos os valores conforme a coluna definida.
+                                string tipoPorEmpresaStr = ConvertType.ToString(valoresLinha[1, GetIndexOfColumn(colunaTipoEmpresa)]).ToUpper().TrimStart().TrimEnd();//pegar todos os valores conforme a coluna definida.
                                 //pegar a coluna de fluxo para validar o fluxo
-                                string fluxoStr = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaFluxo)]).ToUpper().TrimStart().TrimEnd();//pegar todos os valores conforme a coluna definida.
+                                string fluxoStr = ConvertType.ToString(valoresLinha[1, GetIndexOfColumn(colunaFluxo)]).ToUpper().TrimStart().TrimEnd();//pegar todos os valores conforme a coluna definida.
                                 //verificar se o produto pode ser pedido
                                 bool podePedir = tipoPorEmpresaStr == "PODE PEDIR";
 
                                 if (podePedir && (somenteFluxo ? fluxoStr == "FLUXO" : true))
                                 {
-                                    Dados[GetIndexOfColumn(tbl, enmColunas.Artigo)] = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaArtigo)]);
-                                    Dados[GetIndexOfColumn(tbl, enmColunas.Nome)] = nomeProduto = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaNome)]);
-                                    Dados[GetIndexOfColumn(tbl, enmColunas.Marca)] = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaMarca)]);
-                                    Dados[GetIndexOfColumn(tbl, enmColunas.Formato)] = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaFormato)]);
-                                    Dados[GetIndexOfColumn(tbl, enmColunas.EAN)] = ConvertType.ToString(Produtos[1, GetIndexOfColumn(colunaEAN)]);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.Artigo)] = ConvertType.ToString(valoresLinha[1, GetIndexOfColumn(colunaArtigo)]);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.Nome)] = nomeProduto = ConvertType.ToString(valoresLinha[1, GetIndexOfColumn(colunaNome)]);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.Marca)] = ConvertType.ToString(valoresLinha[1, GetIndexOfColumn(colunaMarca)]);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.Formato)] = ConvertType.ToString(valoresLinha[1, GetIndexOfColumn(colunaFormato)]);
+                                    Dados[GetIndexOfColumn(tbl, enmColunas.EAN)] = ConvertType.ToString(valoresLinha[1, GetIndexOfColumn(colunaEAN)]);
 
-                                    decimal precoSeco = ConvertType.ToDecimal(Produtos[1, GetIndexOfColumn(colunaSeco)], decimalsVenda, roundingRule);
+                                    decimal precoSeco = ConvertType.ToDecimal(valoresLinha[1, GetIndexOfColumn(colunaSeco)], decimalsVenda, roundingRule);
                                     Dados[GetIndexOfColumn(tbl, enmColunas.SECO)] = precoSeco;
 
-                                    decimal precoCmmd = ConvertType.ToDecimal(Produtos[1, GetIndexOfColumn(colunaCmmd)], decimalsVenda, roundingRule);
+                                    decimal precoCmmd = ConvertType.ToDecimal(valoresLinha[1, GetIndexOfColumn(colunaCmmd)], decimalsVenda, roundingRule);
                                     Dados[GetIndexOfColumn(tbl, enmColunas.CMMD)] = precoCmmd;
 
-                                    decimal precoFlv = ConvertType.ToDecimal(Produtos[1, GetIndexOfColumn(colunaFlv)], decimalsVenda, roundingRule);
+                                    decimal precoFlv = ConvertType.ToDecimal(valoresLinha[1, GetIndexOfColumn(colunaFlv)], decimalsVenda, roundingRule);
                                     Dados[GetIndexOfColumn(tbl, enmColunas.FLV)] = precoFlv;
 
-                                    decimal precoLiq = ConvertType.ToDecimal(Produtos[1, GetIndexOfColumn(colunaLiquidos)], decimalsVenda, roundingRule);
+                                    decimal precoLiq = ConvertType.ToDecimal(valoresLinha[1, GetIndexOfColumn(colunaLiquidos)], decimalsVenda, roundingRule);
                                     Dados[GetIndexOfColumn(tbl, enmColunas.LIQUIDOS)] = precoLiq;
 
-                                    decimal precoCusto = ConvertType.ToDecimal(Produtos[1, GetIndexOfColumn(colunaCusto)], decimalsCusto, roundingRule);
+                                    decimal precoCusto = ConvertType.ToDecimal(valoresLinha[1, GetIndexOfColumn(colunaCusto)], decimalsCusto, roundingRule);
                                     Dados[GetIndexOfColumn(tbl, enmColunas.Custo)] = precoCusto;
 
                                     Dados[GetIndexOfColumn(tbl, enmColunas.Status)] = tipoPorEmpresaStr;
@@ -525,7 +508,7 @@ namespace Draberix.Arquivos.OBLERA
                             {
                                 qtdeLinhasSemConteudo++;
                             }
-                            i++;
+                            linhaAtual++;
                         }
                     }
                     else
@@ -615,7 +598,7 @@ namespace Draberix.Arquivos.OBLERA
                 {
                     if ((cl.get_Value(Type.Missing) != null)
                         && (Convert.ToString(cl.get_Value(Type.Missing)) != null)
-                        && (Convert.ToString(cl.get_Value(Type.Missing)).ToString().ToUpper().Contains(value.ToUpper())))
+                        && (Convert.ToString(cl.get_Value(Type.Missing)).ToUpper().Contains(value.ToUpper())))
                     {
                         column = Colunas[cl.Column - 1];
                         break;
@@ -628,8 +611,7 @@ namespace Draberix.Arquivos.OBLERA
             {
                 try
                 {
-                    int index = Colunas.IndexOf(column);
-                    return index + 1;
+                    return Colunas.IndexOf(column) + 1;
                 }
                 catch
                 {
@@ -641,8 +623,7 @@ namespace Draberix.Arquivos.OBLERA
             {
                 try
                 {
-                    int index = table.Columns.IndexOf(column.ToString());
-                    return index;
+                    return table.Columns.IndexOf(column.ToString());
                 }
                 catch
                 {
@@ -724,7 +705,7 @@ namespace Draberix.Arquivos.OBLERA
                 try
                 {
                     DateTime dataHoraServer = this._db.DateTimeServer();
-                    bool insertProdfRtn = false;
+                    bool atualizou = false;
                     List<ProdutoExcel> prodAtualizar = prodsExcel.FindAll(p => p.Stats == ProdutoExcelStats.Existente
                         || p.Stats == ProdutoExcelStats.Associacao);
                     if (prodAtualizar.Count > 0)
@@ -733,7 +714,7 @@ namespace Draberix.Arquivos.OBLERA
                         {
                             for (int i = 0; i < prodAtualizar.Count; i++)
                             {
-                                insertProdfRtn = false;
+                                atualizou = false;
                                 ProdutoExcel prod = prodAtualizar[i];
                                 prod.ErrorMessagesOnUpdate.Clear();
                                 if (prod != null)
@@ -755,7 +736,7 @@ namespace Draberix.Arquivos.OBLERA
                                     }
                                     if (!(prod.ErrorMessagesOnUpdate.Count > 0))
                                     {
-                                        DataSet dsPostgres = this._db.AsDataset(" SELECT"
+                                        DataSet dsProduto = this._db.AsDataset(" SELECT"
                                             + " P.CODBARRA,"
                                             + " P.DESCRICAO,"
                                             + " P.CODPROD,"
@@ -768,14 +749,14 @@ namespace Draberix.Arquivos.OBLERA
                                             + "  PF.CODFORN = " + codFornecedor
                                             + " AND PF.CODPRODFORN = " + ConvertValue.ToInt(artigo)
                                             );
-                                        if (dsPostgres != null
-                                            && dsPostgres.Tables.Count > 0
-                                            && dsPostgres.Tables[0] != null)
+                                        if (dsProduto != null
+                                            && dsProduto.Tables.Count > 0
+                                            && dsProduto.Tables[0] != null)
                                         {
                                             //Encontrou o vinculo entre Fornecedor x Produto (PRODFORN)
-                                            string eanSolus = ConvertValue.ToString("CODBARRA", dsPostgres);
-                                            int codprodSolus = ConvertValue.ToInt("CODPROD", dsPostgres);
-                                            string nomeSolus = ConvertValue.ToString("DESCRICAO", dsPostgres);
+                                            string eanSolus = ConvertValue.ToString("CODBARRA", dsProduto);
+                                            int codprodSolus = ConvertValue.ToInt("CODPROD", dsProduto);
+                                            string nomeSolus = ConvertValue.ToString("DESCRICAO", dsProduto);
                                             if (!string.IsNullOrEmpty(eanSolus)
                                                 && codprodSolus > 0)
                                             {
@@ -800,16 +781,16 @@ namespace Draberix.Arquivos.OBLERA
                                                     sqlUpdate.AddField("DTVALIDPRECO", enmTypeDateField.Date, dataHoraServer);
                                                     sqlUpdate.AddField("HRALTER", enmTypeDateField.Hour, dataHoraServer);
                                                     sqlUpdate.AddField("HRALTERPRECO", enmTypeDateField.Hour, dataHoraServer);
-                                                    insertProdfRtn = sqlUpdate.Update(" WHERE CODPROD = " + codprodSolus,
+                                                    atualizou = sqlUpdate.Update(" WHERE CODPROD = " + codprodSolus,
                                                        sqlComands,
                                                        out msgErroOnvalidate);
-                                                    if (insertProdfRtn)
+                                                    if (atualizou)
                                                     {
                                                         prod.Stats = ProdutoExcelStats.Atualizado;
                                                         if (!ean.Equals(eanSolus))
                                                         {
-                                                            ChangeBar chagenBar = new ChangeBar(this._db, this._userCode, eanSolus, ean);
-                                                            if (!chagenBar.RunChangeBar())
+                                                            ChangeBar changeBar = new ChangeBar(this._db, this._userCode, eanSolus, ean);
+                                                            if (!changeBar.RunChangeBar())
                                                             {
                                                                 prod.ErrorMessagesOnUpdate.Add("Não é possivel realizar a troca de código de barras");
                                                                 prod.Stats = ProdutoExcelStats.Existente;
