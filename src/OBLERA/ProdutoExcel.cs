@@ -35,8 +35,7 @@ namespace Draberix.Arquivos.OBLERA
         {
             get
             {
-                var descricao = Nome.Trim() + " " + Marca.Trim() + " " + Formato.Trim();
-                return descricao;
+                return Nome.Trim() + " " + Marca.Trim() + " " + Formato.Trim();
             }
         }
         /// <summary>

@@ -20,9 +20,9 @@ namespace Draberix.Arquivos.OBLERA
         public bool Inativo { get; set; }
 
         /// <summary>
-        /// Converte datarow para lista.
+        /// Converte um DataRow em uma entidade.
         /// </summary>
-        public void DataRowToList(DataRow dr)
+        public void DataRowToObject(DataRow dr)
         {
 
             if (!string.IsNullOrEmpty(dr["CODBARRA"].ToString()))

@@ -7,7 +7,7 @@ using System.Reflection;
 namespace Draberix.Arquivos.OBLERA {
     public class ValidacaoExcel {
         #region Variaveis
-        public DataSet dsTab;
+        public DataSet dsProdutosDBSOLUS;
         private ArquivoExcel arquivoExcel;
         private List<Produtos> produtosDBSOLUS;
         public BindingList<ProdutoExcel> bind { get; set; }
@@ -18,7 +18,7 @@ namespace Draberix.Arquivos.OBLERA {
         public List<ProdutoExcel> lstProdExistentes = new List<ProdutoExcel>();
         public List<ProdutoExcel> lstInicial = new List<ProdutoExcel>();
         public List<ProdutoExcel> lstEtiqueta = new List<ProdutoExcel>();
-        public DataSet dsetp { get; set; }
+        public DataSet dsPlanilha { get; set; }
         public int CodFornecedor { get; set; }
         public string NomeEtiqueta { get; set; }
         public string ArquivoCodFornecedor { get; set; }
@@ -36,11 +36,11 @@ namespace Draberix.Arquivos.OBLERA {
         /// <param name="nomeArquivo">Nome do arquivo</param>
         /// <returns>Lista de Produtos</returns>
         public List<ProdutoExcel> RecebeListaProdutos(string nomeArquivo, enmTipoEmpresa tipoEmpresa, bool somenteFluxo, out string msgErro) {
-            // Reseta a lista de produtos que irão ser salvspo no banco
+            // Reseta a lista de produtos que irão ser salvos no banco
             ProdutosImportados = new List<ProdutoExcel>();
-            dsetp = arquivoExcel.RetornaDataSetDePastaVendas(nomeArquivo, tipoEmpresa, somenteFluxo, out msgErro);
+            dsPlanilha = arquivoExcel.RetornaDataSetDePastaVendas(nomeArquivo, tipoEmpresa, somenteFluxo, out msgErro);
             if (msgErro == null) {
-                ProdutosImportados = arquivoExcel.RetornaListaProdutos(dsetp);
+                ProdutosImportados = arquivoExcel.RetornaListaProdutos(dsPlanilha);
             }
             return ProdutosImportados;
         }
@@ -62,7 +62,7 @@ namespace Draberix.Arquivos.OBLERA {
             string descricao = pe.Nome.Trim() + " " + pe.Marca.Trim() + " " + pe.Formato.Trim();
 
             if (descricao.Length < 60)
-                produtoBanco.Descricao = (descricao);
+                produtoBanco.Descricao = descricao;
             else
                 produtoBanco.Descricao = pe.Nome;
 
@@ -71,10 +71,10 @@ namespace Draberix.Arquivos.OBLERA {
             else
                 produtoBanco.DescricaoPDV = pe.Nome;
 
-            produtoBanco.Custo = (pe.VlrCustoUnidade);
-            produtoBanco.VlrVenda = (pe.VlrSeco);
-            produtoBanco.CodBarra = (pe.EAN);
-            produtoBanco.TipoProduto = (1);
+            produtoBanco.Custo = pe.VlrCustoUnidade;
+            produtoBanco.VlrVenda = pe.VlrSeco;
+            produtoBanco.CodBarra = pe.EAN;
+            produtoBanco.TipoProduto = 1;
             produtoBanco.QtdeEmbalagem = 1;
 
             return produtoBanco;
@@ -83,7 +83,7 @@ namespace Draberix.Arquivos.OBLERA {
         public List<Produtos> RecuperaListaProdutosDBSOLUS() {
             List<Produtos> produtosDBSOLUS = new List<Produtos>();
 
-            dsTab = Global.db.AsDataset("SELECT DISTINCT " +
+            dsProdutosDBSOLUS = Global.db.AsDataset("SELECT DISTINCT " +
                 "P.CODBARRA, " +
                 "P.DESCRICAO, " +
                 "P.UNIDADE, " +
@@ -100,26 +100,24 @@ namespace Draberix.Arquivos.OBLERA {
                 "PF.CODPRODFORN IS NOT NULL AND " +
                 "PF.CODPRODFORN != '' ORDER BY P.CODBARRA");
 
-            foreach (DataRow dr in this.dsTab.Tables[0].Rows) {
+            foreach (DataRow dr in this.dsProdutosDBSOLUS.Tables[0].Rows) {
                 Produtos prodDbSolus = new Produtos();
-                prodDbSolus.DataRowToList(dr);
+                prodDbSolus.DataRowToObject(dr);
                 produtosDBSOLUS.Add(prodDbSolus);
             }
             return produtosDBSOLUS;
         }
 
-        public void SalvarFornecedorXML(int codFonecedor) {
+        public void SalvarFornecedorXML(int codFornecedor) {
             ArquivoCodFornecedor = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             ArquivoCodFornecedor += "\\CodForn.xml";
-            XmlFileHelper.TrySerialize(ArquivoCodFornecedor, typeof(int), codFonecedor);
+            XmlFileHelper.TrySerialize(ArquivoCodFornecedor, typeof(int), codFornecedor);
         }
 
         public int RecuperarFornecedorXML() {
-            int codFornecedor = 0;
             ArquivoCodFornecedor = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             ArquivoCodFornecedor += "\\CodForn.xml";
-            codFornecedor = System.Convert.ToInt32(XmlFileHelper.TryDeserialize(ArquivoCodFornecedor, typeof(int)));
-            return codFornecedor;
+            return System.Convert.ToInt32(XmlFileHelper.TryDeserialize(ArquivoCodFornecedor, typeof(int)));
         }
 
         public void SalvarEtiquetaXML(string nomeEtiqueta) {
@@ -129,22 +127,19 @@ namespace Draberix.Arquivos.OBLERA {
         }
 
         public string RecuperarEtiquetaXML() {
-            string nomeEtiqueta = "";
             ArquivoNomeEtiqueta = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             ArquivoNomeEtiqueta += "\\Etiqueta_Dia.xml";
-            nomeEtiqueta = System.Convert.ToString(XmlFileHelper.TryDeserialize(ArquivoNomeEtiqueta, typeof(string)));
-            return nomeEtiqueta;
+            return System.Convert.ToString(XmlFileHelper.TryDeserialize(ArquivoNomeEtiqueta, typeof(string)));
         }
         #endregion
         #region Métodos Privados
 
         private void VerificarSeProdutoExisteNoDBSOLUS() {
-            var qtd = 0;
+            var qtdInicial = 0;
             ProdutoExcel pe;
 
             #region Produtos Inexistentes
             foreach (var p in produtosDBSOLUS) {
-                pe = new ProdutoExcel();
                 pe = ProdutosImportados.Find(x => x.Artigo == p.CodProdForn && x.Stats == ProdutoExcelStats.Inexistente);
 
                 if (pe != null)
@@ -152,7 +147,7 @@ namespace Draberix.Arquivos.OBLERA {
             }
             #endregion
 
-            qtd = lstInicial.Count;
+            qtdInicial = lstInicial.Count;
             lstProdExistentes.Clear();
             lstProdUpdate.Clear();
 
@@ -161,7 +156,7 @@ namespace Draberix.Arquivos.OBLERA {
                 if (produto.Stats == ProdutoExcelStats.Existente) {
                     lstProdExistentes.Add(produto);
 
-                    if (qtd == 0) {
+                    if (qtdInicial == 0) {
                         lstInicial.Add(produto);
                     } else {
                         if (lstInicial.FindIndex(delegate (ProdutoExcel p) { return p.Artigo == produto.Artigo; }) == -1) {
@@ -174,11 +169,11 @@ namespace Draberix.Arquivos.OBLERA {
             #endregion
 
             #region DataBase
-            foreach (DataRow dr in dsTab.Tables[0].Rows) {
-                var qt = lstProdExistentes.Find(x => x.Artigo == dr.ItemArray[4].ToString() && (x.VlrSeco != Draberix.Class.ConvertValue.ToDecimal(dr.ItemArray[6]) || x.EAN != dr.ItemArray[0].ToString() && x.EAN != dr.ItemArray[5].ToString()));
-                if (qt != null) {
-                    lstProdUpdate.Add(qt);
-                    if (lstEtiqueta.FindIndex(delegate (ProdutoExcel p) { return p.Artigo == qt.Artigo; }) == -1) lstEtiqueta.Add(qt);
+            foreach (DataRow dr in dsProdutosDBSOLUS.Tables[0].Rows) {
+                var produtoAlterado = lstProdExistentes.Find(x => x.Artigo == dr.ItemArray[4].ToString() && (x.VlrSeco != Draberix.Class.ConvertValue.ToDecimal(dr.ItemArray[6]) || x.EAN != dr.ItemArray[0].ToString() && x.EAN != dr.ItemArray[5].ToString()));
+                if (produtoAlterado != null) {
+                    lstProdUpdate.Add(produtoAlterado);
+                    if (lstEtiqueta.FindIndex(delegate (ProdutoExcel p) { return p.Artigo == produtoAlterado.Artigo; }) == -1) lstEtiqueta.Add(produtoAlterado);
                 }
             }
             #endregion

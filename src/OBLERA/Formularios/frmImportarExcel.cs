@@ -1018,18 +1018,18 @@ namespace Draberix.Arquivos.OBLERA.Formularios
 
 
         /// <summary>
-        /// Walks blo.dsTab's first table and, for each row, finds the first product whose Artigo
-        /// equals column 4 in either the altered label list or the existing product list, skipping
-        /// inactive ones when the checkbox is set. Each match gets its description from column 1
-        /// and barcode from column 0, and is added to lstProdutos. The found objects are changed in
-        /// place, so the lists ExibirEtiqueta later uses carry the same values. Nothing is added
-        /// unless blo.dsTab is set.
+        /// Walks blo.dsProdutosDBSOLUS's first table and, for each row, finds the first product
+        /// whose Artigo equals column 4 in either the altered label list or the existing product
+        /// list, skipping inactive ones when the checkbox is set. Each match gets its description
+        /// from column 1 and barcode from column 0, and is added to lstProdutos. The found objects
+        /// are changed in place, so the lists ExibirEtiqueta later uses carry the same values.
+        /// Nothing is added unless blo.dsProdutosDBSOLUS is set.
         /// </summary>
         public void AlteraCodbarraDescrica(ref List<ProdutoExcel> lstProdutos)
         {
-            if (blo.dsTab != null)
+            if (blo.dsProdutosDBSOLUS != null)
             {
-                foreach (DataRow dr in blo.dsTab.Tables[0].Rows)
+                foreach (DataRow dr in blo.dsProdutosDBSOLUS.Tables[0].Rows)
                 {
                     ProdutoExcel prod;
 
