@@ -13,7 +13,7 @@ namespace Draberix.Arquivos.OBLERA
     {
         private string[] tables = Enum.GetNames(typeof(enmTables));
 
-        private string sql = "UPDATE {0} SET {1} = {2} WHERE {1} = {3} ";
+        private string sqlUpdateFormat = "UPDATE {0} SET {1} = {2} WHERE {1} = {3} ";
         private string codBarraOriginal = String.Empty;
         private string codBarraDestino = String.Empty;
         private string whatdoyoudo = String.Empty;
@@ -219,9 +219,9 @@ namespace Draberix.Arquivos.OBLERA
             return !string.IsNullOrEmpty(codBarra);
         }
 
-        private bool IsAlternativeProd(string aCodBarra, out string aCodAlternative, out string aDescription)
+        private bool IsAlternativeProd(string aCodBarra, out string aCodBarraProduto, out string aDescription)
         {
-            aCodAlternative = string.Empty;
+            aCodBarraProduto = string.Empty;
             aDescription = string.Empty;
 
             DataSet ds = _db.AsDataset($"SELECT BARRA, CODBARRA FROM CDALTERNATIVO WHERE BARRA = {aCodBarra.ToQuoted()}");
@@ -229,8 +229,8 @@ namespace Draberix.Arquivos.OBLERA
             {
                 try
                 {
-                    aCodAlternative = ConvertValue.ToString("CODBARRA", ds);
-                    aDescription = _db.SQL($"SELECT DESCRICAO FROM CDPRODUTOS WHERE CODBARRA = {aCodAlternative.ToQuoted()}").ToString();
+                    aCodBarraProduto = ConvertValue.ToString("CODBARRA", ds);
+                    aDescription = _db.SQL($"SELECT DESCRICAO FROM CDPRODUTOS WHERE CODBARRA = {aCodBarraProduto.ToQuoted()}").ToString();
                 }
                 catch (Exception ex)
                 {
@@ -242,9 +242,9 @@ namespace Draberix.Arquivos.OBLERA
                 return false;
         }
 
-        private bool MsgAlternative(string aCodBarra, string aCodAlter, string aDescription, bool aToProcess)
+        private bool MsgAlternative(string aCodBarra, string aCodBarraProduto, string aDescription, bool aToProcess)
         {
-            string toAlert = $"O código {aCodBarra.ToQuoted()} é o código alternativo do seguinte produto:\n{aCodAlter} - {aDescription}";
+            string toAlert = $"O código {aCodBarra.ToQuoted()} é o código alternativo do seguinte produto:\n{aCodBarraProduto} - {aDescription}";
             if (aToProcess)
             {
                 toAlert += $"\n\nConfirma remover a associação deste código alternativo ao produto {aDescription.ToQuoted()}?";
@@ -269,7 +269,7 @@ namespace Draberix.Arquivos.OBLERA
         {            
             if (!string.IsNullOrEmpty(codBarraDestino))
             {
-                string alter = string.Empty;
+                string codBarraProduto = string.Empty;
                 string description = string.Empty;
 
                 if (IsThereProd())
@@ -277,15 +277,15 @@ namespace Draberix.Arquivos.OBLERA
                     Msg.Warning($"Já existe cadastrado um produto com o código de barras {codBarraDestino}. Favor verificar!");
                     return false;
                 }
-                else if (IsAlternativeProd(codBarraOriginal, out alter, out description))
+                else if (IsAlternativeProd(codBarraOriginal, out codBarraProduto, out description))
                 {
-                    return MsgAlternative(codBarraOriginal, alter, description, false);
+                    return MsgAlternative(codBarraOriginal, codBarraProduto, description, false);
                 }
-                else if (IsAlternativeProd(codBarraDestino, out alter, out description))
+                else if (IsAlternativeProd(codBarraDestino, out codBarraProduto, out description))
                 {
-                    if (MsgAlternative(codBarraDestino, alter, description, true))
+                    if (MsgAlternative(codBarraDestino, codBarraProduto, description, true))
                     {
-                        _db.ToModify($"DELETE FROM CDALTERNATIVO WHERE BARRA = {codBarraDestino.ToQuoted()} AND CODBARRA = {alter.ToQuoted()}");
+                        _db.ToModify($"DELETE FROM CDALTERNATIVO WHERE BARRA = {codBarraDestino.ToQuoted()} AND CODBARRA = {codBarraProduto.ToQuoted()}");
                         return true;
                     }
                     else
@@ -327,7 +327,7 @@ namespace Draberix.Arquivos.OBLERA
                     }
                 }
 
-                sql = $"DELETE FROM CDCOMPOSICAO WHERE CODBARRA_PROD = CODBARRA_COMP";
+                sql = "DELETE FROM CDCOMPOSICAO WHERE CODBARRA_PROD = CODBARRA_COMP";
                 if (!SaveChanges(sql))
                 {
                     log.Save($"Erro gravando no banco. Sql original: {_db.LastSql}");
@@ -359,7 +359,7 @@ namespace Draberix.Arquivos.OBLERA
                     }
                 }
 
-                sql = $"DELETE FROM CDEMBALAGEM WHERE CODBARRA_PROD = CODBARRA_EMBAL";
+                sql = "DELETE FROM CDEMBALAGEM WHERE CODBARRA_PROD = CODBARRA_EMBAL";
                 if (!SaveChanges(sql))
                 {
                     log.Save($"Erro gravando no banco. Sql original: {_db.LastSql}");
@@ -391,7 +391,7 @@ namespace Draberix.Arquivos.OBLERA
                     }
                 }
 
-                sql = $"DELETE FROM CDPRODUTOSACES WHERE CODBARRA_PRIN = CODBARRA_ACES";
+                sql = "DELETE FROM CDPRODUTOSACES WHERE CODBARRA_PRIN = CODBARRA_ACES";
                 if (!SaveChanges(sql))
                 {
                     log.Save($"Erro gravando no banco. Sql original: {_db.LastSql}");
@@ -412,7 +412,7 @@ namespace Draberix.Arquivos.OBLERA
 
                 if (barra == codBarraOriginal)
                 {
-                    sql = $"UPDATE CDALTERNATIVO SET {"BARRA"} = {codBarraDestino.ToQuoted()} WHERE BARRA = {codBarraOriginal.ToQuoted()};";
+                    sql = $"UPDATE CDALTERNATIVO SET BARRA = {codBarraDestino.ToQuoted()} WHERE BARRA = {codBarraOriginal.ToQuoted()};";
                     if (!SaveChanges(sql))
                     {
                         log.Save($"Erro gravando no banco. Sql original: {_db.LastSql}");
@@ -421,18 +421,18 @@ namespace Draberix.Arquivos.OBLERA
                 }
                 else if (codBarra == codBarraOriginal)
                 {
-                    sql = $"UPDATE CDALTERNATIVO SET {"CODBARRA"} = {codBarraDestino.ToQuoted()} WHERE CODBARRA = {codBarraOriginal.ToQuoted()};";
+                    sql = $"UPDATE CDALTERNATIVO SET CODBARRA = {codBarraDestino.ToQuoted()} WHERE CODBARRA = {codBarraOriginal.ToQuoted()};";
                     if (!SaveChanges(sql))
                     {
                         log.Save($"Erro gravando no banco. Sql original: {_db.LastSql}");
                     }
                 }
 
-                DataSet ds1 = _db.AsDataset($"SELECT BARRA FROM CDALTERNATIVO WHERE BARRA = {"CODBARRA"}");
+                DataSet dsBarraIgual = _db.AsDataset("SELECT BARRA FROM CDALTERNATIVO WHERE BARRA = CODBARRA");
 
-                if (ds1 != null && ds1.Tables.Count > 0 && ds1.Tables[0].Rows.Count > 0)
+                if (dsBarraIgual != null && dsBarraIgual.Tables.Count > 0 && dsBarraIgual.Tables[0].Rows.Count > 0)
                 {
-                    sql = $"DELETE FROM CDALTERNATIVO WHERE BARRA = CODBARRA";
+                    sql = "DELETE FROM CDALTERNATIVO WHERE BARRA = CODBARRA";
                     if (!SaveChanges(sql))
                     {
                         log.Save($"Erro gravando no banco. Sql original: {_db.LastSql}");
@@ -450,15 +450,15 @@ namespace Draberix.Arquivos.OBLERA
 
         private void AcrescentaAlternativo()
         {
-            DateTime DbDate = _db.DateTimeServer();
+            DateTime dataHoraServer = _db.DateTimeServer();
 
-            SqlAssistant a = new SqlAssistant(_db, "CDALTERNATIVO");
-            a.AddField("BARRA", CodBarraOriginal);
-            a.AddField("CODBARRA", codBarraDestino);
-            a.AddField("DTALTER", enmTypeDateField.Date, DbDate);
-            a.AddField("HRALTER", enmTypeDateField.Time, DbDate);
-            a.AddField("ENVIADO", "N");
-            a.Insert("CODALTERNATIVO");
+            SqlAssistant sqlInsert = new SqlAssistant(_db, "CDALTERNATIVO");
+            sqlInsert.AddField("BARRA", CodBarraOriginal);
+            sqlInsert.AddField("CODBARRA", codBarraDestino);
+            sqlInsert.AddField("DTALTER", enmTypeDateField.Date, dataHoraServer);
+            sqlInsert.AddField("HRALTER", enmTypeDateField.Time, dataHoraServer);
+            sqlInsert.AddField("ENVIADO", "N");
+            sqlInsert.Insert("CODALTERNATIVO");
         }
                 
         public bool RunChangeBar()
@@ -481,7 +481,7 @@ namespace Draberix.Arquivos.OBLERA
 
                             if (fieldCodBarras != "VERIFICAR")
                             {
-                                string sqlAlterCodBarra = string.Format(sql, table, fieldCodBarras, codBarraDestino.ToQuoted(), codBarraOriginal.ToQuoted());
+                                string sqlAlterCodBarra = string.Format(sqlUpdateFormat, table, fieldCodBarras, codBarraDestino.ToQuoted(), codBarraOriginal.ToQuoted());
                                 if (!SaveChanges(sqlAlterCodBarra))
                                 {
                                     log.Save($"Erro gravando no banco. Sql original: {_db.LastSql}");
