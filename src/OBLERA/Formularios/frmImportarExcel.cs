@@ -739,7 +739,7 @@ namespace Draberix.Arquivos.OBLERA.Formularios
         /// <summary>
         /// Builds the label data from either every existing product or only the altered ones,
         /// optionally dropping inactive products, and opens the chosen report module with it. The
-        /// descriptions and barcodes shown come from AlteraCodbarraDescrica, which rewrites
+        /// descriptions and barcodes shown come from AlteraCodbarraDescricao, which rewrites
         /// _Descricao and _EAN on these same list objects. The report is skipped when no rows
         /// remain, but the module name is saved either way.
         /// </summary>
@@ -990,8 +990,7 @@ namespace Draberix.Arquivos.OBLERA.Formularios
         /// </summary>
         private void dtgTodos_SortCompare(object sender, DataGridViewSortCompareEventArgs e)
         {
-            int cellComparison = e.CellValue1.ToString().CompareTo(e.CellValue2.ToString());
-            e.SortResult = cellComparison;
+            e.SortResult = e.CellValue1.ToString().CompareTo(e.CellValue2.ToString());
             e.Handled = true;
         }
         #endregion
@@ -1003,7 +1002,7 @@ namespace Draberix.Arquivos.OBLERA.Formularios
         private void tbProdutos_Selected(object sender, TabControlEventArgs e)
         {
             List<ProdutoExcel> lstProdutos = new List<ProdutoExcel>();
-            AlteraCodbarraDescrica(ref lstProdutos);
+            AlteraCodbarraDescricao(ref lstProdutos);
             dtgProdutosEtiqueta.DataSource = ToDataTable(lstProdutos);
         }
 
@@ -1025,7 +1024,7 @@ namespace Draberix.Arquivos.OBLERA.Formularios
         /// are changed in place, so the lists ExibirEtiqueta later uses carry the same values.
         /// Nothing is added unless blo.dsProdutosDBSOLUS is set.
         /// </summary>
-        public void AlteraCodbarraDescrica(ref List<ProdutoExcel> lstProdutos)
+        public void AlteraCodbarraDescricao(ref List<ProdutoExcel> lstProdutos)
         {
             if (blo.dsProdutosDBSOLUS != null)
             {
@@ -1099,9 +1098,9 @@ namespace Draberix.Arquivos.OBLERA.Formularios
         private System.Windows.Forms.Label lblProgressInfo;
         private System.Windows.Forms.DataGridView dtgTodos;
         private System.Windows.Forms.TabControl tbProdutos;
-        private System.Windows.Forms.TabPage tabPage1;
+        private System.Windows.Forms.TabPage tbpTodos;
         private System.Windows.Forms.TabPage tbpEncontrados;
-        private System.Windows.Forms.TabPage tabPage4;
+        private System.Windows.Forms.TabPage tbpCadastro;
         private System.Windows.Forms.Button btnAtualizar;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Button btnPesqFornecedor;
@@ -1145,7 +1144,7 @@ namespace Draberix.Arquivos.OBLERA.Formularios
         private System.Windows.Forms.CheckBox ckbAtivos;
         private System.Windows.Forms.Button btnPesqEtiq;
         private System.Windows.Forms.TextBox txtNomeEtiqueta;
-        private System.Windows.Forms.GroupBox groupBox1;
+        private System.Windows.Forms.GroupBox grbTipoLoja;
         /// <summary>
         /// None of the three store size buttons is checked by default, so SelecionarArquivoExcel
         /// asks for a choice before the first import.
@@ -1191,8 +1190,8 @@ namespace Draberix.Arquivos.OBLERA.Formularios
             this.VlrCustoUnidade = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.VlrSeco = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.tbProdutos = new System.Windows.Forms.TabControl();
-            this.tabPage1 = new System.Windows.Forms.TabPage();
-            this.tabPage4 = new System.Windows.Forms.TabPage();
+            this.tbpTodos = new System.Windows.Forms.TabPage();
+            this.tbpCadastro = new System.Windows.Forms.TabPage();
             this.dtgCadastro = new System.Windows.Forms.DataGridView();
             this.dataGridViewTextBoxColumn6 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn7 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -1228,15 +1227,15 @@ namespace Draberix.Arquivos.OBLERA.Formularios
             this.pictureBox2 = new System.Windows.Forms.PictureBox();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.btnPesqFornecedor = new System.Windows.Forms.Button();
-            this.groupBox1 = new System.Windows.Forms.GroupBox();
+            this.grbTipoLoja = new System.Windows.Forms.GroupBox();
             this.rbGrande = new System.Windows.Forms.RadioButton();
             this.rbMedia = new System.Windows.Forms.RadioButton();
             this.rbPequena = new System.Windows.Forms.RadioButton();
             this.cbSomenteFluxo = new System.Windows.Forms.CheckBox();
             ((System.ComponentModel.ISupportInitialize)(this.dtgTodos)).BeginInit();
             this.tbProdutos.SuspendLayout();
-            this.tabPage1.SuspendLayout();
-            this.tabPage4.SuspendLayout();
+            this.tbpTodos.SuspendLayout();
+            this.tbpCadastro.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dtgCadastro)).BeginInit();
             this.tbpEncontrados.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dtgImportacao)).BeginInit();
@@ -1245,7 +1244,7 @@ namespace Draberix.Arquivos.OBLERA.Formularios
             ((System.ComponentModel.ISupportInitialize)(this.dtgProdutosEtiqueta)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
-            this.groupBox1.SuspendLayout();
+            this.grbTipoLoja.SuspendLayout();
             this.SuspendLayout();
             // 
             // btnSelecionarArquivo
@@ -1376,8 +1375,8 @@ namespace Draberix.Arquivos.OBLERA.Formularios
             this.tbProdutos.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
             | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.tbProdutos.Controls.Add(this.tabPage1);
-            this.tbProdutos.Controls.Add(this.tabPage4);
+            this.tbProdutos.Controls.Add(this.tbpTodos);
+            this.tbProdutos.Controls.Add(this.tbpCadastro);
             this.tbProdutos.Controls.Add(this.tbpEncontrados);
             this.tbProdutos.Controls.Add(this.tabEtiqueta);
             this.tbProdutos.Location = new System.Drawing.Point(16, 121);
@@ -1388,29 +1387,29 @@ namespace Draberix.Arquivos.OBLERA.Formularios
             this.tbProdutos.TabIndex = 6;
             this.tbProdutos.Selected += new System.Windows.Forms.TabControlEventHandler(this.tbProdutos_Selected);
             // 
-            // tabPage1
+            // tbpTodos
             // 
-            this.tabPage1.Controls.Add(this.dtgTodos);
-            this.tabPage1.Location = new System.Drawing.Point(4, 25);
-            this.tabPage1.Margin = new System.Windows.Forms.Padding(4);
-            this.tabPage1.Name = "tabPage1";
-            this.tabPage1.Padding = new System.Windows.Forms.Padding(4);
-            this.tabPage1.Size = new System.Drawing.Size(1005, 493);
-            this.tabPage1.TabIndex = 0;
-            this.tabPage1.Text = "Todos os cadastros";
-            this.tabPage1.UseVisualStyleBackColor = true;
+            this.tbpTodos.Controls.Add(this.dtgTodos);
+            this.tbpTodos.Location = new System.Drawing.Point(4, 25);
+            this.tbpTodos.Margin = new System.Windows.Forms.Padding(4);
+            this.tbpTodos.Name = "tbpTodos";
+            this.tbpTodos.Padding = new System.Windows.Forms.Padding(4);
+            this.tbpTodos.Size = new System.Drawing.Size(1005, 493);
+            this.tbpTodos.TabIndex = 0;
+            this.tbpTodos.Text = "Todos os cadastros";
+            this.tbpTodos.UseVisualStyleBackColor = true;
             // 
-            // tabPage4
+            // tbpCadastro
             // 
-            this.tabPage4.Controls.Add(this.dtgCadastro);
-            this.tabPage4.Location = new System.Drawing.Point(4, 25);
-            this.tabPage4.Margin = new System.Windows.Forms.Padding(4);
-            this.tabPage4.Name = "tabPage4";
-            this.tabPage4.Padding = new System.Windows.Forms.Padding(4);
-            this.tabPage4.Size = new System.Drawing.Size(1005, 493);
-            this.tabPage4.TabIndex = 3;
-            this.tabPage4.Text = "Novas atualizações";
-            this.tabPage4.UseVisualStyleBackColor = true;
+            this.tbpCadastro.Controls.Add(this.dtgCadastro);
+            this.tbpCadastro.Location = new System.Drawing.Point(4, 25);
+            this.tbpCadastro.Margin = new System.Windows.Forms.Padding(4);
+            this.tbpCadastro.Name = "tbpCadastro";
+            this.tbpCadastro.Padding = new System.Windows.Forms.Padding(4);
+            this.tbpCadastro.Size = new System.Drawing.Size(1005, 493);
+            this.tbpCadastro.TabIndex = 3;
+            this.tbpCadastro.Text = "Novas atualizações";
+            this.tbpCadastro.UseVisualStyleBackColor = true;
             // 
             // dtgCadastro
             // 
@@ -1864,17 +1863,17 @@ namespace Draberix.Arquivos.OBLERA.Formularios
             this.btnPesqFornecedor.TabIndex = 14;
             this.btnPesqFornecedor.Click += new System.EventHandler(this.btnPesqFornecedor_Click);
             // 
-            // groupBox1
+            // grbTipoLoja
             // 
-            this.groupBox1.Controls.Add(this.rbGrande);
-            this.groupBox1.Controls.Add(this.rbMedia);
-            this.groupBox1.Controls.Add(this.rbPequena);
-            this.groupBox1.Location = new System.Drawing.Point(869, 15);
-            this.groupBox1.Name = "groupBox1";
-            this.groupBox1.Size = new System.Drawing.Size(156, 124);
-            this.groupBox1.TabIndex = 22;
-            this.groupBox1.TabStop = false;
-            this.groupBox1.Text = "Tipo de Loja";
+            this.grbTipoLoja.Controls.Add(this.rbGrande);
+            this.grbTipoLoja.Controls.Add(this.rbMedia);
+            this.grbTipoLoja.Controls.Add(this.rbPequena);
+            this.grbTipoLoja.Location = new System.Drawing.Point(869, 15);
+            this.grbTipoLoja.Name = "grbTipoLoja";
+            this.grbTipoLoja.Size = new System.Drawing.Size(156, 124);
+            this.grbTipoLoja.TabIndex = 22;
+            this.grbTipoLoja.TabStop = false;
+            this.grbTipoLoja.Text = "Tipo de Loja";
             // 
             // rbGrande
             // 
@@ -1925,7 +1924,7 @@ namespace Draberix.Arquivos.OBLERA.Formularios
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1045, 692);
             this.Controls.Add(this.cbSomenteFluxo);
-            this.Controls.Add(this.groupBox1);
+            this.Controls.Add(this.grbTipoLoja);
             this.Controls.Add(this.label3);
             this.Controls.Add(this.pictureBox2);
             this.Controls.Add(this.label2);
@@ -1948,8 +1947,8 @@ namespace Draberix.Arquivos.OBLERA.Formularios
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmImportarExcel_FormClosing);
             ((System.ComponentModel.ISupportInitialize)(this.dtgTodos)).EndInit();
             this.tbProdutos.ResumeLayout(false);
-            this.tabPage1.ResumeLayout(false);
-            this.tabPage4.ResumeLayout(false);
+            this.tbpTodos.ResumeLayout(false);
+            this.tbpCadastro.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.dtgCadastro)).EndInit();
             this.tbpEncontrados.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.dtgImportacao)).EndInit();
@@ -1959,8 +1958,8 @@ namespace Draberix.Arquivos.OBLERA.Formularios
             ((System.ComponentModel.ISupportInitialize)(this.dtgProdutosEtiqueta)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
-            this.groupBox1.ResumeLayout(false);
-            this.groupBox1.PerformLayout();
+            this.grbTipoLoja.ResumeLayout(false);
+            this.grbTipoLoja.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
         }
