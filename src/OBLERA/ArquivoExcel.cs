@@ -229,15 +229,15 @@ namespace Draberix.Arquivos.OBLERA
             {
                 DataSet ds = this.RetornaEsquemaDeDataSet();
                 DataTable tbl = ds.Tables[0];
-                Microsoft.Office.Interop.Excel.Worksheet _excelWorksheet = null;
+                Microsoft.Office.Interop.Excel.Worksheet planilha = null;
                 try
                 {
                     if (!File.Exists(caminhoArquivo))
                         throw new System.IO.FileNotFoundException();
 
                     tbl.TableName = "Pasta de Vendas";
-                    _excelWorksheet = this.GetWorksheet(caminhoArquivo, true);
-                    if (_excelWorksheet != null)
+                    planilha = this.GetWorksheet(caminhoArquivo, true);
+                    if (planilha != null)
                     {
                         int qtdeLinhasSemConteudo = 0;
                         int linhaAtual = 12;
@@ -246,11 +246,11 @@ namespace Draberix.Arquivos.OBLERA
                         {
                             int numberCol = 0;
                             object[] Dados = new object[tbl.Columns.Count];
-                            object value = _excelWorksheet.get_Range("B" + linhaAtual).Text;
+                            object value = planilha.get_Range("B" + linhaAtual).Text;
                             if (!String.IsNullOrEmpty(Convert.ToString(value)))
                             {
                                 qtdeLinhasSemConteudo = 0;
-                                var valoresLinha = _excelWorksheet.Range["C" + linhaAtual].EntireRow.get_Value(Type.Missing) as object[,];
+                                var valoresLinha = planilha.Range["C" + linhaAtual].EntireRow.get_Value(Type.Missing) as object[,];
                                 string nomeProduto = null;
                                 string nomeDescr = null;
                                 RoundingRule roundingRule = param.Vendas.Truncar_Vlr_Prod
@@ -293,7 +293,7 @@ namespace Draberix.Arquivos.OBLERA
                             }
                             linhaAtual++;
                         }
-                        _excelWorksheet.Application.Quit();
+                        planilha.Application.Quit();
                     }
                 }
                 catch (Exception ex)
@@ -312,22 +312,22 @@ namespace Draberix.Arquivos.OBLERA
                 msgErro = null;
                 DataSet ds = this.RetornaEsquemaDeDataSetPromocao();
                 DataTable tbl = ds.Tables[0];
-                Microsoft.Office.Interop.Excel.Worksheet _excelWorksheet = null;
+                Microsoft.Office.Interop.Excel.Worksheet planilha = null;
                 try
                 {
                     if (!File.Exists(caminhoArquivo))
                         throw new System.IO.FileNotFoundException();
 
                     tbl.TableName = "Pasta de Vendas";
-                    _excelWorksheet = this.GetWorksheet(caminhoArquivo, true);
-                    if (_excelWorksheet != null)
+                    planilha = this.GetWorksheet(caminhoArquivo, true);
+                    if (planilha != null)
                     {
                         int qtdeLinhasSemConteudo = 0;
                         int linhaCabecalho = -1;
                         string formatoMsgErro = "Erro ao localizar o cabeçalho \"{0}\" no arquivo";
 
                         string colunaArtigo = null;
-                        GetPositionOfValue(_excelWorksheet, enmColunas.Artigo.ToString(), out colunaArtigo, out linhaCabecalho);
+                        GetPositionOfValue(planilha, enmColunas.Artigo.ToString(), out colunaArtigo, out linhaCabecalho);
                         if (colunaArtigo == null || linhaCabecalho == -1)
                         {
                             msgErro = String.Format(formatoMsgErro, enmColunas.Artigo.ToString());
@@ -335,7 +335,7 @@ namespace Draberix.Arquivos.OBLERA
                         }
 
                         string colunaNome = null;
-                        GetColumnOfValue(_excelWorksheet, enmColunas.Nome.ToString(), linhaCabecalho, out colunaNome);
+                        GetColumnOfValue(planilha, enmColunas.Nome.ToString(), linhaCabecalho, out colunaNome);
                         if (colunaNome == null)
                         {
                             msgErro = String.Format(formatoMsgErro, enmColunas.Nome.ToString());
@@ -343,7 +343,7 @@ namespace Draberix.Arquivos.OBLERA
                         }
 
                         string colunaMarca = null;
-                        GetColumnOfValue(_excelWorksheet, enmColunas.Marca.ToString(), linhaCabecalho, out colunaMarca);
+                        GetColumnOfValue(planilha, enmColunas.Marca.ToString(), linhaCabecalho, out colunaMarca);
                         if (colunaMarca == null)
                         {
                             msgErro = String.Format(formatoMsgErro, enmColunas.Marca.ToString());
@@ -351,7 +351,7 @@ namespace Draberix.Arquivos.OBLERA
                         }
 
                         string colunaFormato = null;
-                        GetColumnOfValue(_excelWorksheet, enmColunas.Formato.ToString(), linhaCabecalho, out colunaFormato);
+                        GetColumnOfValue(planilha, enmColunas.Formato.ToString(), linhaCabecalho, out colunaFormato);
                         if (colunaFormato == null)
                         {
                             msgErro = String.Format(formatoMsgErro, enmColunas.Formato.ToString());
@@ -359,7 +359,7 @@ namespace Draberix.Arquivos.OBLERA
                         }
 
                         string colunaEAN = null;
-                        GetColumnOfValue(_excelWorksheet, enmColunas.EAN.ToString(), linhaCabecalho, out colunaEAN);
+                        GetColumnOfValue(planilha, enmColunas.EAN.ToString(), linhaCabecalho, out colunaEAN);
                         if (colunaEAN == null)
                         {
                             msgErro = String.Format(formatoMsgErro, enmColunas.EAN.ToString());
@@ -367,7 +367,7 @@ namespace Draberix.Arquivos.OBLERA
                         }
 
                         string colunaSeco = null;
-                        GetColumnOfValue(_excelWorksheet, enmColunas.SECO.ToString(), linhaCabecalho, out colunaSeco);
+                        GetColumnOfValue(planilha, enmColunas.SECO.ToString(), linhaCabecalho, out colunaSeco);
                         if (colunaSeco == null)
                         {
                             msgErro = String.Format(formatoMsgErro, enmColunas.SECO.ToString());
@@ -375,7 +375,7 @@ namespace Draberix.Arquivos.OBLERA
                         }
 
                         string colunaCmmd = null;
-                        GetColumnOfValue(_excelWorksheet, enmColunas.CMMD.ToString(), linhaCabecalho, out colunaCmmd);
+                        GetColumnOfValue(planilha, enmColunas.CMMD.ToString(), linhaCabecalho, out colunaCmmd);
                         if (colunaCmmd == null)
                         {
                             msgErro = String.Format(formatoMsgErro, enmColunas.CMMD.ToString());
@@ -383,7 +383,7 @@ namespace Draberix.Arquivos.OBLERA
                         }
 
                         string colunaFlv = null;
-                        GetColumnOfValue(_excelWorksheet, enmColunas.FLV.ToString(), linhaCabecalho, out colunaFlv);
+                        GetColumnOfValue(planilha, enmColunas.FLV.ToString(), linhaCabecalho, out colunaFlv);
                         if (colunaFlv == null)
                         {
                             msgErro = String.Format(formatoMsgErro, enmColunas.FLV.ToString());
@@ -391,7 +391,7 @@ namespace Draberix.Arquivos.OBLERA
                         }
 
                         string colunaLiquidos = null;
-                        GetColumnOfValue(_excelWorksheet, enmColunas.LIQUIDOS.ToString().Replace("LI", ""), linhaCabecalho, out colunaLiquidos);
+                        GetColumnOfValue(planilha, enmColunas.LIQUIDOS.ToString().Replace("LI", ""), linhaCabecalho, out colunaLiquidos);
                         if (colunaLiquidos == null)
                         {
                             msgErro = String.Format(formatoMsgErro, enmColunas.LIQUIDOS.ToString());
@@ -399,7 +399,7 @@ namespace Draberix.Arquivos.OBLERA
                         }
 
                         string colunaCusto = null;
-                        GetColumnOfValue(_excelWorksheet, enmColunas.Custo.ToString(), linhaCabecalho, out colunaCusto);
+                        GetColumnOfValue(planilha, enmColunas.Custo.ToString(), linhaCabecalho, out colunaCusto);
                         if (colunaCusto == null)
                         {
                             msgErro = String.Format(formatoMsgErro, enmColunas.Custo.ToString());
@@ -410,7 +410,7 @@ namespace Draberix.Arquivos.OBLERA
 
                         if (tipoEmpresa == enmTipoEmpresa.Pequena)
                         {
-                            GetColumnOfValue(_excelWorksheet, enmColunas.Pequena.ToString(), linhaCabecalho, out colunaTipoEmpresa);
+                            GetColumnOfValue(planilha, enmColunas.Pequena.ToString(), linhaCabecalho, out colunaTipoEmpresa);
                             if (colunaTipoEmpresa == null)
                             {
                                 msgErro = "Erro ao localizar o cabeçalho " + enmColunas.Pequena.ToString() + " no arquivo";
@@ -419,7 +419,7 @@ namespace Draberix.Arquivos.OBLERA
                         }
                         else if (tipoEmpresa == enmTipoEmpresa.Media)
                         {
-                            GetColumnOfValue(_excelWorksheet, enmColunas.Media.ToString().Replace("e", "é"), linhaCabecalho, out colunaTipoEmpresa);
+                            GetColumnOfValue(planilha, enmColunas.Media.ToString().Replace("e", "é"), linhaCabecalho, out colunaTipoEmpresa);
                             if (colunaTipoEmpresa == null)
                             {
                                 msgErro = "Erro ao localizar o cabeçalho " + enmColunas.Media.ToString() + " no arquivo";
@@ -428,7 +428,7 @@ namespace Draberix.Arquivos.OBLERA
                         }
                         else if (tipoEmpresa == enmTipoEmpresa.Grande)
                         {
-                            GetColumnOfValue(_excelWorksheet, enmColunas.Grande.ToString(), linhaCabecalho, out colunaTipoEmpresa);
+                            GetColumnOfValue(planilha, enmColunas.Grande.ToString(), linhaCabecalho, out colunaTipoEmpresa);
                             if (colunaTipoEmpresa == null)
                             {
                                 msgErro = "Erro ao localizar o cabeçalho " + enmColunas.Grande.ToString() + " no arquivo";
@@ -437,7 +437,7 @@ namespace Draberix.Arquivos.OBLERA
                         }
 
                         string colunaFluxo = null;
-                        GetColumnOfValue(_excelWorksheet, enmColunas.Fluxo.ToString(), linhaCabecalho, out colunaFluxo);
+                        GetColumnOfValue(planilha, enmColunas.Fluxo.ToString(), linhaCabecalho, out colunaFluxo);
                         if (colunaFluxo == null)
                         {
                             msgErro = "Erro ao localizar o cabeçalho " + enmColunas.Fluxo.ToString() + " no arquivo";
@@ -448,11 +448,11 @@ namespace Draberix.Arquivos.OBLERA
                         while (qtdeLinhasSemConteudo < 5)
                         {
                             object[] Dados = new object[tbl.Columns.Count];
-                            object value = _excelWorksheet.get_Range(colunaArtigo + linhaAtual).Text;
+                            object value = planilha.get_Range(colunaArtigo + linhaAtual).Text;
                             if (!String.IsNullOrEmpty(Convert.ToString(value)))
                             {
                                 qtdeLinhasSemConteudo = 0;
-                                var valoresLinha = _excelWorksheet.Range[colunaNome + linhaAtual].EntireRow.get_Value(Type.Missing) as object[,];
+                                var valoresLinha = planilha.Range[colunaNome + linhaAtual].EntireRow.get_Value(Type.Missing) as object[,];
                                 string nomeProduto = null;
                                 RoundingRule roundingRule = param.Vendas.Truncar_Vlr_Prod
                                     ? RoundingRule.Truncar : RoundingRule.Arredondar;
@@ -522,8 +522,8 @@ namespace Draberix.Arquivos.OBLERA
                 }
                 finally
                 {
-                    if (_excelWorksheet != null)
-                        _excelWorksheet.Application.Quit();
+                    if (planilha != null)
+                        planilha.Application.Quit();
                 }
                 return ds;
             }
@@ -564,11 +564,11 @@ namespace Draberix.Arquivos.OBLERA
                 }
             }
 
-            private bool GetPositionOfValue(Microsoft.Office.Interop.Excel.Worksheet _excelWorksheet, string value, out string column, out int line)
+            private bool GetPositionOfValue(Microsoft.Office.Interop.Excel.Worksheet planilha, string value, out string column, out int line)
             {
                 column = null;
                 line = -1;
-                var excelRange = _excelWorksheet.UsedRange;
+                var excelRange = planilha.UsedRange;
                 foreach (Range rw in excelRange.Rows)
                 {
                     foreach (Range cl in rw.Columns)
@@ -589,10 +589,10 @@ namespace Draberix.Arquivos.OBLERA
                 return column != null && line != -1;
             }
 
-            private bool GetColumnOfValue(Microsoft.Office.Interop.Excel.Worksheet _excelWorksheet, string value, int line, out string column)
+            private bool GetColumnOfValue(Microsoft.Office.Interop.Excel.Worksheet planilha, string value, int line, out string column)
             {
                 column = null;
-                var excelRange = _excelWorksheet.UsedRange;
+                var excelRange = planilha.UsedRange;
                 Range r = excelRange.Rows[line - excelRange.Row + 1];
                 foreach (Range cl in r.Columns)
                 {
@@ -639,18 +639,18 @@ namespace Draberix.Arquivos.OBLERA
                         || _Colunas.Count == 0)
                     {
                         _Colunas = new List<string>();
-                        var alfabetoCaptalizado = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+                        var alfabeto = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
                         //1 LETRA - ADICIONA AO ARRAY
-                        foreach (char letra in alfabetoCaptalizado)
+                        foreach (char letra in alfabeto)
                         {
                             _Colunas.Add(letra + "");
                         }
                         //2 LETRA - Ex: AA AB AC ETC ADICIONA AO ARRAY
-                        foreach (char letra in alfabetoCaptalizado)
+                        foreach (char letra in alfabeto)
                         {
-                            for (int i = 0; i < alfabetoCaptalizado.Length; i++)
+                            for (int i = 0; i < alfabeto.Length; i++)
                             {
-                                _Colunas.Add(letra + "" + alfabetoCaptalizado[i] + "");
+                                _Colunas.Add(letra + "" + alfabeto[i] + "");
                             }
                         }
                     }
@@ -763,7 +763,7 @@ namespace Draberix.Arquivos.OBLERA
                                                 if (prod.VlrSeco > 0 && prod.VlrCustoUnidade > 0)
                                                 {
                                                     List<string> msgErroOnvalidate = new List<string>();
-                                                    List<string> sqlComands = new List<string>();
+                                                    List<string> sqlCommands = new List<string>();
                                                     SqlAssistant sqlUpdate = new SqlAssistant(this._db);
                                                     sqlUpdate.Clear();
                                                     sqlUpdate.Table = "CDPRODUTOS";
@@ -782,7 +782,7 @@ namespace Draberix.Arquivos.OBLERA
                                                     sqlUpdate.AddField("HRALTER", enmTypeDateField.Hour, dataHoraServer);
                                                     sqlUpdate.AddField("HRALTERPRECO", enmTypeDateField.Hour, dataHoraServer);
                                                     atualizou = sqlUpdate.Update(" WHERE CODPROD = " + codprodSolus,
-                                                       sqlComands,
+                                                       sqlCommands,
                                                        out msgErroOnvalidate);
                                                     if (atualizou)
                                                     {
