@@ -25,7 +25,7 @@ namespace Draberix.Arquivos.OBLERA
         /// </summary>
         public string Formato { get; set; }
         /// <summary>
-        /// _Descricao
+        /// Descrição do produto no cadastro, usada na etiqueta.
         /// </summary>
         public string _Descricao { get; set; }
         /// <summary>
@@ -59,11 +59,11 @@ namespace Draberix.Arquivos.OBLERA
         /// </summary>
         public List<string> ErrorMessagesOnUpdate { get; set; }
         /// <summary>
-        /// _EAN
+        /// Código de barras do produto no cadastro, usado na etiqueta.
         /// </summary>
         public string _EAN { get; set; }
         /// <summary>
-        /// Inativo
+        /// Produto inativo no cadastro.
         /// </summary>
         public bool Inativo { get; set; }
 
