@@ -82,7 +82,7 @@ namespace Draberix.Arquivos
         /// Request data (period, inventory flag, layout version code) that the parameterless
         /// generators read from here.
         /// </summary>
-        StructsEFD.stcRegEFD estrutraDoRegistro;
+        StructsEFD.stcRegEFD estruturaEFD;
         int codLoja;
         int codContabilista;
         /// <summary>
@@ -114,12 +114,12 @@ namespace Draberix.Arquivos
                 
                 // The inputs are stored in fields because the block 0 and block H generators take
                 // no parameters and read them from here.
-                estrutraDoRegistro = aStructcRegEFD;
+                estruturaEFD = aStructcRegEFD;
                 codLoja = oCodLoja;
                 codContabilista = oCodContabilista;
                 // An enum value not handled in getVersao gives an empty version code, which is
                 // stored in the structure handed to Registro_0000.
-                estrutraDoRegistro.codigoVersao = getVersao(aVersaoEFD);
+                estruturaEFD.codigoVersao = getVersao(aVersaoEFD);
 
                 // Every step is combined with &=, which evaluates both operands for bool. Every
                 // generator therefore still runs after one fails, and the method returns true only
@@ -141,7 +141,7 @@ namespace Draberix.Arquivos
 
 
                 // Block C starts here. The dates come straight from the argument; they are the
-                // same values stored in estrutraDoRegistro.
+                // same values stored in estruturaEFD.
                 flgGerou &= geraRegistroRC001(aStructcRegEFD.dataInicial, aStructcRegEFD.dataFinal);
 
                 // Linhas do registro C350
@@ -259,7 +259,7 @@ namespace Draberix.Arquivos
             {
                 bool flg = false;
                 // Receives the whole request structure and the store code.
-                Registro_0000 oR0000 = new Registro_0000(estrutraDoRegistro, codLoja);
+                Registro_0000 oR0000 = new Registro_0000(estruturaEFD, codLoja);
                 flg = oR0000.geraRegistro(out R0000);
 
                 foreach (string l in R0000)
@@ -370,7 +370,7 @@ namespace Draberix.Arquivos
             {
                 bool flg = false;
                 // Built from the request period, like 0200 below.
-                Registro_0190 oR0190 = new Registro_0190(estrutraDoRegistro.dataInicial, estrutraDoRegistro.dataFinal);
+                Registro_0190 oR0190 = new Registro_0190(estruturaEFD.dataInicial, estruturaEFD.dataFinal);
                 flg = oR0190.geraRegistro(out R0190);
 
 
@@ -397,7 +397,7 @@ namespace Draberix.Arquivos
             try
             {
                 bool flg = false;
-                Registro_0200 oR0200 = new Registro_0200(estrutraDoRegistro.dataInicial, estrutraDoRegistro.dataFinal);
+                Registro_0200 oR0200 = new Registro_0200(estruturaEFD.dataInicial, estruturaEFD.dataFinal);
                 flg = oR0200.geraRegistro(out R0200);
                 // Captured regardless of the flag returned, so H010 later sees whatever list this
                 // Registro_0200 object holds.
@@ -502,8 +502,8 @@ namespace Draberix.Arquivos
             try
             {
                 bool flg = false;
-                Registro_C400 m_data = new Registro_C400(estrutraDoRegistro.dataInicial, estrutraDoRegistro.dataFinal);
-                flg = m_data.geraRegistro(out RC400);
+                Registro_C400 oC400 = new Registro_C400(estruturaEFD.dataInicial, estruturaEFD.dataFinal);
+                flg = oC400.geraRegistro(out RC400);
 
                 foreach (string l in RC400)
                     linhasArquivo.Add(l);
@@ -787,13 +787,13 @@ namespace Draberix.Arquivos
                     string seg = d.Second.ToString().PadLeft(2, '0');
                     string mseg = d.Millisecond.ToString().PadLeft(3, '0');
 
-                    string qualquer = "1112223333";
+                    string prefixo = "1112223333";
 
 
-                    string stm = qualquer + ano + mes + dia + hora + min + seg + mseg + ".txt";
+                    string nomeArquivo = prefixo + ano + mes + dia + hora + min + seg + mseg + ".txt";
 
                     //Adiciona o nome do arquivo
-                    oPathEFD = oPathEFD + @"\" + stm;
+                    oPathEFD = oPathEFD + @"\" + nomeArquivo;
                 }
 
 
