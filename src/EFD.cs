@@ -523,8 +523,6 @@ namespace Draberix.Arquivos
         /// </summary>
         private bool geraRegistroRC990()
         {
-            List<string> linhas = new List<string>();
-
             try
             {
                 
@@ -853,7 +851,7 @@ namespace Draberix.Arquivos
                             registros.Add(re.Substring(1, 4));
                 }
 
-                registros = (List<string>)registros.Distinct().ToList();
+                registros = registros.Distinct().ToList();
 
                 // Second pass: counts the lines for each code and rewrites the entry as
                 // "code:count". For example, "0200" found on 10 lines becomes "0200:10". Pieces of
@@ -879,7 +877,6 @@ namespace Draberix.Arquivos
                 registros.Add("9999:1");
 
                 // Cria o Registro 9900
-                flg = false;
                 Registro_9900 oR9900 = new Registro_9900(registros);
                 flg = oR9900.geraRegistro(out R9900);
 
