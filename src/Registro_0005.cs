@@ -65,14 +65,14 @@ namespace Draberix.Arquivos
             {
                 bool chk = false;
 
-                Template LINHA = new Template();
-                LINHA.NomeArquivo = "EFD\\BLOCO_0\\R0005.bin";
+                Template template = new Template();
+                template.NomeArquivo = "EFD\\BLOCO_0\\R0005.bin";
 
-                if (File.Exists(LINHA.NomeArquivo))
+                if (File.Exists(template.NomeArquivo))
                 {
-                    LINHA.Open();
+                    template.Open();
 
-                    linha = LINHA.getLinha(stcRegistro);
+                    linha = template.getLinha(stcRegistro);
                     chk = true;
                 }
 

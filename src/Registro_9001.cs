@@ -41,13 +41,13 @@ namespace Draberix.Arquivos
             try
             {
                 bool funcaoOk = false;
-                Template tplBloco0 = new Template();
-                tplBloco0.NomeArquivo = "EFD\\BLOCO_9\\R9001.bin";
+                Template tplBloco9 = new Template();
+                tplBloco9.NomeArquivo = "EFD\\BLOCO_9\\R9001.bin";
                 
-                if (File.Exists(tplBloco0.NomeArquivo))
+                if (File.Exists(tplBloco9.NomeArquivo))
                 {
-                    tplBloco0.Open();
-                    linha = tplBloco0.getLinha(stcRegistro);
+                    tplBloco9.Open();
+                    linha = tplBloco9.getLinha(stcRegistro);
                     funcaoOk = true;
                 }
 

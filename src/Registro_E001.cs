@@ -54,17 +54,17 @@ namespace Draberix.Arquivos
             {
                 bool chk = false;
 
-                Template LINHA = new Template();
+                Template template = new Template();
                 // Relative path, resolved against the process's current directory, so the EFD
                 // folder must sit under it.
-                LINHA.NomeArquivo = "EFD\\BLOCO_E\\RE001.bin";
+                template.NomeArquivo = "EFD\\BLOCO_E\\RE001.bin";
 
-                if (File.Exists(LINHA.NomeArquivo))
+                if (File.Exists(template.NomeArquivo))
                 {
-                    LINHA.Open();
+                    template.Open();
 
                     // Adds a leading and a trailing "|" around whatever getLinha returns.
-                    linha = linha + "|" + LINHA.getLinha(stcRegistro) + "|";
+                    linha = linha + "|" + template.getLinha(stcRegistro) + "|";
                     chk = true;
                 }
 

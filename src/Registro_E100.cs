@@ -62,15 +62,15 @@ namespace Draberix.Arquivos
             {
                 bool chk = false;
 
-                Template LINHA = new Template();
+                Template template = new Template();
                 // Relative path, looked up from the current directory of the process.
-                LINHA.NomeArquivo = "EFD\\BLOCO_E\\RE100.bin";
+                template.NomeArquivo = "EFD\\BLOCO_E\\RE100.bin";
 
-                if (File.Exists(LINHA.NomeArquivo))
+                if (File.Exists(template.NomeArquivo))
                 {
-                    LINHA.Open();
+                    template.Open();
 
-                    linha = linha + "|" + LINHA.getLinha(stcRegistro) + "|";
+                    linha = linha + "|" + template.getLinha(stcRegistro) + "|";
                     chk = true;
                 }
 

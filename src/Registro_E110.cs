@@ -62,14 +62,14 @@ namespace Draberix.Arquivos
             {
                 bool chk = false;
 
-                Template LINHA = new Template();
-                LINHA.NomeArquivo = "EFD\\BLOCO_E\\RE110.bin";
+                Template template = new Template();
+                template.NomeArquivo = "EFD\\BLOCO_E\\RE110.bin";
 
-                if (System.IO.File.Exists(LINHA.NomeArquivo))
+                if (System.IO.File.Exists(template.NomeArquivo))
                 {
-                    LINHA.Open();
+                    template.Open();
 
-                    linha = linha + "|" + LINHA.getLinha(stcRegistro) + "|";
+                    linha = linha + "|" + template.getLinha(stcRegistro) + "|";
                     chk = true;
                 }
 
