@@ -93,7 +93,7 @@ namespace Draberix.Arquivos
                 string dtFin = Global.db.getDbDateValue(enmTypeDateField.YEAR, dtFinal);
 
                 // Starts the total with the notes issued in the period that have PED='S'.
-                decimal vlmCof = Global.db.SQL(string.Format(@" SELECT SUM(TOTVLRICMS) FROM NFFAT WHERE DTEMISSAO BETWEEN '{0}' AND '{1}' AND PED='S' ", dtIni, dtFin)).ToDecimal();
+                decimal vlrIcms = Global.db.SQL(string.Format(@" SELECT SUM(TOTVLRICMS) FROM NFFAT WHERE DTEMISSAO BETWEEN '{0}' AND '{1}' AND PED='S' ", dtIni, dtFin)).ToDecimal();
 
                 // Distinct printers configured in PARAM_PDV that have at least one coupon dated in
                 // the period; a printer without such a coupon adds nothing.
@@ -124,7 +124,7 @@ namespace Draberix.Arquivos
 
                         // Example: notes 100.00, printer 1 items 40.00 and printer 2 items 10.50
                         // give 150.50.
-                        vlmCof += Global.db.SQL(sql).ToDecimal();
+                        vlrIcms += Global.db.SQL(sql).ToDecimal();
                     }
                 }
 
@@ -133,7 +133,7 @@ namespace Draberix.Arquivos
                 // Formatted with the current culture's decimal separator and without the thousands
                 // separator, while the fixed fields use the literal "0,00"; 1150.5 gives "1150,50"
                 // under pt-BR.
-                stcRegistro.VL_TOT_DEBITOS = vlmCof.ToString("#,##0.00").Replace(".", "");
+                stcRegistro.VL_TOT_DEBITOS = vlrIcms.ToString("#,##0.00").Replace(".", "");
                 stcRegistro.VL_AJ_DEBITOS = "0,00";
                 stcRegistro.VL_TOT_AJ_DEBITOS = "0,00";
                 stcRegistro.VL_ESTORNOS_CRED = "0,00";
@@ -142,11 +142,11 @@ namespace Draberix.Arquivos
                 stcRegistro.VL_TOT_AJ_CREDITOS = "0,00";
                 stcRegistro.VL_ESTORNOS_DEB = "0,00";
                 stcRegistro.VL_SLD_CREDOR_ANT = "0,00";
-                stcRegistro.VL_SLD_APURADO = vlmCof.ToString("#,##0.00").Replace(".", "");
+                stcRegistro.VL_SLD_APURADO = vlrIcms.ToString("#,##0.00").Replace(".", "");
                 stcRegistro.VL_TOT_DED = "0,00";
                 // Same total as VL_TOT_DEBITOS and VL_SLD_APURADO, since no credits or deductions
                 // are taken from it.
-                stcRegistro.VL_ICMS_RECOLHER = vlmCof.ToString("#,##0.00").Replace(".", "");
+                stcRegistro.VL_ICMS_RECOLHER = vlrIcms.ToString("#,##0.00").Replace(".", "");
                 stcRegistro.VL_SLD_CREDOR_TRANSPORTAR = "0,00";
                 stcRegistro.DEB_ESP = "0,00";
             }

@@ -93,7 +93,7 @@ namespace Draberix.Arquivos
                 string dtFin = Global.db.getDbDateValue(enmTypeDateField.YEAR, dtFinal);
 
                 // Notes issued in the period with PED='S' start the total.
-                decimal vlmCof = Global.db.SQL(string.Format(@" SELECT SUM(TOTVLRICMS) FROM NFFAT WHERE DTEMISSAO BETWEEN '{0}' AND '{1}' AND PED='S' ", dtIni, dtFin)).ToDecimal();
+                decimal vlrIcms = Global.db.SQL(string.Format(@" SELECT SUM(TOTVLRICMS) FROM NFFAT WHERE DTEMISSAO BETWEEN '{0}' AND '{1}' AND PED='S' ", dtIni, dtFin)).ToDecimal();
 
                 // Printers with PARAM_PDV settings and at least one coupon in the period; each
                 // adds its own item sum below.
@@ -121,7 +121,7 @@ namespace Draberix.Arquivos
                         sql = string.Format(sql, IDECF, dtIni, dtFin);
 
                         // Example: notes 100.00 plus printer items of 40.00 and 10.50 give 150.50.
-                        vlmCof += Global.db.SQL(sql).ToDecimal();
+                        vlrIcms += Global.db.SQL(sql).ToDecimal();
                     }
                 }
 
@@ -131,7 +131,7 @@ namespace Draberix.Arquivos
                 // Should equal VL_ICMS_RECOLHER of E110 for the same period; both come from
                 // identical queries in separate classes, so a change to one calculation has to be
                 // repeated in the other.
-                stcRegistro.VL_OR = vlmCof.ToString("#,##0.00").Replace(".", "");
+                stcRegistro.VL_OR = vlrIcms.ToString("#,##0.00").Replace(".", "");
                 // The due date is the period's final date itself.
                 stcRegistro.DT_VCTO = dtFinal;
                 // Fixed code; the NUM_PROC, PROC and TXT_COMPL text fields stay empty, and
