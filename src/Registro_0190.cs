@@ -46,10 +46,10 @@ namespace Draberix.Arquivos
                       DataRow linha =  tabelaDados.Rows[i];
                       if (preencheDados(linha))
                       {
-                          string linaheader;
+                          string linhaCodificada;
 
-                          funcaoOk &= codificaLinha(out linaheader);
-                          registro.Add(linaheader);
+                          funcaoOk &= codificaLinha(out linhaCodificada);
+                          registro.Add(linhaCodificada);
                       }
                       else
                       {
@@ -94,22 +94,21 @@ namespace Draberix.Arquivos
                 }
 
                 //Elimino duplicadas
-                IEnumerable<string> t = listaUnidade.Distinct();
+                IEnumerable<string> unidades = listaUnidade.Distinct();
 
-                DataSet dsAux = new DataSet();
-                dsAux = dsEcf;
+                DataSet dsAux = dsEcf;
                 dsAux.Clear();
                 dsAux.Tables[0].Columns.Add("DESCR");
-                for (int i = 0; i < t.Count(); i++)
+                for (int i = 0; i < unidades.Count(); i++)
                 {
-                    string x = Global.db.SQL(" SELECT DESCRICAO FROM CDUNIDADES " + 
-                                                         " WHERE UNIDADE = '" + (t.ElementAt(i) ?? "").Replace("'", "''") + "'").ToString();
+                    string descricao = Global.db.SQL(" SELECT DESCRICAO FROM CDUNIDADES " + 
+                                                         " WHERE UNIDADE = '" + (unidades.ElementAt(i) ?? "").Replace("'", "''") + "'").ToString();
 
-                    if (x != "")
+                    if (descricao != "")
                     {
                         DataRow dr = dsAux.Tables[0].NewRow();
-                        dr["UNID"] = t.ElementAt(i);
-                        dr["DESCR"] = x;
+                        dr["UNID"] = unidades.ElementAt(i);
+                        dr["DESCR"] = descricao;
                         dsAux.Tables[0].Rows.Add(dr);
                     }
                 }

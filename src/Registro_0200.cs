@@ -52,10 +52,10 @@ namespace Draberix.Arquivos
                         DataRow linha = tabelaDados.Rows[i];
                         if (preencheDados(linha))
                         {
-                            string linaheader;
+                            string linhaCodificada;
 
-                            funcaoOk &= codificaLinha(out linaheader);
-                            registro.Add(linaheader);
+                            funcaoOk &= codificaLinha(out linhaCodificada);
+                            registro.Add(linhaCodificada);
                         }
                         else
                         {
@@ -111,9 +111,9 @@ namespace Draberix.Arquivos
                 dsFinal.Tables[0].Columns.Add("ALIQ_ICMS");
 
                 //Eliminando duplicados.
-                IEnumerable<string> td = listaItem.Distinct();
+                IEnumerable<string> itens = listaItem.Distinct();
 
-                int numeroItens = td.Count();
+                int numeroItens = itens.Count();
                 for (int i = 0; i < numeroItens; i++)
                 {
                     DataRow dr = dsFinal.Tables[0].NewRow();
@@ -121,7 +121,7 @@ namespace Draberix.Arquivos
                                                  " PROD.ESTOATU, PROD.PRECOCUSTO FROM CDPRODUTOS PROD " + 
                                                  " LEFT OUTER JOIN CDALIQUOTA ALQ ON(PROD.CODALIQ = ALQ.CODALIQ) " + 
                                                  " LEFT OUTER JOIN CDNCM NCM ON(PROD.IDNCM = NCM.IDNCM) " + 
-                                                 " WHERE PROD.CODBARRA = '" + (td.ElementAt(i) ?? "").Replace("'", "''") + "'");
+                                                 " WHERE PROD.CODBARRA = '" + (itens.ElementAt(i) ?? "").Replace("'", "''") + "'");
 
                     if (dsProd.Tables.Count > 0 && dsProd.Tables[0].Rows.Count > 0)
                     {

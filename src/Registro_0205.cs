@@ -53,10 +53,10 @@ namespace Draberix.Arquivos
                    string CODITEMATUAL = "";
                    for (int i = 0; i < dsEcf.Tables[0].Rows.Count; i++)
                    {
-                       string temp = ConvertValue.ToString("COD", i, dsEcf);
-                       if (temp == CODITEMATUAL)
+                       string codItem = ConvertValue.ToString("COD", i, dsEcf);
+                       if (codItem == CODITEMATUAL)
                        {
-                           CODITEMATUAL = temp;
+                           CODITEMATUAL = codItem;
                            
                        }
                       

@@ -78,13 +78,13 @@ namespace Draberix.Arquivos {
         private void preencheDados() {
             try {
                 if (this.linhasRegistros.Count > 0) {
-                    foreach (string cLinhaRegiatro in this.linhasRegistros) {
-                        string[] linhas = cLinhaRegiatro.Split(':');
+                    foreach (string cLinhaRegistro in this.linhasRegistros) {
+                        string[] campos = cLinhaRegistro.Split(':');
 
                         StructsEFD.stcR9900 cLinha = new StructsEFD.stcR9900();
                         cLinha.REG = "9900";
-                        cLinha.REG_BLC = linhas[0];
-                        cLinha.QTDE_REG_BLC = ConvertValue.ToInt(linhas[1]);
+                        cLinha.REG_BLC = campos[0];
+                        cLinha.QTDE_REG_BLC = ConvertValue.ToInt(campos[1]);
 
                         this.stcRegistro.Add(cLinha);
 

@@ -135,16 +135,16 @@ namespace Draberix.Arquivos
                 {
                     for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
                     {
-                        StructsEFD.stcRC420 aux = new StructsEFD.stcRC420();
+                        StructsEFD.stcRC420 totalizador = new StructsEFD.stcRC420();
                         
-                        aux.REG = "C420";
-                        aux.COD_TOT_PAR = ConvertValue.ToString("CODIGO", i, ds);
-                        aux.DESCR_NR_TOT= ConvertValue.ToString("DESCRICAO", i, ds);
-                        aux.NR_TOT=ConvertValue.ToInt("NUMERO", i, ds);
+                        totalizador.REG = "C420";
+                        totalizador.COD_TOT_PAR = ConvertValue.ToString("CODIGO", i, ds);
+                        totalizador.DESCR_NR_TOT= ConvertValue.ToString("DESCRICAO", i, ds);
+                        totalizador.NR_TOT=ConvertValue.ToInt("NUMERO", i, ds);
                         // Two decimals without the thousands separator, so 1234.5 becomes
                         // "1234,50" under a Brazilian culture.
-                        aux.VLR_ACUM_TOT = ConvertValue.ToDecimal("VALOR", i, ds).ToString("#,##0.00").Replace(".", "");
-                        stcRegistro.Add(aux);
+                        totalizador.VLR_ACUM_TOT = ConvertValue.ToDecimal("VALOR", i, ds).ToString("#,##0.00").Replace(".", "");
+                        stcRegistro.Add(totalizador);
                     }   
                 }
             }
