@@ -80,7 +80,7 @@ namespace Draberix.Arquivos
             {
                 Global.log.Save("Houve uma falha a codificar linhas no registro E100!\nSrc:" + exc.Source, exc);
                 // This error text becomes the line, which geraRegistro still adds to the list
-                // while returning true.
+                // while returning false.
                 linha = "Erro ao codificar a linha do registro E100!";
                 return false;
             }
