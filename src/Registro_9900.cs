@@ -46,14 +46,14 @@ namespace Draberix.Arquivos {
 
             try {
                 bool ret = false;
-                TextLayout.Template t = new TextLayout.Template();
-                t.NomeArquivo = "EFD\\BLOCO_9\\R9900.bin";
+                TextLayout.Template template = new TextLayout.Template();
+                template.NomeArquivo = "EFD\\BLOCO_9\\R9900.bin";
 
-                if (File.Exists(t.NomeArquivo)) {
-                    t.Open();
+                if (File.Exists(template.NomeArquivo)) {
+                    template.Open();
 
                     foreach (StructsEFD.stcR9900 cRegistro in this.stcRegistro) {
-                        linha += "|" + t.getLinha(cRegistro) + "|\r\n";
+                        linha += "|" + template.getLinha(cRegistro) + "|\r\n";
                     }
 
                     //remove o ultimo caracter

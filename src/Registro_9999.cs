@@ -44,12 +44,12 @@ namespace Draberix.Arquivos {
 
             try {
                 bool ret = false;
-                TextLayout.Template t = new TextLayout.Template();
-                t.NomeArquivo = "EFD\\BLOCO_9\\R9999.bin";
+                TextLayout.Template template = new TextLayout.Template();
+                template.NomeArquivo = "EFD\\BLOCO_9\\R9999.bin";
 
-                if (File.Exists(t.NomeArquivo)) {
-                    t.Open();
-                    linha = t.getLinha(this.stcRegistro);
+                if (File.Exists(template.NomeArquivo)) {
+                    template.Open();
+                    linha = template.getLinha(this.stcRegistro);
 
                     ret = true;
                 }

@@ -49,13 +49,13 @@ namespace Draberix.Arquivos {
 
             try {
                 bool ret = false;
-                TextLayout.Template t = new TextLayout.Template();
-                t.NomeArquivo = "EFD\\BLOCO_C\\RC001.bin";
+                TextLayout.Template template = new TextLayout.Template();
+                template.NomeArquivo = "EFD\\BLOCO_C\\RC001.bin";
 
-                if (File.Exists(t.NomeArquivo)) {
-                    t.Open();
+                if (File.Exists(template.NomeArquivo)) {
+                    template.Open();
                     //codifica a linha
-                    linha = t.getLinha(this.stcRegistro);
+                    linha = template.getLinha(this.stcRegistro);
 
                     ret = true;
                 }

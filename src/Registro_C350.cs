@@ -59,15 +59,15 @@ namespace Draberix.Arquivos {
 
             try {
                 bool ret = false;
-                TextLayout.Template t = new TextLayout.Template();
-                t.NomeArquivo = "EFD\\BLOCO_C\\RC350.bin";
+                TextLayout.Template template = new TextLayout.Template();
+                template.NomeArquivo = "EFD\\BLOCO_C\\RC350.bin";
 
-                if (File.Exists(t.NomeArquivo)) {
-                    t.Open();
+                if (File.Exists(template.NomeArquivo)) {
+                    template.Open();
 
                     int index = 0;
                     foreach (StructsEFD.stcRC350 cRegistro in this.stcRegistro) {
-                        linha += "|" + t.getLinha(cRegistro) + "|\r\n";
+                        linha += "|" + template.getLinha(cRegistro) + "|\r\n";
                         linha += this.linhaItens[index];
                         linha += this.linhasTributacao[index];
                         index ++;

@@ -57,15 +57,15 @@ namespace Draberix.Arquivos {
 
             try {
                 bool ret = false;
-                TextLayout.Template t = new TextLayout.Template();
-                t.NomeArquivo = "EFD\\BLOCO_C\\RC400.bin";
+                TextLayout.Template template = new TextLayout.Template();
+                template.NomeArquivo = "EFD\\BLOCO_C\\RC400.bin";
 
-                if (File.Exists(t.NomeArquivo)) {
-                    t.Open();
+                if (File.Exists(template.NomeArquivo)) {
+                    template.Open();
 
                     int i = 0;
                     foreach (StructsEFD.stcRC400 cRegistro in this.stcRegistro) {
-                        linha += "|" + t.getLinha(cRegistro) + "|\r\n";
+                        linha += "|" + template.getLinha(cRegistro) + "|\r\n";
                         linha += this.linha405[i++];
                     }
                     

@@ -66,17 +66,17 @@ namespace Draberix.Arquivos
             try
             {
                 bool ret = false;
-                TextLayout.Template t = new TextLayout.Template();
-                t.NomeArquivo = "EFD\\BLOCO_C\\RC405.bin";
+                TextLayout.Template template = new TextLayout.Template();
+                template.NomeArquivo = "EFD\\BLOCO_C\\RC405.bin";
 
-                if (File.Exists(t.NomeArquivo))
+                if (File.Exists(template.NomeArquivo))
                 {
-                    t.Open();
+                    template.Open();
 
                     int i = 0;
                     foreach (StructsEFD.stcRC405 cRegistro in this.stcRegistro)
                     {
-                        linha += "|" + t.getLinha(cRegistro) + "|\r\n";
+                        linha += "|" + template.getLinha(cRegistro) + "|\r\n";
                         linha += this.linhasDescrReducoes[i];
                         linha += this.linhasCupomPorEcf[i];
                         linha += this.linhasTotalizadorCupom[i];
