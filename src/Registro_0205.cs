@@ -23,7 +23,6 @@ namespace Draberix.Arquivos
             registro = new List<string>();
             try
             {
-                bool funcaoOk = false;
                 FieldInfo[] fields = typeof(StructsEFD.stcR0205).GetFields(BindingFlags.Public | BindingFlags.Instance);
 
                 if (criaTabelaDados(fields, "R0205"))

@@ -21,7 +21,6 @@ namespace Draberix.Arquivos
     public class Registro_H010 : Registro_EFD
     {
         private StructsEFD.stcRH010 stcRegistro;
-        private List<StructsEFD.stcProdutos> produtos = new List<StructsEFD.stcProdutos>();
         private bool tabelaOk = true;
 
         public Registro_H010(List<StructsEFD.stcProdutos> produtos)
