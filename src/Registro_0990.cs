@@ -41,9 +41,9 @@ namespace Draberix.Arquivos
         }
 
         /// Codifica a linha de acordo com as variaveis que foram populadas
-        private bool codificaLinha(out string xLinha)
+        private bool codificaLinha(out string linha)
         {
-            xLinha = "";
+            linha = "";
             try
             {
                 bool funcaoOk = false;
@@ -53,7 +53,7 @@ namespace Draberix.Arquivos
                 if (System.IO.File.Exists(tplBloco0.NomeArquivo))
                 {
                     tplBloco0.Open();
-                    xLinha = tplBloco0.getLinha(stcRegistro);
+                    linha = tplBloco0.getLinha(stcRegistro);
                     funcaoOk = true;
                 }
 
@@ -61,7 +61,7 @@ namespace Draberix.Arquivos
             }
             catch (Exception e)
             {
-                xLinha = "Houve uma falha ao gerar o registro 0990!";
+                linha = "Houve uma falha ao gerar o registro 0990!";
                 Global.log.Save("Houve uma falha ao gerar o registro 0990!\nSrc: " + e.Source, e);
                 return false;
             }
