@@ -23,7 +23,6 @@ namespace Draberix.Arquivos
             registro = new List<string>();
             try
             {
-                bool funcaoOk = false;
                 FieldInfo[] fields = typeof(StructsEFD.stcR0205).GetFields(BindingFlags.Public | BindingFlags.Instance);
 
                 if (criaTabelaDados(fields, "R0205"))
@@ -53,10 +52,10 @@ namespace Draberix.Arquivos
                    string CODITEMATUAL = "";
                    for (int i = 0; i < dsEcf.Tables[0].Rows.Count; i++)
                    {
-                       string temp = ConvertValue.ToString("COD", i, dsEcf);
-                       if (temp == CODITEMATUAL)
+                       string codItem = ConvertValue.ToString("COD", i, dsEcf);
+                       if (codItem == CODITEMATUAL)
                        {
-                           CODITEMATUAL = temp;
+                           CODITEMATUAL = codItem;
                            
                        }
                       
