@@ -16,7 +16,7 @@ namespace Draberix.Arquivos
         }
 
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnGerarSintegra_Click(object sender, EventArgs e)
         {
             stcRegSintegra registros = new stcRegSintegra();
             registros.R50 = chkR50.Checked;
@@ -110,7 +110,7 @@ namespace Draberix.Arquivos
             this.chkR60R = new System.Windows.Forms.CheckBox();
             this.chkR61 = new System.Windows.Forms.CheckBox();
             this.chkR61R = new System.Windows.Forms.CheckBox();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnGerarSintegra = new System.Windows.Forms.Button();
             this.lblContabilista = new System.Windows.Forms.Label();
             this.nudContabilista = new System.Windows.Forms.NumericUpDown();
             this.lblVersao = new System.Windows.Forms.Label();
@@ -206,7 +206,7 @@ namespace Draberix.Arquivos
             this.tabSintegra.Controls.Add(this.chkR60R);
             this.tabSintegra.Controls.Add(this.chkR61);
             this.tabSintegra.Controls.Add(this.chkR61R);
-            this.tabSintegra.Controls.Add(this.button1);
+            this.tabSintegra.Controls.Add(this.btnGerarSintegra);
             this.tabSintegra.Name = "tabSintegra";
             this.tabSintegra.Padding = new System.Windows.Forms.Padding(3);
             this.tabSintegra.Text = "SINTEGRA";
@@ -517,14 +517,14 @@ namespace Draberix.Arquivos
             this.chkR61R.Text = "R61R";
             this.chkR61R.UseVisualStyleBackColor = true;
             // 
-            // button1
+            // btnGerarSintegra
             // 
-            this.button1.Location = new System.Drawing.Point(12, 72);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(120, 25);
-            this.button1.Text = "Gerar SINTEGRA";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btnGerarSintegra.Location = new System.Drawing.Point(12, 72);
+            this.btnGerarSintegra.Name = "btnGerarSintegra";
+            this.btnGerarSintegra.Size = new System.Drawing.Size(120, 25);
+            this.btnGerarSintegra.Text = "Gerar SINTEGRA";
+            this.btnGerarSintegra.UseVisualStyleBackColor = true;
+            this.btnGerarSintegra.Click += new System.EventHandler(this.btnGerarSintegra_Click);
             // 
             // lblContabilista
             // 
@@ -677,7 +677,7 @@ namespace Draberix.Arquivos
         public System.Windows.Forms.CheckBox chkR60R;
         public System.Windows.Forms.CheckBox chkR61;
         public System.Windows.Forms.CheckBox chkR61R;
-        public System.Windows.Forms.Button button1;
+        public System.Windows.Forms.Button btnGerarSintegra;
         private System.Windows.Forms.Label lblContabilista;
         public System.Windows.Forms.NumericUpDown nudContabilista;
         private System.Windows.Forms.Label lblVersao;

@@ -76,7 +76,7 @@ namespace Draberix.Arquivos.Tests
                 form.chkInventario.Checked = true;
                 form.tabPartes.SelectedTab = efd ? form.tabEFD : form.tabSintegra;
                 form.Show();
-                (efd ? form.btnGerarEFD : form.button1).PerformClick();
+                (efd ? form.btnGerarEFD : form.btnGerarSintegra).PerformClick();
 
                 string arquivo = Directory.GetFiles(pasta).Single();
                 Assert.Contains((efd ? "EFD" : "SINTEGRA") + " gerado sem falhas; arquivo gravado: " + arquivo, form.txtLog.Text);
