@@ -46,8 +46,7 @@ namespace Draberix.Arquivos
             {
                 //LINHA NO ARQUIVO REGISTRO INICIAL(0000) CAMPO (9) CÓDIGO DO MUNICÍPIO DO DOMICÍLIO FISCAL DO CONTRIBUINTE, CONFORME TABELA DO IBGE
 
-                int iRetorno = Global.db.SQL(" SELECT COD_IBGE FROM CDMUNICIPIOS  WHERE DESCRICAO = '" + (oMunicipio ?? "").Replace("'", "''") + "'").ToInt();
-                return iRetorno;
+                return Global.db.SQL(" SELECT COD_IBGE FROM CDMUNICIPIOS  WHERE DESCRICAO = '" + (oMunicipio ?? "").Replace("'", "''") + "'").ToInt();
             }
             catch ( Exception ex )
             {
@@ -65,30 +64,27 @@ namespace Draberix.Arquivos
         {
 
             int linhas = -1;
-            int iRetorno;
 
             try
             {
                 //conta a quantidade total de linhas contidas no arquivo EFD
                 linhas = 0;
-                linhasArquivo.ForEach(delegate( string match )
+                linhasArquivo.ForEach(delegate( string trecho )
                 {
-                    string[] nextMatch = match.Split('\n');
-                    foreach ( string x in nextMatch )
+                    string[] linhasTrecho = trecho.Split('\n');
+                    foreach ( string linha in linhasTrecho )
                     {
                         linhas++;
                     }
                 });
-
-                iRetorno = linhas;
             }
             catch ( Exception ex )
             {
                 Global.log.Save("Houve uma falha ao somar a quantidade de linhas do arquivo!\nSrc: " + ex.Source, ex);
 
-                linhas = iRetorno =  -1;
+                linhas = -1;
             }
-            return iRetorno;
+            return linhas;
         }
 
         /// <summary>
@@ -101,14 +97,14 @@ namespace Draberix.Arquivos
         {
             //conta a quantidade total de linhas contidas no arquivo EFD
             int linhasBloco = 0;
-            linhasArquivo.ForEach(delegate( string match )
+            linhasArquivo.ForEach(delegate( string trecho )
             {
-                string[] nextMatch = match.Split('\n');
-                foreach ( string nextLinha in nextMatch )
+                string[] linhasTrecho = trecho.Split('\n');
+                foreach ( string linha in linhasTrecho )
                 {
-                    if ( nextLinha.Length > 2 )
+                    if ( linha.Length > 2 )
                     {
-                        linhasBloco += nextLinha.Substring(1, 1) == letraRegistro.ToString() ? 1 : 0;
+                        linhasBloco += linha.Substring(1, 1) == letraRegistro.ToString() ? 1 : 0;
                     }
                 }
             });

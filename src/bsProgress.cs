@@ -30,8 +30,7 @@ namespace Draberix.Arquivos
 
         public void setProgress()
         {
-            int iValue = value + 1;
-            setProgress(iValue);
+            setProgress(value + 1);
 
         }
 
