@@ -1,4 +1,4 @@
--- Stand-in do banco PWS: as tabelas chegam com a tarefa do PWS.
+-- Stand-in do banco PWS.
 
 -- PWS
 -- Tabelas que a exportação para o PWS grava (src/PWS) pelos trabalhos de PWS/DADOS/dados.cs:
