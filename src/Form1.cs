@@ -169,11 +169,11 @@ namespace Draberix.Arquivos
             errosTotal += erros;
 
             // Vendas do período não canceladas (@p0 a @p1) e as suas parcelas no financeiro, como bsVDAFORMAPGTO as acha
-            string venda = " V.CODMOVIMENTO = 100 AND IFNULL(V.CANCELADO, 'N') <> 'S' AND V.DTMOVTO BETWEEN @p0 AND @p1";
-            string parcela = " F.IDLANCTELAS = 'C' AND F.TIPOTRANS = 'C' AND F.IDREF = V.IDVDAPDV AND F.CODFORMA IN (SELECT CODFORMA FROM VDAFORMAPGTO WHERE IDVDAPDV = V.IDVDAPDV)";
+            string filtroVenda = " V.CODMOVIMENTO = 100 AND IFNULL(V.CANCELADO, 'N') <> 'S' AND V.DTMOVTO BETWEEN @p0 AND @p1";
+            string filtroParcela = " F.IDLANCTELAS = 'C' AND F.TIPOTRANS = 'C' AND F.IDREF = V.IDVDAPDV AND F.CODFORMA IN (SELECT CODFORMA FROM VDAFORMAPGTO WHERE IDVDAPDV = V.IDVDAPDV)";
             DateTime de = dtpDataDe.Value.Date, ate = dtpDataAte.Value.Date;
             System.Data.DataTable tbVendas = PWS.Solus.SolusSQL.Consulta(Global.db, "SELECT V.IDVDAPDV, V.COO, V.CODPDV, V.DTMOVTO, V.CODCLI, V.VLRTOTAL, V.VLRDESC,"
-                + " IFNULL((SELECT MAX(F.DTVENCTO) FROM LANC_FIN F WHERE" + parcela + "), V.DTMOVTO) AS DTPREVISTA FROM VDAPDV V WHERE" + venda + " ORDER BY V.IDVDAPDV", de, ate);
+                + " IFNULL((SELECT MAX(F.DTVENCTO) FROM LANC_FIN F WHERE" + filtroParcela + "), V.DTMOVTO) AS DTPREVISTA FROM VDAPDV V WHERE" + filtroVenda + " ORDER BY V.IDVDAPDV", de, ate);
             System.Collections.Generic.List<PWS.dadosPEDIDO> lstPedidos = new System.Collections.Generic.List<PWS.dadosPEDIDO>();
             PWS.DADOS.DADOS_PEDIDOS pedidos = new PWS.DADOS.DADOS_PEDIDOS(dbPWS, idEmpresa);
             pedidos.GravarDadosPedidos(tbVendas, ref erros, ref lstPedidos);
@@ -181,12 +181,12 @@ namespace Draberix.Arquivos
 
             System.Data.DataTable tbItens = PWS.Solus.SolusSQL.Consulta(Global.db, "SELECT V.COO, V.CODPDV, V.DTMOVTO, I.CODBARRA, SUM(I.QTDE) AS QTDE,"
                 + " SUM(I.TOTALITEM) / SUM(I.QTDE) AS VLRUNIT, SUM(I.VLRIPI) AS VLRIPI, SUM(I.VLRDESC) AS VLRDESC FROM VDAPDV V INNER JOIN VDAPDVITEM I ON I.IDVDAPDV = V.IDVDAPDV"
-                + " WHERE IFNULL(I.CANCELADO, 'N') <> 'S' AND" + venda + " GROUP BY V.IDVDAPDV, I.CODBARRA ORDER BY V.IDVDAPDV, I.CODBARRA", de, ate);
+                + " WHERE IFNULL(I.CANCELADO, 'N') <> 'S' AND" + filtroVenda + " GROUP BY V.IDVDAPDV, I.CODBARRA ORDER BY V.IDVDAPDV, I.CODBARRA", de, ate);
             pedidos.GravarDadosPedidosProdutos(tbItens, ref erros, lstPedidos);
             errosTotal += erros;
 
             System.Data.DataTable tbParcelas = PWS.Solus.SolusSQL.Consulta(Global.db, "SELECT V.COO, V.CODPDV, V.DTMOVTO, F.DTVENCTO, F.VLRPARCELA"
-                + " FROM VDAPDV V INNER JOIN LANC_FIN F ON" + parcela + " WHERE" + venda + " ORDER BY V.IDVDAPDV, F.NRSEQPARC", de, ate);
+                + " FROM VDAPDV V INNER JOIN LANC_FIN F ON" + filtroParcela + " WHERE" + filtroVenda + " ORDER BY V.IDVDAPDV, F.NRSEQPARC", de, ate);
             pedidos.GravarDadosPedidosParcelas(tbParcelas, ref erros, lstPedidos);
             errosTotal += erros;
 
