@@ -34,12 +34,12 @@ namespace Draberix.Arquivos.PWS.DADOS
                 if ((tb == null) || (tb.Rows.Count <= 0)) return 0;
                 PWS.MostrarCabecalhoProcesso("     " + titulo, tb.Rows.Count);
                 StringBuilder sbErros = new StringBuilder();
-                int _sqlRegra = 0;
+                int gravados = 0;
                 foreach (DataRow linha in tb.Rows)
                 {
                     string erro = grava(linha);
-                    if (erro == null) _sqlRegra++; else countErros++;
-                    PWS.MostrarRegistroAtual(true, _sqlRegra, sbErros.Clear().Append(erro));
+                    if (erro == null) gravados++; else countErros++;
+                    PWS.MostrarRegistroAtual(true, gravados, sbErros.Clear().Append(erro));
                 }
                 PWS.MostrarRegistrosNaoProcessados(countErros);
             }
@@ -178,7 +178,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                     DADOS_FAVORECIDOS dadosFavoritos = new DADOS_FAVORECIDOS(DataBasePWS, this.id_empresa);
                     lstFavorecidos = dadosFavoritos.getFavorecidos(this.id_empresa);
 
-                    for (int i = 0, _sqlRegra = 0; i < tbFavorecidos.Rows.Count; i++, PWS.MostrarRegistroAtual(true, _sqlRegra, sbErros))
+                    for (int i = 0, gravados = 0; i < tbFavorecidos.Rows.Count; i++, PWS.MostrarRegistroAtual(true, gravados, sbErros))
                     {
                         sbErros.Remove(0, sbErros.Length);
 
@@ -207,7 +207,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         {
                             this.bsFavorecido.Tab.id = id;
                             if (this.bsFavorecido.Save(enmCrud.upd))    
-                                _sqlRegra++;
+                                gravados++;
                             else
                             {
                                 countErros++;
@@ -218,7 +218,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         else
                         {
                             if (this.bsFavorecido.Save(enmCrud.ins))
-                                _sqlRegra++;
+                                gravados++;
                             else
                             {
                                 countErros++;
@@ -324,7 +324,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                     PWS.MostrarCabecalhoProcesso("     Empresa", tbEmpresa.Rows.Count);
                     StringBuilder sbErros = new StringBuilder();
                     this.bsEmpresa = new bsDadosEMPRESA(DataBasePWS, sqlAss);                    
-                    int _sqlRegra = 0;
+                    int gravados = 0;
 
                     sbErros.Remove(0, sbErros.Length);
                     
@@ -351,7 +351,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         emp.id = id_empresa;
                         this.bsEmpresa.Tab.id = id_empresa;
                         if (this.bsEmpresa.Save(enmCrud.upd))
-                            _sqlRegra++;
+                            gravados++;
                         else
                         {
                             countErros++;
@@ -361,7 +361,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                     else
                     {
                         if (this.bsEmpresa.Save(enmCrud.ins))
-                            _sqlRegra++;
+                            gravados++;
                         else
                         {
                             countErros++;
@@ -374,7 +374,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         emp = getEmpresaByCNPJ(emp.cnpj);
                         id_empresa = emp.id;
                     }
-                    PWS.MostrarRegistroAtual(true, _sqlRegra, sbErros);
+                    PWS.MostrarRegistroAtual(true, gravados, sbErros);
 
                     PWS.MostrarRegistrosNaoProcessados(countErros);
 
@@ -486,7 +486,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                     DADOS_CATEGORIAS dadosCategorias = new DADOS_CATEGORIAS(DataBasePWS, this.id_empresa);
                     lstCategorias = dadosCategorias.getCategorias();
 
-                    for (int i = 0, _sqlRegra = 0; i < tbGeneros.Rows.Count; i++, PWS.MostrarRegistroAtual(true, _sqlRegra, sbErros))
+                    for (int i = 0, gravados = 0; i < tbGeneros.Rows.Count; i++, PWS.MostrarRegistroAtual(true, gravados, sbErros))
                     {
                         sbErros.Remove(0, sbErros.Length);
 
@@ -501,7 +501,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         {
                             this.bsCategorias.Tab.id = id;
                             if (this.bsCategorias.Save(enmCrud.upd))
-                                _sqlRegra++;
+                                gravados++;
                             else
                             {
                                 countErros++;
@@ -512,7 +512,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         else
                         {
                             if (this.bsCategorias.Save(enmCrud.ins))
-                                _sqlRegra++;
+                                gravados++;
                             else
                             {
                                 countErros++;
