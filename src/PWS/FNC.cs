@@ -266,10 +266,10 @@ namespace Draberix.Arquivos.PWS
           //Se o CNPJ não estiver nulo nem vazio faz o processo normal
           if (!string.IsNullOrEmpty(cnpjTrim))
           {
-            dadosFAVORECIDO dadosFavorecidoSolus = lstFavorecidos.FirstOrDefault(p => p.cnpj == cnpj);
+            dadosFAVORECIDO dadosFavorecido = lstFavorecidos.FirstOrDefault(p => p.cnpj == cnpj);
             //Retorna o resultado caso tenha encontrado o Favorecido na lista de Favorecidos do PWS
-            if (dadosFavorecidoSolus != null)
-              return dadosFavorecidoSolus.id;
+            if (dadosFavorecido != null)
+              return dadosFavorecido.id;
           }
         }
         return -1;  //Caso não tenha encontrado o Favorecido na lista de Favorecidos do PWS ou o CNPJ não seja válido

@@ -175,8 +175,8 @@ namespace Draberix.Arquivos.PWS.DADOS
                     StringBuilder sbErros = new StringBuilder();
                     this.bsFavorecido = new bsDadosFAVORECIDO(DataBasePWS, sqlAss);
 
-                    DADOS_FAVORECIDOS dadosFavoritos = new DADOS_FAVORECIDOS(DataBasePWS, this.id_empresa);
-                    lstFavorecidos = dadosFavoritos.getFavorecidos(this.id_empresa);
+                    DADOS_FAVORECIDOS dadosFavorecidos = new DADOS_FAVORECIDOS(DataBasePWS, this.id_empresa);
+                    lstFavorecidos = dadosFavorecidos.getFavorecidos(this.id_empresa);
 
                     for (int i = 0, gravados = 0; i < tbFavorecidos.Rows.Count; i++, PWS.MostrarRegistroAtual(true, gravados, sbErros))
                     {
