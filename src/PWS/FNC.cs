@@ -302,9 +302,7 @@ namespace Draberix.Arquivos.PWS
 
         Pagamentos = bsVDAFORMAPGTOSolus.Tab;
 
-        string descricaoPgto = FNC.montaDescricaoPgto(bsVDAFORMAPGTOSolus.Tab);
-
-        return descricaoPgto;
+        return FNC.montaDescricaoPgto(bsVDAFORMAPGTOSolus.Tab);
       }
       catch (System.Exception e)
       {

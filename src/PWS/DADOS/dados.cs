@@ -258,14 +258,12 @@ namespace Draberix.Arquivos.PWS.DADOS
 
         private bool ExisteEmpresa(string CNPJ, ref int id_empresa)
         {
-            bool ok = false;
             try
             {
-                int empresa = 0;
-                empresa = DataBasePWS.SQL("SELECT `id` FROM `" + DataBasePWS.Conn.Database + "`.`empresa` WHERE `cnpj` = '" + TextoSql.Escapar(CNPJ) + "'").ToInt();
-                if (empresa > 0)
+                int id = DataBasePWS.SQL("SELECT `id` FROM `" + DataBasePWS.Conn.Database + "`.`empresa` WHERE `cnpj` = '" + TextoSql.Escapar(CNPJ) + "'").ToInt();
+                if (id > 0)
                 {
-                    id_empresa = empresa;
+                    id_empresa = id;
                     return true;
                 }
             }
@@ -273,7 +271,7 @@ namespace Draberix.Arquivos.PWS.DADOS
             {
                 Global.log.Save("Erro ao verificar se o Cnpj da Empresa já existe no banco de dados PWS! Src: " + ex.Source);
             }
-            return ok;
+            return false;
         }
 
         public dadosEMPRESA getEmpresaByCNPJ(string CNPJ)
