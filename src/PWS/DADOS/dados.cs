@@ -34,12 +34,12 @@ namespace Draberix.Arquivos.PWS.DADOS
                 if ((tb == null) || (tb.Rows.Count <= 0)) return 0;
                 PWS.MostrarCabecalhoProcesso("     " + titulo, tb.Rows.Count);
                 StringBuilder sbErros = new StringBuilder();
-                int _sqlRegra = 0;
+                int gravados = 0;
                 foreach (DataRow linha in tb.Rows)
                 {
                     string erro = grava(linha);
-                    if (erro == null) _sqlRegra++; else countErros++;
-                    PWS.MostrarRegistroAtual(true, _sqlRegra, sbErros.Clear().Append(erro));
+                    if (erro == null) gravados++; else countErros++;
+                    PWS.MostrarRegistroAtual(true, gravados, sbErros.Clear().Append(erro));
                 }
                 PWS.MostrarRegistrosNaoProcessados(countErros);
             }
@@ -175,10 +175,10 @@ namespace Draberix.Arquivos.PWS.DADOS
                     StringBuilder sbErros = new StringBuilder();
                     this.bsFavorecido = new bsDadosFAVORECIDO(DataBasePWS, sqlAss);
 
-                    DADOS_FAVORECIDOS dadosFavoritos = new DADOS_FAVORECIDOS(DataBasePWS, this.id_empresa);
-                    lstFavorecidos = dadosFavoritos.getFavorecidos(this.id_empresa);
+                    DADOS_FAVORECIDOS dadosFavorecidos = new DADOS_FAVORECIDOS(DataBasePWS, this.id_empresa);
+                    lstFavorecidos = dadosFavorecidos.getFavorecidos(this.id_empresa);
 
-                    for (int i = 0, _sqlRegra = 0; i < tbFavorecidos.Rows.Count; i++, PWS.MostrarRegistroAtual(true, _sqlRegra, sbErros))
+                    for (int i = 0, gravados = 0; i < tbFavorecidos.Rows.Count; i++, PWS.MostrarRegistroAtual(true, gravados, sbErros))
                     {
                         sbErros.Remove(0, sbErros.Length);
 
@@ -207,7 +207,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         {
                             this.bsFavorecido.Tab.id = id;
                             if (this.bsFavorecido.Save(enmCrud.upd))    
-                                _sqlRegra++;
+                                gravados++;
                             else
                             {
                                 countErros++;
@@ -218,7 +218,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         else
                         {
                             if (this.bsFavorecido.Save(enmCrud.ins))
-                                _sqlRegra++;
+                                gravados++;
                             else
                             {
                                 countErros++;
@@ -258,14 +258,12 @@ namespace Draberix.Arquivos.PWS.DADOS
 
         private bool ExisteEmpresa(string CNPJ, ref int id_empresa)
         {
-            bool ok = false;
             try
             {
-                int empresa = 0;
-                empresa = DataBasePWS.SQL("SELECT `id` FROM `" + DataBasePWS.Conn.Database + "`.`empresa` WHERE `cnpj` = '" + TextoSql.Escapar(CNPJ) + "'").ToInt();
-                if (empresa > 0)
+                int id = DataBasePWS.SQL("SELECT `id` FROM `" + DataBasePWS.Conn.Database + "`.`empresa` WHERE `cnpj` = '" + TextoSql.Escapar(CNPJ) + "'").ToInt();
+                if (id > 0)
                 {
-                    id_empresa = empresa;
+                    id_empresa = id;
                     return true;
                 }
             }
@@ -273,7 +271,7 @@ namespace Draberix.Arquivos.PWS.DADOS
             {
                 Global.log.Save("Erro ao verificar se o Cnpj da Empresa já existe no banco de dados PWS! Src: " + ex.Source);
             }
-            return ok;
+            return false;
         }
 
         public dadosEMPRESA getEmpresaByCNPJ(string CNPJ)
@@ -324,7 +322,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                     PWS.MostrarCabecalhoProcesso("     Empresa", tbEmpresa.Rows.Count);
                     StringBuilder sbErros = new StringBuilder();
                     this.bsEmpresa = new bsDadosEMPRESA(DataBasePWS, sqlAss);                    
-                    int _sqlRegra = 0;
+                    int gravados = 0;
 
                     sbErros.Remove(0, sbErros.Length);
                     
@@ -351,7 +349,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         emp.id = id_empresa;
                         this.bsEmpresa.Tab.id = id_empresa;
                         if (this.bsEmpresa.Save(enmCrud.upd))
-                            _sqlRegra++;
+                            gravados++;
                         else
                         {
                             countErros++;
@@ -361,7 +359,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                     else
                     {
                         if (this.bsEmpresa.Save(enmCrud.ins))
-                            _sqlRegra++;
+                            gravados++;
                         else
                         {
                             countErros++;
@@ -374,7 +372,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         emp = getEmpresaByCNPJ(emp.cnpj);
                         id_empresa = emp.id;
                     }
-                    PWS.MostrarRegistroAtual(true, _sqlRegra, sbErros);
+                    PWS.MostrarRegistroAtual(true, gravados, sbErros);
 
                     PWS.MostrarRegistrosNaoProcessados(countErros);
 
@@ -486,7 +484,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                     DADOS_CATEGORIAS dadosCategorias = new DADOS_CATEGORIAS(DataBasePWS, this.id_empresa);
                     lstCategorias = dadosCategorias.getCategorias();
 
-                    for (int i = 0, _sqlRegra = 0; i < tbGeneros.Rows.Count; i++, PWS.MostrarRegistroAtual(true, _sqlRegra, sbErros))
+                    for (int i = 0, gravados = 0; i < tbGeneros.Rows.Count; i++, PWS.MostrarRegistroAtual(true, gravados, sbErros))
                     {
                         sbErros.Remove(0, sbErros.Length);
 
@@ -501,7 +499,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         {
                             this.bsCategorias.Tab.id = id;
                             if (this.bsCategorias.Save(enmCrud.upd))
-                                _sqlRegra++;
+                                gravados++;
                             else
                             {
                                 countErros++;
@@ -512,7 +510,7 @@ namespace Draberix.Arquivos.PWS.DADOS
                         else
                         {
                             if (this.bsCategorias.Save(enmCrud.ins))
-                                _sqlRegra++;
+                                gravados++;
                             else
                             {
                                 countErros++;
