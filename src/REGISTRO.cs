@@ -221,11 +221,11 @@ namespace Draberix.Arquivos
 
             if (percAliquota != 0)
             {
-                decimal aliq = percAliquota % 1;
-                decimal inteira = Math.Truncate(percAliquota);
+                decimal parteDecimal = percAliquota % 1;
+                decimal parteInteira = Math.Truncate(percAliquota);
 
-                string aliqDecimais = (aliq * 100).ToString("00");
-                string aliqInteiro = inteira.ToString("00");
+                string aliqDecimais = (parteDecimal * 100).ToString("00");
+                string aliqInteiro = parteInteira.ToString("00");
 
                 codAliquota = aliqInteiro + aliqDecimais;
             }
@@ -263,13 +263,13 @@ namespace Draberix.Arquivos
         protected string getTotalizador(string tipoAliquota, string codigoAliquota)
         {
             string retorno = "";
-            string sT = "";
+            string aliqTotalizador = "";
 
             if (codigoAliquota != "")
             {
                 if (codigoAliquota.Length > 1)
                 {
-                    sT = codigoAliquota.Length >= 7 ? codigoAliquota.Substring(3, 4) : "";
+                    aliqTotalizador = codigoAliquota.Length >= 7 ? codigoAliquota.Substring(3, 4) : "";
                 }
             }
 
@@ -294,7 +294,7 @@ namespace Draberix.Arquivos
                     retorno = "ISS";
                     break;
                 case "T":
-                    retorno = "" + sT + "";
+                    retorno = aliqTotalizador;
                     break;
             }
             return retorno;
