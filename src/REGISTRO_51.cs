@@ -45,7 +45,7 @@ namespace Draberix.Arquivos
         {
             try
             {
-                bool b = false;
+                bool retorno = false;
 
                 Template template = new Template();
                 template.NomeArquivo = SINTEGRA.PathBIN + "R51.bin";
@@ -55,12 +55,12 @@ namespace Draberix.Arquivos
 
                     linha = template.getLinha(_stcR51);
 
-                    b = true;
+                    retorno = true;
                 }
                 else
                     linha = "Arquivo " + template.NomeArquivo + " não encontrado!";
 
-                return b;
+                return retorno;
             }
             catch (Exception ex)
             {
@@ -109,13 +109,13 @@ namespace Draberix.Arquivos
 
             try
             {
-                bool b = false;
+                bool retorno = false;
 
                 FieldInfo[] estruturaR51 = typeof(stcR51).GetFields(BindingFlags.Instance | BindingFlags.Public);
 
                 if (criaTabelaDados(estruturaR51, "R51"))
                 {
-                    b = true;
+                    retorno = true;
 
                     minerarDados();
 
@@ -133,20 +133,20 @@ namespace Draberix.Arquivos
                         {
                             string strReg = "";
 
-                            b &= codificaLinha(out strReg);
+                            retorno &= codificaLinha(out strReg);
 
                             registro.Add(strReg);
                         }
                         else
                         {
                             registro.Add("Ocorreu uma falha ao gerar o registro 51!");
-                            b = false;
+                            retorno = false;
                         }
 
                         SINTEGRA.setProgress(SINTEGRA.progressRegistro);
                     }
                 }
-                return b;
+                return retorno;
 
             }
             catch (Exception ex)

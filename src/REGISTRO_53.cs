@@ -45,7 +45,7 @@ namespace Draberix.Arquivos
         {
             try
             {
-                bool b = false;
+                bool retorno = false;
 
                 Template template = new Template();
                 template.NomeArquivo = SINTEGRA.PathBIN + "R53.bin";
@@ -55,12 +55,12 @@ namespace Draberix.Arquivos
 
                     linha = template.getLinha(_stcR53);
 
-                    b = true;
+                    retorno = true;
                 }
                 else
                     linha = "Arquivo " + template.NomeArquivo + " não encontrado!";
 
-                return b;
+                return retorno;
             }
             catch (Exception ex)
             {
@@ -111,13 +111,13 @@ namespace Draberix.Arquivos
 
             try
             {
-                bool b = false;
+                bool retorno = false;
 
                 FieldInfo[] estruturaR53 = typeof(stcR53).GetFields(BindingFlags.Instance | BindingFlags.Public);
 
                 if (criaTabelaDados(estruturaR53, "R53"))
                 {
-                    b = true;
+                    retorno = true;
 
                     minerarDados();
 
@@ -135,14 +135,14 @@ namespace Draberix.Arquivos
                         {
                             string strReg = "";
 
-                            b &= codificaLinha(out strReg);
+                            retorno &= codificaLinha(out strReg);
 
                             registro.Add(strReg);
                         }
                         else
                         {
                             registro.Add("Ocorreu uma falha ao gerar o registro 53!");
-                            b = false;
+                            retorno = false;
                         }
 
                         SINTEGRA.setProgress(SINTEGRA.progressRegistro);
@@ -150,7 +150,7 @@ namespace Draberix.Arquivos
                 }
 
 
-                return b;
+                return retorno;
 
             }
             catch (Exception ex)

@@ -65,7 +65,7 @@ namespace Draberix.Arquivos
         {
             try
             {
-                bool b = false;
+                bool retorno = false;
 
                 Template template = new Template();
                 template.NomeArquivo = SINTEGRA.PathBIN + "R61.bin";
@@ -75,12 +75,12 @@ namespace Draberix.Arquivos
 
                     linha = template.getLinha(R61);
 
-                    b = true;
+                    retorno = true;
                 }
                 else
                     linha = "Arquivo " + template.NomeArquivo + " não encontrado!";
 
-                return b;
+                return retorno;
             }
             catch (Exception ex)
             {
@@ -133,13 +133,13 @@ namespace Draberix.Arquivos
 
             try
             {
-                bool b = false;
+                bool retorno = false;
 
                 FieldInfo[] estruturaR61 = typeof(stcR61).GetFields(BindingFlags.Instance | BindingFlags.Public);
 
                 if (criaTabelaDados(estruturaR61, "R61"))
                 {
-                    b = true;
+                    retorno = true;
 
                     CarregarTabela();
 
@@ -157,20 +157,20 @@ namespace Draberix.Arquivos
                         {
                             string strReg = "";
 
-                            b &= codificaLinha(out strReg);
+                            retorno &= codificaLinha(out strReg);
 
                             registro.Add(strReg);
                         }
                         else
                         {
                             registro.Add("Ocorreu uma falha ao gerar o registro 61!");
-                            b = false;
+                            retorno = false;
                         }
 
                         SINTEGRA.setProgress(SINTEGRA.progressRegistro);
                     }
                 }
-                return b;
+                return retorno;
 
             }
             catch (Exception ex)

@@ -58,7 +58,7 @@ namespace Draberix.Arquivos
         {
             try
             {
-                bool b = false;
+                bool retorno = false;
 
                 Template template = new Template();
                 template.NomeArquivo = SINTEGRA.PathBIN + "R61R.bin";
@@ -68,12 +68,12 @@ namespace Draberix.Arquivos
 
                     linha = template.getLinha(R61R);
 
-                    b = true;
+                    retorno = true;
                 }
                 else
                     linha = "Arquivo " + template.NomeArquivo + " não encontrado!";
 
-                return b;
+                return retorno;
             }
             catch (Exception ex)
             {
@@ -120,7 +120,7 @@ namespace Draberix.Arquivos
             
             try
             {
-                bool b = true;
+                bool retorno = true;
 
                 FieldInfo[] estruturaR61R = typeof(stcR61R).GetFields(BindingFlags.Instance | BindingFlags.Public);
 
@@ -132,14 +132,14 @@ namespace Draberix.Arquivos
                     if (criaTabelaDados(estruturaR61R, "R61R"))
                     {
                         List<string> lstDados;
-                        b &= preencheRegistros(out lstDados, xInicial, xFinal);
+                        retorno &= preencheRegistros(out lstDados, xInicial, xFinal);
                         registro.AddRange(lstDados);
                     }
 
                     xInicial = xFinal.AddDays(1);
                 }
 
-                return b;
+                return retorno;
             }
 
             catch (Exception ex)
@@ -184,7 +184,7 @@ namespace Draberix.Arquivos
             
             try
             {
-                bool b = true;
+                bool retorno = true;
 
                 CarregarTabela(xInicial, xFinal);
 
@@ -196,18 +196,18 @@ namespace Draberix.Arquivos
                     {
                         string strReg = "";
 
-                        b &= codificaLinha(out strReg);
+                        retorno &= codificaLinha(out strReg);
 
                         registro.Add(strReg);
                     }
                     else
                     {
                         registro.Add("Ocorreu uma falha ao gerar o registro 61R!");
-                        b = false;
+                        retorno = false;
                     }
                 }
 
-                return b;
+                return retorno;
 
             }
             catch
@@ -223,7 +223,7 @@ namespace Draberix.Arquivos
 
             try
             {
-                bool b = false;
+                bool retorno = false;
 
                 // Verifica se um data é menor que a outra
                 if (xInicial < dataAte)
@@ -239,18 +239,18 @@ namespace Draberix.Arquivos
                         xFinal = dataAte;
                     
                     // Retorno True 
-                    b = true;
+                    retorno = true;
                 }
                 // Se for igual, compara com a data máxima
                 else
                     if (xInicial == dataAte)
                     {
                         xFinal = dataAte;
-                        b = true;
+                        retorno = true;
                     }
                     
                 // Retorna falso caso não satisfaça os if de cima
-                return b;
+                return retorno;
             }
             catch
             {
