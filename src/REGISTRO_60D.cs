@@ -74,17 +74,17 @@ namespace Draberix.Arquivos
             try
             {
                 Boolean valRetorno = false;
-                var tp = new TextLayout.Template();
-                tp.NomeArquivo = SINTEGRA.PathBIN + "R60D.bin";
-                if (File.Exists(tp.NomeArquivo))
+                var template = new TextLayout.Template();
+                template.NomeArquivo = SINTEGRA.PathBIN + "R60D.bin";
+                if (File.Exists(template.NomeArquivo))
                 {
-                    tp.Open();
-                    linha = tp.getLinha(this.R60D);
+                    template.Open();
+                    linha = template.getLinha(this.R60D);
                     valRetorno = true;
                 }
                 else
                 {
-                    linha = "Arquivo " + tp.NomeArquivo + " não encontrado!";
+                    linha = "Arquivo " + template.NomeArquivo + " não encontrado!";
                 }
                 return valRetorno;
             }

@@ -78,17 +78,17 @@ namespace Draberix.Arquivos
             try
             {
                 Boolean valRetorno = false;
-                var tp = new TextLayout.Template();
-                tp.NomeArquivo = SINTEGRA.PathBIN + "R60I.bin";
-                if (File.Exists(tp.NomeArquivo))
+                var template = new TextLayout.Template();
+                template.NomeArquivo = SINTEGRA.PathBIN + "R60I.bin";
+                if (File.Exists(template.NomeArquivo))
                 {
-                    tp.Open();
-                    linha = tp.getLinha(this.R60I);
+                    template.Open();
+                    linha = template.getLinha(this.R60I);
                     valRetorno = true;
                 }
                 else
                 {
-                    linha = "Arquivo " + tp.NomeArquivo + " não encontrado!";
+                    linha = "Arquivo " + template.NomeArquivo + " não encontrado!";
                 }
                 return valRetorno;
             }

@@ -83,17 +83,17 @@ namespace Draberix.Arquivos
             try
             {
                 Boolean valRetorno = false;
-                var tp = new TextLayout.Template();
-                tp.NomeArquivo = SINTEGRA.PathBIN + "R60M.bin";
-                if (File.Exists(tp.NomeArquivo))
+                var template = new TextLayout.Template();
+                template.NomeArquivo = SINTEGRA.PathBIN + "R60M.bin";
+                if (File.Exists(template.NomeArquivo))
                 {
-                    tp.Open();
-                    linha = tp.getLinha(this.R60M);
+                    template.Open();
+                    linha = template.getLinha(this.R60M);
                     valRetorno = true;
                 }
                 else
                 {
-                    linha = "Arquivo " + tp.NomeArquivo + " não encontrado!";
+                    linha = "Arquivo " + template.NomeArquivo + " não encontrado!";
                 }
                 return valRetorno;
             }

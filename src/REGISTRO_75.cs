@@ -129,19 +129,19 @@ namespace Draberix.Arquivos
             try
             {
                 bool retorno = false;
-                TextLayout.Template bin = new TextLayout.Template();
+                TextLayout.Template template = new TextLayout.Template();
 
-                bin.NomeArquivo = SINTEGRA.PathBIN + "R75.bin";
+                template.NomeArquivo = SINTEGRA.PathBIN + "R75.bin";
 
-                if (System.IO.File.Exists(bin.NomeArquivo))
+                if (System.IO.File.Exists(template.NomeArquivo))
                 {
-                    bin.Open();
-                    linha = bin.getLinha(R75);
+                    template.Open();
+                    linha = template.getLinha(R75);
                     retorno = true;
                 }
                 else
                 {
-                    linha = "Arquivo " + bin.NomeArquivo + " não encontrado!";
+                    linha = "Arquivo " + template.NomeArquivo + " não encontrado!";
                 }
 
 
