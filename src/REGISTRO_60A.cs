@@ -158,9 +158,8 @@ namespace Draberix.Arquivos
 
         private void CarregarTabela()
         {
-            DataSet dsEntrada = new DataSet();
-            dsEntrada = this.getDataSet();
-            preencheTabelaDados(dsEntrada);
+            DataSet dsTotalizadores = this.getDataSet();
+            preencheTabelaDados(dsTotalizadores);
         }
 
         //Busca os dados fiscais

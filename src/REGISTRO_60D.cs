@@ -165,9 +165,8 @@ namespace Draberix.Arquivos
 
         private void CarregarTabela()
         {
-            DataSet dsEntrada = new DataSet();
-            dsEntrada = this.getDataSet();
-            preencheTabelaDados(dsEntrada);
+            DataSet dsItens = this.getDataSet();
+            preencheTabelaDados(dsItens);
         }
 
         //Busca os dados

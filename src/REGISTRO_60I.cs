@@ -172,11 +172,10 @@ namespace Draberix.Arquivos
 
         private void CarregarTabela()
         {
-            DataSet dsEntrada = new DataSet();
-            dsEntrada = this.getDataSet(enmTipoAliquota.TRIB);
-            preencheTabelaDados(dsEntrada);
-            dsEntrada = this.getDataSet(enmTipoAliquota.CANC);
-            preencheTabelaDados(dsEntrada);
+            DataSet dsItens = this.getDataSet(enmTipoAliquota.TRIB);
+            preencheTabelaDados(dsItens);
+            dsItens = this.getDataSet(enmTipoAliquota.CANC);
+            preencheTabelaDados(dsItens);
             OrdenarTabela(enmTipoRegistro.R60);
         }
 

@@ -179,8 +179,8 @@ namespace Draberix.Arquivos
         private void CarregarTabela()
         {
             //Carrega os dados da tabela de mapoc de resumo (M)
-            DataSet dsEntrada = this.getDataSet();
-            preencheTabelaDados(dsEntrada);
+            DataSet dsReducoesZ = this.getDataSet();
+            preencheTabelaDados(dsReducoesZ);
         }
 
         //Busca os dados fiscais

@@ -187,11 +187,9 @@ namespace Draberix.Arquivos
 
         private void CarregarTabela(DateTime xInicial, DateTime xFinal)
         {
-            DataSet dtVendas = new DataSet();
-
-            dtVendas = getDataSet(xInicial, xFinal);
+            DataSet dsVendas = getDataSet(xInicial, xFinal);
             
-            preencheTabelaDados(dtVendas);
+            preencheTabelaDados(dsVendas);
         }
 
         private DataSet getDataSet(DateTime xInicial,DateTime xFinal)

@@ -153,13 +153,11 @@ namespace Draberix.Arquivos
 
         private void CarregarTabela(DateTime xInicial,  DateTime xFinal)
         {
-            DataSet registro61R = new DataSet();
+            DataSet dsVendas = getDataSet(xInicial, xFinal);
             
-                registro61R = getDataSet(xInicial, xFinal);
-            
-                preencheTabelaDados(registro61R);
+            preencheTabelaDados(dsVendas);
 
-                OrdenarTabela(enmTipoRegistro.R61);
+            OrdenarTabela(enmTipoRegistro.R61);
         }
 
         private DataSet getDataSet(DateTime xInicial, DateTime xFinal)

@@ -209,7 +209,7 @@ namespace Draberix.Arquivos
                     {
                         string linha = "";
 
-                        retorno &= (bool)codificaLinha(out linha);
+                        retorno &= codificaLinha(out linha);
 
                         registro.Add(linha);
                     }
