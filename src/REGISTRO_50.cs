@@ -255,11 +255,11 @@ namespace Draberix.Arquivos
 
         private void minerarDados()
         {
-            DataSet dtVendasEntrada = getDataSet(enmTipoNota.ENTRADA);
-            DataSet dtVendasSaida = getDataSet(enmTipoNota.SAIDA);
+            DataSet dsEntrada = getDataSet(enmTipoNota.ENTRADA);
+            DataSet dsSaida = getDataSet(enmTipoNota.SAIDA);
 
-            preencheTabelaDados(dtVendasEntrada);
-            preencheTabelaDados(dtVendasSaida);
+            preencheTabelaDados(dsEntrada);
+            preencheTabelaDados(dsSaida);
 
             OrdenarTabela(enmTipoRegistro.R50);
 

@@ -166,11 +166,11 @@ namespace Draberix.Arquivos
 
         private void minerarDados()
         {
-            DataSet dataSetFaturamento = getDataSet(enmTipoNota.ENTRADA);
-            DataSet dataSetVenda = getDataSet(enmTipoNota.SAIDA);
+            DataSet dsEntrada = getDataSet(enmTipoNota.ENTRADA);
+            DataSet dsSaida = getDataSet(enmTipoNota.SAIDA);
 
-            preencheTabelaDados(dataSetFaturamento);
-            preencheTabelaDados(dataSetVenda);
+            preencheTabelaDados(dsEntrada);
+            preencheTabelaDados(dsSaida);
 
             OrdenarTabela(enmTipoRegistro.R53);
         }
