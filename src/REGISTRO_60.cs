@@ -29,7 +29,7 @@ namespace Draberix.Arquivos
         #endregion
         #region Variáveis
 
-        private enum enmTipoRegistro
+        private enum enmSubTipo
         {
             Mestre,
             Analitico,
@@ -79,10 +79,10 @@ namespace Draberix.Arquivos
                         DateTime dataEmissao = ConvertValue.ToDateTime("DataEmissao", i, Dados);
                         int numeroECF = ConvertValue.ToInt("NumeroECF", i, Dados);
 
-                        valRetorno &= this.registros.R60M ? geraRegistro(enmTipoRegistro.Mestre, dataEmissao, numeroECF) : true;
-                        valRetorno &= this.registros.R60A ? geraRegistro(enmTipoRegistro.Analitico, dataEmissao, numeroECF) : true;
-                        valRetorno &= this.registros.R60D ? geraRegistro(enmTipoRegistro.Diario, dataEmissao, numeroECF) : true;
-                        valRetorno &= this.registros.R60I ? geraRegistro(enmTipoRegistro.Item, dataEmissao, numeroECF) : true;
+                        valRetorno &= this.registros.R60M ? geraRegistro(enmSubTipo.Mestre, dataEmissao, numeroECF) : true;
+                        valRetorno &= this.registros.R60A ? geraRegistro(enmSubTipo.Analitico, dataEmissao, numeroECF) : true;
+                        valRetorno &= this.registros.R60D ? geraRegistro(enmSubTipo.Diario, dataEmissao, numeroECF) : true;
+                        valRetorno &= this.registros.R60I ? geraRegistro(enmSubTipo.Item, dataEmissao, numeroECF) : true;
                     }
                 }
                 //Passa o array de string já formatado
@@ -114,38 +114,38 @@ namespace Draberix.Arquivos
             return Global.db.AsDataset(sql);
         }
 
-        private bool geraRegistro(enmTipoRegistro tipoRegistro, DateTime dataEmissao, int numeroECF)
+        private bool geraRegistro(enmSubTipo subTipo, DateTime dataEmissao, int numeroECF)
         {
             try
             {
                 bool valRetorno = false;
                 List<string> linhasRegistro = new List<string>();
-                REGISTRO regEcfMestre = new REGISTRO_60M(dataEmissao, dataEmissao, numeroECF);
-                switch (tipoRegistro)
+                REGISTRO registroEcf = new REGISTRO_60M(dataEmissao, dataEmissao, numeroECF);
+                switch (subTipo)
                 {
-                    case enmTipoRegistro.Mestre:
-                        regEcfMestre = new REGISTRO_60M(dataEmissao, dataEmissao, numeroECF);
+                    case enmSubTipo.Mestre:
+                        registroEcf = new REGISTRO_60M(dataEmissao, dataEmissao, numeroECF);
                         SINTEGRA.setProgress(SINTEGRA.progressRegistro);
                         break;
-                    case enmTipoRegistro.Analitico:
-                        regEcfMestre = new REGISTRO_60A(dataEmissao, dataEmissao, numeroECF);
+                    case enmSubTipo.Analitico:
+                        registroEcf = new REGISTRO_60A(dataEmissao, dataEmissao, numeroECF);
                         SINTEGRA.setProgress(SINTEGRA.progressRegistro);
                         break;
-                    case enmTipoRegistro.Diario:
-                        regEcfMestre = new REGISTRO_60D(dataEmissao, dataEmissao, numeroECF);
+                    case enmSubTipo.Diario:
+                        registroEcf = new REGISTRO_60D(dataEmissao, dataEmissao, numeroECF);
                         SINTEGRA.setProgress(SINTEGRA.progressRegistro);
                         break;
-                    case enmTipoRegistro.Item:
-                        regEcfMestre = new REGISTRO_60I(dataEmissao, dataEmissao, numeroECF);
+                    case enmSubTipo.Item:
+                        registroEcf = new REGISTRO_60I(dataEmissao, dataEmissao, numeroECF);
                         SINTEGRA.setProgress(SINTEGRA.progressRegistro);
                         break;
                 }
-                valRetorno = regEcfMestre.geraRegistros(out linhasRegistro);
+                valRetorno = registroEcf.geraRegistros(out linhasRegistro);
                 if (linhasRegistro.Count > 0)
                 {
                     this.linhasRegistros.AddRange(linhasRegistro);
-                    SINTEGRA.adicionaProdutosECFResumo = tipoRegistro == enmTipoRegistro.Diario ? true : SINTEGRA.adicionaProdutosECFResumo;
-                    SINTEGRA.adicionaProdutosECFItem = tipoRegistro == enmTipoRegistro.Item ? true : SINTEGRA.adicionaProdutosECFItem;
+                    SINTEGRA.adicionaProdutosECFResumo = subTipo == enmSubTipo.Diario ? true : SINTEGRA.adicionaProdutosECFResumo;
+                    SINTEGRA.adicionaProdutosECFItem = subTipo == enmSubTipo.Item ? true : SINTEGRA.adicionaProdutosECFItem;
                 }
                 return valRetorno;
             }
