@@ -264,7 +264,7 @@ namespace Draberix.Arquivos
         {
             try
             {
-                var lst = from p in listaProdutos
+                var grupos = from p in listaProdutos
                           group p by new
                                          {
                                              p.CodProduto,
@@ -299,9 +299,9 @@ namespace Draberix.Arquivos
                
                int i = 0;
                
-               List<Produto> l = new List<Produto>();
+               List<Produto> produtosOrdenados = new List<Produto>();
 
-                foreach (var item in lst)
+                foreach (var item in grupos)
                 {
                     var codProduto = item.Key.CodProduto;
                     var codNCM = item.Key.CodNCM;
@@ -352,7 +352,7 @@ namespace Draberix.Arquivos
                            dataInicial = auxDataFinal.AddDays(1);
                             dataInicial = dataInicial > DataAte ? DataAte : dataInicial;
 
-                            DateTime vencimento = l[i].Validacao.DataFinal;
+                            DateTime vencimento = produtosOrdenados[i].Validacao.DataFinal;
                             // verifica se a data inicial e maior que o vencimento do ultimo produto existente
                             condicao = (vencimento < dataInicial);
                         }
@@ -360,9 +360,9 @@ namespace Draberix.Arquivos
                         {
                             dataInicial = dataDe;
                             // atualiza a data final do produto atual com a data final da produção (evita que datas não cobertas, entrem incorretamente no ultimo item)
-                            if (l.Count > 0)
+                            if (produtosOrdenados.Count > 0)
                             {
-                                l[i].Validacao.DataFinal = dataAte;
+                                produtosOrdenados[i].Validacao.DataFinal = dataAte;
                             }
                         }
 
@@ -374,21 +374,21 @@ namespace Draberix.Arquivos
                             dataFinal = dataFinal > DataAte ? DataAte : dataFinal;
                             novoItem.Validacao.DataFinal = dataFinal;
 
-                            l.Add(novoItem);
+                            produtosOrdenados.Add(novoItem);
 
-                            i = l.Count - 1;
+                            i = produtosOrdenados.Count - 1;
                         }
                     }
                     else
                     {
                         // Busca o item da lista atualizada, compara a proxima data, se maior, atualiza a data
-                        if (l.Count > 0)
+                        if (produtosOrdenados.Count > 0)
                         {
-                            DateTime maiorData = l[i].Validacao.DataFinal;
+                            DateTime maiorData = produtosOrdenados[i].Validacao.DataFinal;
 
                             dataFinal = dataFinal < maiorData ? maiorData : dataFinal;
 
-                            l[i].Validacao.DataFinal = dataFinal;
+                            produtosOrdenados[i].Validacao.DataFinal = dataFinal;
                         }
                     }
 
@@ -407,13 +407,13 @@ namespace Draberix.Arquivos
                     
                 }
 
-                if (l.Count > 0)
+                if (produtosOrdenados.Count > 0)
                 {
-                    l[i].Validacao.DataFinal = dataAte;
+                    produtosOrdenados[i].Validacao.DataFinal = dataAte;
                 }
 
 
-                listaProdutosOrdenados = l;
+                listaProdutosOrdenados = produtosOrdenados;
                 
             }
             catch (Exception ex)
