@@ -96,7 +96,7 @@ namespace Draberix.Arquivos
             }
         }
 
-        bool preencheDados(string oTotalizadores, int ototalR90)
+        bool preencheDados(string oTotalizadores, int oTotalR90)
         {
             try
             {
@@ -108,7 +108,7 @@ namespace Draberix.Arquivos
                     R90A.CGC = Empresa.CNPJ;
                     R90A.IE = Empresa.IE;
                     R90A.Totalizados = oTotalizadores;
-                    R90A.NumeroRegistros = ototalR90;
+                    R90A.NumeroRegistros = oTotalR90;
 
                     return true;
                 }

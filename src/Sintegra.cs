@@ -496,9 +496,9 @@ namespace Draberix.Arquivos
                         string sDataAte = this.dataAte.ToString("ddMMyyyy");
                         string sDataAtual = dataAtual.ToString("ddMMyyyy");
                         string sMili = dataAtual.Millisecond.ToString().PadLeft(3, '0');
-                        string exe = ".txt";
+                        string extensao = ".txt";
 
-                        string nomeArquivo = codFinalidade + codNatureza + "_" + sDataDe + "_" + sDataAte + "_" + sDataAtual + sMili + exe;
+                        string nomeArquivo = codFinalidade + codNatureza + "_" + sDataDe + "_" + sDataAte + "_" + sDataAtual + sMili + extensao;
 
                         oPathSintegra = oPathSintegra + "\\" + nomeArquivo;
                     }
