@@ -158,7 +158,7 @@ namespace Draberix.Arquivos
 
                 while (verificaData(ref Inicial, ref Final))
                 {
-                    if (criaTabelaDados(stcFields, "R50"))
+                    if (criaTabelaDados(stcFields, "R60R"))
                     {
                         List<string> linha;
 
