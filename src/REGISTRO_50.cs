@@ -222,11 +222,11 @@ namespace Draberix.Arquivos
 
                         if (preencheDados(linha))
                         {
-                            string msg = "";
+                            string novaLinha = "";
 
-                            ret &= codificaLinha(out msg);
+                            ret &= codificaLinha(out novaLinha);
 
-                            registro.Add(msg);
+                            registro.Add(novaLinha);
                         }
                         else
                         {

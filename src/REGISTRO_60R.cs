@@ -160,11 +160,11 @@ namespace Draberix.Arquivos
                 {
                     if (criaTabelaDados(stcFields, "R60R"))
                     {
-                        List<string> linha;
+                        List<string> linhas;
 
-                        ret &= preencheRegistros(out linha, Inicial, Final);
+                        ret &= preencheRegistros(out linhas, Inicial, Final);
 
-                        registro.AddRange(linha);
+                        registro.AddRange(linhas);
                     }
 
                     Inicial = Final.AddDays(1);
@@ -221,11 +221,11 @@ namespace Draberix.Arquivos
 
                     if (preencheDados(linha))
                     {
-                        string msg = "";
+                        string novaLinha = "";
 
-                        ret &= codificaLinha(out msg);
+                        ret &= codificaLinha(out novaLinha);
 
-                        registro.Add(msg);
+                        registro.Add(novaLinha);
                     }
                     else
                     {
