@@ -83,17 +83,17 @@ namespace Draberix.Arquivos
             try
             {
                 Boolean valRetorno = false;
-                var tp = new TextLayout.Template();
-                tp.NomeArquivo = SINTEGRA.PathBIN + "R60M.bin";
-                if (File.Exists(tp.NomeArquivo))
+                var template = new TextLayout.Template();
+                template.NomeArquivo = SINTEGRA.PathBIN + "R60M.bin";
+                if (File.Exists(template.NomeArquivo))
                 {
-                    tp.Open();
-                    linha = tp.getLinha(this.R60M);
+                    template.Open();
+                    linha = template.getLinha(this.R60M);
                     valRetorno = true;
                 }
                 else
                 {
-                    linha = "Arquivo " + tp.NomeArquivo + " não encontrado!";
+                    linha = "Arquivo " + template.NomeArquivo + " não encontrado!";
                 }
                 return valRetorno;
             }
@@ -179,8 +179,8 @@ namespace Draberix.Arquivos
         private void CarregarTabela()
         {
             //Carrega os dados da tabela de mapoc de resumo (M)
-            DataSet dsEntrada = this.getDataSet();
-            preencheTabelaDados(dsEntrada);
+            DataSet dsReducoesZ = this.getDataSet();
+            preencheTabelaDados(dsReducoesZ);
         }
 
         //Busca os dados fiscais

@@ -158,13 +158,13 @@ namespace Draberix.Arquivos
 
                 while (verificaData(ref Inicial, ref Final))
                 {
-                    if (criaTabelaDados(stcFields, "R50"))
+                    if (criaTabelaDados(stcFields, "R60R"))
                     {
-                        List<string> linha;
+                        List<string> linhas;
 
-                        ret &= preencheRegistros(out linha, Inicial, Final);
+                        ret &= preencheRegistros(out linhas, Inicial, Final);
 
-                        registro.AddRange(linha);
+                        registro.AddRange(linhas);
                     }
 
                     Inicial = Final.AddDays(1);
@@ -187,11 +187,9 @@ namespace Draberix.Arquivos
 
         private void CarregarTabela(DateTime xInicial, DateTime xFinal)
         {
-            DataSet dtVendas = new DataSet();
-
-            dtVendas = getDataSet(xInicial, xFinal);
+            DataSet dsVendas = getDataSet(xInicial, xFinal);
             
-            preencheTabelaDados(dtVendas);
+            preencheTabelaDados(dsVendas);
         }
 
         private DataSet getDataSet(DateTime xInicial,DateTime xFinal)
@@ -223,11 +221,11 @@ namespace Draberix.Arquivos
 
                     if (preencheDados(linha))
                     {
-                        string msg = "";
+                        string novaLinha = "";
 
-                        ret &= codificaLinha(out msg);
+                        ret &= codificaLinha(out novaLinha);
 
-                        registro.Add(msg);
+                        registro.Add(novaLinha);
                     }
                     else
                     {
