@@ -12,7 +12,7 @@ namespace Draberix.Arquivos.RMS
         private string _inativo;
         private System.DateTime _dtalter;
         private System.DateTime _hralter;
-        private int _idglega;
+        private int _idgrupo;
         private string _usa_no_tso;
         private string _usa_no_pda;
 
@@ -33,7 +33,7 @@ namespace Draberix.Arquivos.RMS
             set
             {
                 this._codgrupo = value;
-                _idglega = value;
+                _idgrupo = value;
             }
         }
 
@@ -108,11 +108,11 @@ namespace Draberix.Arquivos.RMS
         {
             get
             {
-                return this._idglega;
+                return this._idgrupo;
             }
             set
             {
-                this._idglega = value;
+                this._idgrupo = value;
             }
         }
 

@@ -81,7 +81,7 @@ namespace Draberix.Arquivos.RMS
         private string _receita;
         private decimal _perctaxa_serv;
         private string _usapda;
-        private string _privateaweb;
+        private string _publicaweb;
         private string _destaquevitrine;
         private decimal _valorweb;
         private int _idcdtipocofins;
@@ -1186,17 +1186,17 @@ namespace Draberix.Arquivos.RMS
         {
             get
             {
-                return this._privateaweb;
+                return this._publicaweb;
             }
             set
             {
                 if ((value == "") || (value == null))
                 {
-                    this._privateaweb = "N";
+                    this._publicaweb = "N";
                 }
                 else
                 {
-                    this._privateaweb = value;
+                    this._publicaweb = value;
                 }
             }
         }

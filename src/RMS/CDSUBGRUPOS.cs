@@ -13,7 +13,7 @@ namespace Draberix.Arquivos.RMS
         private string _inativo;
         private System.DateTime _dtalter;
         private System.DateTime _hralter;
-        private int _idsubglega;
+        private int _idsubgrupo;
         private string _usa_no_pda;
 
         public CDSUBGRUPOS()
@@ -32,7 +32,7 @@ namespace Draberix.Arquivos.RMS
             set
             {
                 this._codsubgrupo = value;
-                this._idsubglega = value;
+                this._idsubgrupo = value;
             }
         }
 
@@ -119,11 +119,11 @@ namespace Draberix.Arquivos.RMS
         {
             get
             {
-                return this._idsubglega;
+                return this._idsubgrupo;
             }
             set
             {
-                this._idsubglega = value;
+                this._idsubgrupo = value;
             }
         }
 

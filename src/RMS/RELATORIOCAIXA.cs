@@ -23,7 +23,7 @@ namespace Draberix.Arquivos.RMS
         private Decimal pdvrc_anulados;
         private Decimal pdvrc_cancelados;
         private Decimal pdvrc_descontos;
-        private Decimal pdvrc_vendas_liq;
+        private Decimal pdvrc_venda_liq;
 
         /// <summary>
         /// Defaults go through the properties, so text starts as an empty string and every counter
@@ -134,14 +134,10 @@ namespace Draberix.Arquivos.RMS
             set { pdvrc_descontos = value; }
         }
 
-        /// <summary>
-        /// Backed by pdvrc_vendas_liq, whose name differs from the property's; a rename must keep
-        /// the pair in step.
-        /// </summary>
         public Decimal PDVRC_VENDA_LIQ    
         {
-            get { return pdvrc_vendas_liq; }
-            set { pdvrc_vendas_liq = value; }
+            get { return pdvrc_venda_liq; }
+            set { pdvrc_venda_liq = value; }
         } 
 
         /// <summary>

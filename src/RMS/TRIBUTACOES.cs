@@ -13,12 +13,8 @@ namespace Draberix.Arquivos.RMS
         private Int32 pdvtb_filial;
         private String pdvtb_data;
         private Int32 pdvtb_caixa;
-        /// <summary>
-        /// The backing fields are spelled pdvtb_cod_trib and pdvrtb_cod_int, while their properties
-        /// are PDVTB_COD_TRB and PDVTB_COD_INT; a rename must keep each pair linked.
-        /// </summary>
-        private String pdvtb_cod_trib;
-        private String pdvrtb_cod_int;
+        private String pdvtb_cod_trb;
+        private String pdvtb_cod_int;
         private Decimal pdvtb_aliquota;
         private Decimal pdvtb_base_calc;
         private Decimal pdvtb_imposto;
@@ -56,14 +52,14 @@ namespace Draberix.Arquivos.RMS
 
         public String PDVTB_COD_TRB
         {
-            get { return pdvtb_cod_trib; }
-            set { pdvtb_cod_trib = value; }
+            get { return pdvtb_cod_trb; }
+            set { pdvtb_cod_trb = value; }
         }
 
         public String PDVTB_COD_INT
         {
-            get { return pdvrtb_cod_int; }
-            set { pdvrtb_cod_int = value; }
+            get { return pdvtb_cod_int; }
+            set { pdvtb_cod_int = value; }
         }
 
         public Decimal PDVTB_ALIQUOTA
