@@ -154,7 +154,7 @@ namespace Draberix.Arquivos.RMS.DADOS
             try
             {
                 String dataDocDbDateTimeValue = Global.dbu.QuotedStr(Global.db.getDbDateValue(Draberix.Database.enmTypeDateField.year_month_day, dataRefExportacao));
-                string sqlBuilder = " SELECT " + Global.dbu.QuotedStr(codLoja) + " AS ZBIN_LOJA, PGTO.CODFORMA AS ZBIN_FINALIZA, 0 AS ZBIN_ADM, 0 AS ZBIN_BIN, " +
+                string sql = " SELECT " + Global.dbu.QuotedStr(codLoja) + " AS ZBIN_LOJA, PGTO.CODFORMA AS ZBIN_FINALIZA, 0 AS ZBIN_ADM, 0 AS ZBIN_BIN, " +
                                     " 1 AS ZBIN_PARCELA, VDA.COO AS ZBIN_DOCUMENTO " +
                                     " FROM VDAFORMAPGTO PGTO " +
                                     " INNER JOIN VDAPDV VDA " +
@@ -165,7 +165,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     " VDA.DTMOVTO = " + dataDocDbDateTimeValue + " AND " +
                                     " VDA.CODMOVIMENTO = 100 AND " +
                                     " FORMA.CARTAO = 'S' ";
-                dsDados = Global.db.AsDataset(sqlBuilder);
+                dsDados = Global.db.AsDataset(sql);
             }
             catch (Exception ex)
             {

@@ -448,7 +448,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     for (; count < dtProdutos.Rows.Count; count++, RMS.MostrarRegistroAtual(true, countSucesso, logErros))
                     {
                         logErros.Remove(0, logErros.Length);
-                        bool erro = true;
+                        bool semErro = true;
                         bool validou = false;
 
                         bsProd = new bsCDPRODUTOS(Global.db, sqlAss);
@@ -460,7 +460,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                             if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                             else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                            if (erro) { erro = false; countErros++; }
+                            if (semErro) { semErro = false; countErros++; }
                             logErros.Append("O valor de PDV_CODIGO_EAN13 do produto " + bsProd.Tab.CODBARRA
                                                         + " não pode ser " + strAuxiliar + "\n");
                             Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -484,7 +484,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_DESC_REDUZ do produto " + bsProd.Tab.CODBARRA
                                                                 + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -498,7 +498,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_DESCRICAO do produto " + bsProd.Tab.CODBARRA
                                                                 + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -513,7 +513,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_SECAO do produto " + bsProd.Tab.CODBARRA
                                                             + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -528,7 +528,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_GRUPO do produto " + bsProd.Tab.CODBARRA
                                                                 + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -544,7 +544,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo\n"; }
                                     else { strAuxiliar = ConvertValue.ToString(strAuxiliar, 3, '0', HorizontalAlignment.Right); }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_SIT_TRIBUT do produto " + bsProd.Tab.CODBARRA
                                                             + " não pode ser " + strAuxiliar);
                                     if ((strAuxiliar != "vazio") && (strAuxiliar != "nulo"))
@@ -565,7 +565,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo\n"; }
                                     else { strAuxiliar = ConvertValue.ToString(strAuxiliar, 3, '0', HorizontalAlignment.Right); }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_TRIBUT do produto " + bsProd.Tab.CODBARRA
                                                         + " não pode ser " + strAuxiliar);
                                     if ((strAuxiliar != "vazio") && (strAuxiliar != "nulo"))
@@ -588,7 +588,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo\n"; }
                                     else { strAuxiliar = ConvertValue.ToString(strAuxiliar, 3, '0', HorizontalAlignment.Right); }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_TRIBUT do produto " + bsProd.Tab.CODBARRA
                                                         + " não pode ser " + strAuxiliar);
                                     if ((strAuxiliar != "vazio") && (strAuxiliar != "nulo"))
@@ -609,7 +609,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_TIPO_PROD do produto " + bsProd.Tab.CODBARRA
                                                             + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -623,7 +623,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_TPO_EMB_VENDA do produto " + bsProd.Tab.CODBARRA
                                                                 + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -638,7 +638,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_EMB_VENDA do produto " + bsProd.Tab.CODBARRA
                                                             + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -907,18 +907,18 @@ namespace Draberix.Arquivos.RMS.DADOS
                         decimal valor_embalagem = 0;
 
                         List<CDEMBALAGENS> ListaEmbalagem = new List<CDEMBALAGENS>();
-                        DataSet ds2 = Global.db.AsDataset(" select E.*, P.PRECOVEND from CDEMBALAGEM E " +
+                        DataSet dsComponentes = Global.db.AsDataset(" select E.*, P.PRECOVEND from CDEMBALAGEM E " +
                                                             " inner join CDPRODUTOS P on E.CODBARRA_PROD = P.CODBARRA " +
                                                             " where CODBARRA_EMBAL = " + Global.dbu.QuotedStr(CODBARRA));
 
-                        if (ds2.Tables.Count > 0 && ds2.Tables[0].Rows.Count > 0)
+                        if (dsComponentes.Tables.Count > 0 && dsComponentes.Tables[0].Rows.Count > 0)
                         {
-                            for (int j = 0; j < ds2.Tables[0].Rows.Count; j++)
+                            for (int j = 0; j < dsComponentes.Tables[0].Rows.Count; j++)
                             {
                                 //ESSE É O PRODUTO QUE COMPOE A EMBALAGEM
-                                string codbarra_prod = ConvertValue.ToString("CODBARRA_PROD", j, ds2);
-                                decimal qtde = ConvertValue.ToDecimal("QTDE", j, ds2);
-                                decimal precovend_prod = ConvertValue.ToDecimal("PRECOVEND", j, ds2);
+                                string codbarra_prod = ConvertValue.ToString("CODBARRA_PROD", j, dsComponentes);
+                                decimal qtde = ConvertValue.ToDecimal("QTDE", j, dsComponentes);
+                                decimal precovend_prod = ConvertValue.ToDecimal("PRECOVEND", j, dsComponentes);
 
                                 decimal valor_produto = (qtde * precovend_prod);
                                 valor_embalagem += valor_produto;
@@ -1085,9 +1085,9 @@ namespace Draberix.Arquivos.RMS.DADOS
                     decimal AliqRed = Math.Round(AliqProduto * ((1) - (AliqReducao / 100)), 2);
                     decimal porcentagemMin = (AliqRed - vlrMaxVarRedBcIcms);
                     decimal porcentagemMax = (AliqRed + vlrMaxVarRedBcIcms);
-                    string teste = "BETWEEN " + porcentagemMin + " AND " + porcentagemMax;
+                    string faixa = "BETWEEN " + porcentagemMin + " AND " + porcentagemMax;
 
-                    string sqlSelect = "SELECT CODALIQ FROM CDALIQUOTA WHERE PERCENTUAL " + teste.Replace(',', '.');
+                    string sqlSelect = "SELECT CODALIQ FROM CDALIQUOTA WHERE PERCENTUAL " + faixa.Replace(',', '.');
 
                     codAliq = Global.db.SQL(sqlSelect).ToInt();
                 }

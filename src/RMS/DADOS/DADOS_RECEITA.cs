@@ -133,8 +133,8 @@ namespace Draberix.Arquivos.RMS.DADOS
                                 precoCusto = getPrecoCusto(codBarraProd);                                
                                 percDesconto = (pdvPrecoVigUnd == 0 ? 0 : (((pdvPrecoVigUnd - pdvPrecoOfeUnd) * 100) / pdvPrecoVigUnd));
                                                                 
-                                decimal aux = (pdvPrecoVigUnd - pdvPrecoOfeUnd) * pdvQtde;
-                                subtotal = (pdvPrecoVigUnd * pdvQtde) - aux;                                
+                                decimal valorDesconto = (pdvPrecoVigUnd - pdvPrecoOfeUnd) * pdvQtde;
+                                subtotal = (pdvPrecoVigUnd * pdvQtde) - valorDesconto;                                
 
                             }
                             catch (Exception ex)

@@ -22,22 +22,22 @@ namespace Draberix.Arquivos.RMS.DADOS
             bsSaidaOper = new bsSAIDAOPERADOR(db, sqlAss);
         }
 
-        public void GravarDadosSaidaOper(DataTable dtCapaCupom, ref int countErros, bool gravarEspelho)
+        public void GravarDadosSaidaOper(DataTable dtSaidaOperador, ref int countErros, bool gravarEspelho)
         {
             countErros = 0;
             try
             {
-                if (dtCapaCupom != null && dtCapaCupom.Rows.Count > 0)
+                if (dtSaidaOperador != null && dtSaidaOperador.Rows.Count > 0)
                 {
                     StringBuilder sErrosLinha = new StringBuilder();
-                    RMS.MostrarCabecalhoProcesso("     SAÍDA DE OPERADOR", dtCapaCupom.Rows.Count);
+                    RMS.MostrarCabecalhoProcesso("     SAÍDA DE OPERADOR", dtSaidaOperador.Rows.Count);
 
                     db.ToModify("DELETE FROM AG1VIOPE");
                     Global.db.ToModify("DELETE FROM AG1VIOPE");
 
                     int i = 0;
                     int countProcessados = 0;
-                    while (i < dtCapaCupom.Rows.Count)
+                    while (i < dtSaidaOperador.Rows.Count)
                     {
                         sErrosLinha.Remove(0, sErrosLinha.Length);
 
@@ -49,13 +49,13 @@ namespace Draberix.Arquivos.RMS.DADOS
 
                         try
                         {
-                            bsSaidaOper.Tab.IOPE_LOJA = ConvertValue.ToInt(dtCapaCupom.Rows[i]["IOPE_LOJA"]);
-                            bsSaidaOper.Tab.IOPE_DATA = ConvertValue.ToInt(dtCapaCupom.Rows[i]["IOPE_DATA"]);
-                            bsSaidaOper.Tab.IOPE_CAIXA = ConvertValue.ToInt(dtCapaCupom.Rows[i]["IOPE_CAIXA"]);
-                            bsSaidaOper.Tab.IOPE_OPERADOR = ConvertValue.ToInt(dtCapaCupom.Rows[i]["IOPE_OPERADOR"]);
-                            bsSaidaOper.Tab.IOPE_FINALIZADORA = ConvertValue.ToInt(dtCapaCupom.Rows[i]["IOPE_FINALIZADORA"]);
-                            bsSaidaOper.Tab.IOPE_VENDA = ConvertValue.ToDecimal(dtCapaCupom.Rows[i]["IOPE_VENDA"]);
-                            bsSaidaOper.Tab.IOPE_TROCO = ConvertValue.ToDecimal(dtCapaCupom.Rows[i]["IOPE_TROCO"]);
+                            bsSaidaOper.Tab.IOPE_LOJA = ConvertValue.ToInt(dtSaidaOperador.Rows[i]["IOPE_LOJA"]);
+                            bsSaidaOper.Tab.IOPE_DATA = ConvertValue.ToInt(dtSaidaOperador.Rows[i]["IOPE_DATA"]);
+                            bsSaidaOper.Tab.IOPE_CAIXA = ConvertValue.ToInt(dtSaidaOperador.Rows[i]["IOPE_CAIXA"]);
+                            bsSaidaOper.Tab.IOPE_OPERADOR = ConvertValue.ToInt(dtSaidaOperador.Rows[i]["IOPE_OPERADOR"]);
+                            bsSaidaOper.Tab.IOPE_FINALIZADORA = ConvertValue.ToInt(dtSaidaOperador.Rows[i]["IOPE_FINALIZADORA"]);
+                            bsSaidaOper.Tab.IOPE_VENDA = ConvertValue.ToDecimal(dtSaidaOperador.Rows[i]["IOPE_VENDA"]);
+                            bsSaidaOper.Tab.IOPE_TROCO = ConvertValue.ToDecimal(dtSaidaOperador.Rows[i]["IOPE_TROCO"]);
 
                             //Copiando os dados para o Objeto do ESPELHO ------------------
                             bsSaidaOperEspelho.Tab.Assign(bsSaidaOper.Tab);
@@ -158,7 +158,7 @@ namespace Draberix.Arquivos.RMS.DADOS
 
                 string sDHEMISSAO = Global.db.getDateTimeConcatenado("DTEMISSAO", "HREMISSAO");
 
-                String sqlBuilder = " SELECT MOV.DESCRICAO, VDA.IDVDAPDV, " + sDHEMISSAO + " AS DHEMISSAO FROM VDAPDV VDA " +
+                String sql = " SELECT MOV.DESCRICAO, VDA.IDVDAPDV, " + sDHEMISSAO + " AS DHEMISSAO FROM VDAPDV VDA " +
                                     " LEFT OUTER JOIN CDMOVIMENTO MOV " +
                                     " ON VDA.CODMOVIMENTO = MOV.CODMOVIMENTO " +
 
@@ -166,7 +166,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     " VDA.CODMOVIMENTO in (101,104) " +
 
                                     " ORDER BY DHEMISSAO ASC";
-                DataSet dsTratativa = Global.db.AsDataset(sqlBuilder);
+                DataSet dsTratativa = Global.db.AsDataset(sql);
                 if ((dsTratativa.Tables.Count > 0) && (dsTratativa.Tables[0].Rows.Count > 0))
                 {
                     /// Se o número inicial de documentos for ímpar eu dropo 1 pra evitar que o algoritmo
@@ -201,7 +201,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                             DateTime dsDtAbrir = listDsDtAbrirFecharCupom[x];
                             DateTime dsDtFechar = listDsDtAbrirFecharCupom[x + 1];
 
-                            sqlBuilder = " SELECT " + Global.dbu.QuotedStr(codLoja) + " AS IOPE_LOJA, " + ConvertValue.ToInt(dataYYYMMDD) + " AS IOPE_DATA, VDA.CODPDV AS IOPE_CAIXA, VDA.CODOPER AS IOPE_OPERADOR,  PGTO.CODFORMA AS IOPE_FINALIZADORA, SUM(PGTO.VLRFORMAPGTO) AS IOPE_VENDA, SUM(CASE WHEN PGTO.CODFORMA = 1 THEN VDA.VLRTROCO ELSE 0 END) AS IOPE_TROCO " +
+                            sql = " SELECT " + Global.dbu.QuotedStr(codLoja) + " AS IOPE_LOJA, " + ConvertValue.ToInt(dataYYYMMDD) + " AS IOPE_DATA, VDA.CODPDV AS IOPE_CAIXA, VDA.CODOPER AS IOPE_OPERADOR,  PGTO.CODFORMA AS IOPE_FINALIZADORA, SUM(PGTO.VLRFORMAPGTO) AS IOPE_VENDA, SUM(CASE WHEN PGTO.CODFORMA = 1 THEN VDA.VLRTROCO ELSE 0 END) AS IOPE_TROCO " +
                                             " FROM VDAPDV VDA " +
                                             " LEFT OUTER JOIN VDAFORMAPGTO PGTO " +
                                             " ON VDA.IDVDAPDV = PGTO.IDVDAPDV " +
@@ -212,16 +212,16 @@ namespace Draberix.Arquivos.RMS.DADOS
                                             " " + sDHEMISSAO + " >= " + Global.dbu.QuotedStr(Global.db.getDbDateValue(Draberix.Database.enmTypeDateField.DateTime, dsDtAbrir)) + " AND " + sDHEMISSAO + " <= " + Global.dbu.QuotedStr(Global.db.getDbDateValue(Draberix.Database.enmTypeDateField.DateTime, dsDtFechar)) + " " +
                                             " GROUP BY VDA.CODPDV, VDA.CODOPER, PGTO.CODFORMA";
 
-                            DataSet dsDados2 = Global.db.AsDataset(sqlBuilder);
+                            DataSet dsPeriodo = Global.db.AsDataset(sql);
                             if (dsDados.Tables.Count == 0)
                             {
-                                dsDados = dsDados2;
+                                dsDados = dsPeriodo;
                             }
                             else
                             {
-                                for (int iDs2 = 0; iDs2 < dsDados2.Tables[0].Rows.Count; iDs2++)
+                                for (int iPeriodo = 0; iPeriodo < dsPeriodo.Tables[0].Rows.Count; iPeriodo++)
                                 {
-                                    dsDados.Tables[0].Rows.Add(dsDados2.Tables[0].Rows[iDs2].ItemArray);
+                                    dsDados.Tables[0].Rows.Add(dsPeriodo.Tables[0].Rows[iPeriodo].ItemArray);
                                 }
                             }
                         }

@@ -21,22 +21,22 @@ namespace Draberix.Arquivos.RMS.DADOS
             bsSangriaCaixa = new bsSANGRIA(db, sqlAss);
         }
 
-        public void GravarDadosSangriaCaixa(DataTable dtDetalheCupom, ref int countErros, bool gravarEspelho)
+        public void GravarDadosSangriaCaixa(DataTable dtSangriaCaixa, ref int countErros, bool gravarEspelho)
         {
             countErros = 0;
             try
             {
-                if (dtDetalheCupom != null && dtDetalheCupom.Rows.Count > 0)
+                if (dtSangriaCaixa != null && dtSangriaCaixa.Rows.Count > 0)
                 {
                     StringBuilder sErrosLinha = new StringBuilder();
-                    RMS.MostrarCabecalhoProcesso("     SANGRIAS", dtDetalheCupom.Rows.Count);
+                    RMS.MostrarCabecalhoProcesso("     SANGRIAS", dtSangriaCaixa.Rows.Count);
 
                     db.ToModify("DELETE FROM AG2VSANG");
                     Global.db.ToModify("DELETE FROM AG2VSANG");
 
                     int i = 0;
                     int countProcessados = 0;
-                    while (i < dtDetalheCupom.Rows.Count)
+                    while (i < dtSangriaCaixa.Rows.Count)
                     {
                         sErrosLinha.Remove(0, sErrosLinha.Length);
 
@@ -48,20 +48,20 @@ namespace Draberix.Arquivos.RMS.DADOS
 
                         try
                         {
-                            bsSangriaCaixa.Tab.SANG_LOJA = ConvertValue.ToInt(dtDetalheCupom.Rows[i]["SANG_LOJA"]);
-                            bsSangriaCaixa.Tab.SANG_DATA = ConvertValue.ToInt(dtDetalheCupom.Rows[i]["SANG_DATA"]);
-                            bsSangriaCaixa.Tab.SANG_ECF = ConvertValue.ToInt(dtDetalheCupom.Rows[i]["SANG_ECF"]);
-                            bsSangriaCaixa.Tab.SANG_TIPO = ConvertValue.ToInt(dtDetalheCupom.Rows[i]["SANG_TIPO"]);
-                            bsSangriaCaixa.Tab.SANG_SEQUENCIA = ConvertValue.ToInt(dtDetalheCupom.Rows[i]["SANG_SEQUENCIA"]);
-                            bsSangriaCaixa.Tab.SANG_FINALIZA = ConvertValue.ToInt(dtDetalheCupom.Rows[i]["SANG_FINALIZA"]);
-                            bsSangriaCaixa.Tab.SANG_CUPOM = ConvertValue.ToInt(dtDetalheCupom.Rows[i]["SANG_CUPOM"]);
-                            bsSangriaCaixa.Tab.SANG_OPERADOR = ConvertValue.ToInt(dtDetalheCupom.Rows[i]["SANG_OPERADOR"]);
-                            bsSangriaCaixa.Tab.SANG_TURNO = ConvertValue.ToInt(dtDetalheCupom.Rows[i]["SANG_TURNO"]);
-                            bsSangriaCaixa.Tab.SANG_FISCAL = ConvertValue.ToInt(dtDetalheCupom.Rows[i]["SANG_FISCAL"]);
-                            bsSangriaCaixa.Tab.SANG_HORA = ConvertValue.ToInt(dtDetalheCupom.Rows[i]["SANG_HORA"]);
-                            bsSangriaCaixa.Tab.SANG_VALORI = ConvertValue.ToDecimal(dtDetalheCupom.Rows[i]["SANG_VALORI"]);
-                            bsSangriaCaixa.Tab.SANG_VALATU = ConvertValue.ToDecimal(dtDetalheCupom.Rows[i]["SANG_VALATU"]);
-                            bsSangriaCaixa.Tab.SANG_USUA_ALT = ConvertValue.ToString(dtDetalheCupom.Rows[i]["SANG_USUA_ALT"]);
+                            bsSangriaCaixa.Tab.SANG_LOJA = ConvertValue.ToInt(dtSangriaCaixa.Rows[i]["SANG_LOJA"]);
+                            bsSangriaCaixa.Tab.SANG_DATA = ConvertValue.ToInt(dtSangriaCaixa.Rows[i]["SANG_DATA"]);
+                            bsSangriaCaixa.Tab.SANG_ECF = ConvertValue.ToInt(dtSangriaCaixa.Rows[i]["SANG_ECF"]);
+                            bsSangriaCaixa.Tab.SANG_TIPO = ConvertValue.ToInt(dtSangriaCaixa.Rows[i]["SANG_TIPO"]);
+                            bsSangriaCaixa.Tab.SANG_SEQUENCIA = ConvertValue.ToInt(dtSangriaCaixa.Rows[i]["SANG_SEQUENCIA"]);
+                            bsSangriaCaixa.Tab.SANG_FINALIZA = ConvertValue.ToInt(dtSangriaCaixa.Rows[i]["SANG_FINALIZA"]);
+                            bsSangriaCaixa.Tab.SANG_CUPOM = ConvertValue.ToInt(dtSangriaCaixa.Rows[i]["SANG_CUPOM"]);
+                            bsSangriaCaixa.Tab.SANG_OPERADOR = ConvertValue.ToInt(dtSangriaCaixa.Rows[i]["SANG_OPERADOR"]);
+                            bsSangriaCaixa.Tab.SANG_TURNO = ConvertValue.ToInt(dtSangriaCaixa.Rows[i]["SANG_TURNO"]);
+                            bsSangriaCaixa.Tab.SANG_FISCAL = ConvertValue.ToInt(dtSangriaCaixa.Rows[i]["SANG_FISCAL"]);
+                            bsSangriaCaixa.Tab.SANG_HORA = ConvertValue.ToInt(dtSangriaCaixa.Rows[i]["SANG_HORA"]);
+                            bsSangriaCaixa.Tab.SANG_VALORI = ConvertValue.ToDecimal(dtSangriaCaixa.Rows[i]["SANG_VALORI"]);
+                            bsSangriaCaixa.Tab.SANG_VALATU = ConvertValue.ToDecimal(dtSangriaCaixa.Rows[i]["SANG_VALATU"]);
+                            bsSangriaCaixa.Tab.SANG_USUA_ALT = ConvertValue.ToString(dtSangriaCaixa.Rows[i]["SANG_USUA_ALT"]);
 
                             //Copiando os dados para o Objeto do ESPELHO ------------------
                             bsSangriaCaixaEspelho.Tab.Assign(bsSangriaCaixa.Tab);
@@ -168,7 +168,7 @@ namespace Draberix.Arquivos.RMS.DADOS
             try
             {
                 String dataDocDbDateTimeValue = Global.dbu.QuotedStr(Global.db.getDbDateValue(Draberix.Database.enmTypeDateField.year_month_day, dataRefExportacao));
-                String sqlBuilder = " SELECT " + Global.dbu.QuotedStr(codLoja) + " AS SANG_LOJA, " + ConvertValue.ToInt(dataYYYMMDD) + " AS SANG_DATA, VDA.CODPDV AS SANG_ECF, 1 AS SANG_TIPO, " +
+                String sql = " SELECT " + Global.dbu.QuotedStr(codLoja) + " AS SANG_LOJA, " + ConvertValue.ToInt(dataYYYMMDD) + " AS SANG_DATA, VDA.CODPDV AS SANG_ECF, 1 AS SANG_TIPO, " +
                                     " 0 AS SANG_SEQUENCIA, FORMA.CODFORMA AS SANG_FINALIZA, VDA.COO AS SANG_CUPOM, VDA.CODOPER AS SANG_OPERADOR, " +
                                     " 1 AS SANG_TURNO, 0 AS SANG_FISCAL, VDA.HREMISSAO AS SANG_HORA1, 'HHMMSS' AS SANG_HORA,  " +
                                     " VDA.VLRTOTAL AS SANG_VALORI , VDA.VLRTOTAL AS SANG_VALATU, NULL AS SANG_USUA_ALT, " +
@@ -184,7 +184,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     " VDA.DTMOVTO =  " + dataDocDbDateTimeValue + " AND  " +
                                     " VDA.CODMOVIMENTO = 102 ";
 
-                dsDados = Global.db.AsDataset(sqlBuilder);
+                dsDados = Global.db.AsDataset(sql);
                 if (dsDados.Tables.Count > 0 && dsDados.Tables[0].Rows.Count > 0)
                 {
                     RMS rms = new RMS(Global.db);

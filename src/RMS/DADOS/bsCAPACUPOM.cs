@@ -43,7 +43,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     {
                         sb.Remove(0, sb.Length);
                         bsCapaCupom = new bsCAPACUPOM(Global.db, sqlAss);
-                        bsCAPACUPOM bsCapaCupom_e = new bsCAPACUPOM(Global.db, new SqlAssistant(Global.db));
+                        bsCAPACUPOM bsCapaCupomEspelho = new bsCAPACUPOM(Global.db, new SqlAssistant(Global.db));
                         bool dadosCarregados = true;
                         try
                         {
@@ -73,7 +73,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                             bsCapaCupom.Tab.CAP_FIS_JUR = ConvertValue.ToString(dtCapaCupom.Rows[cont]["CAP_FIS_JUR"]);
                             bsCapaCupom.Tab.CAP_CNPJ_CPF = (long)ConvertValue.ToDecimal(ConvertValue.ToString(dtCapaCupom.Rows[cont]["CAP_CNPJ_CPF"]).Replace(".", "").Replace("/", "").Replace(@"\", "").Replace("-", ""));
 
-                            bsCapaCupom_e.Tab.Assign(bsCapaCupom.Tab);
+                            bsCapaCupomEspelho.Tab.Assign(bsCapaCupom.Tab);
                         }
                         catch (Exception ex)
                         {
@@ -87,7 +87,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                         if (dadosCarregados)
                         {
                             if (gravarEspelho)
-                                bsCapaCupom_e.Save(enmCrud.Inserting);
+                                bsCapaCupomEspelho.Save(enmCrud.Inserting);
 
                             if (!bsCapaCupom.Save(enmCrud.Inserting)) //Insert
                             {
@@ -241,22 +241,22 @@ namespace Draberix.Arquivos.RMS.DADOS
                     
                         oDs.Tables[0].Rows[i]["CAP_FIS_JUR"] = fis_jur;
 
-                        DateTime dt1 = ConvertValue.ToDateTime("CAP_DATA_TRANSACAO1", i, oDs);
-                        DateTime dt2 = ConvertValue.ToDateTime("CAP_HORA_TRANSACAO1", i, oDs);
+                        DateTime dataTransacao = ConvertValue.ToDateTime("CAP_DATA_TRANSACAO1", i, oDs);
+                        DateTime horaTransacao = ConvertValue.ToDateTime("CAP_HORA_TRANSACAO1", i, oDs);
 
 
-                        string dt1_YYYYMMDD = rms.converteDataAAAMMDD(dt1);
-                        string dt2_HHMMSS = rms.converteDataHHMMSS(dt2);
+                        string dataAAAMMDD = rms.converteDataAAAMMDD(dataTransacao);
+                        string horaHHMMSS = rms.converteDataHHMMSS(horaTransacao);
 
-                        oDs.Tables[0].Rows[i]["CAP_DATA_TRANSACAO"] = dt1_YYYYMMDD;
-                        oDs.Tables[0].Rows[i]["CAP_HORA_TRANSACAO"] = dt2_HHMMSS;
+                        oDs.Tables[0].Rows[i]["CAP_DATA_TRANSACAO"] = dataAAAMMDD;
+                        oDs.Tables[0].Rows[i]["CAP_HORA_TRANSACAO"] = horaHHMMSS;
                     }
                 }
             }
             catch (Exception exe)
             {
-                string m = "Erro ao carregar o dataset de capa de vendas!";
-                Global.log.Save(m, exe);
+                string msg = "Erro ao carregar o dataset de capa de vendas!";
+                Global.log.Save(msg, exe);
             }
 
             return oDs;

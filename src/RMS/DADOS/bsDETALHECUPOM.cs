@@ -57,16 +57,16 @@ namespace Draberix.Arquivos.RMS.DADOS
       base.sa.AddField("DET_TIPO_DESC", Tab.DET_TIPO_DESC);
       base.sa.AddField("DET_T_PDV", Tab.DET_T_PDV);
       
-      bool isInsert = false;
+      bool ok = false;
       if (tp == Sql_Assistant.enmCrud.Insert)
       {
-        isInsert = base.sa.Insert(); // insert into
+        ok = base.sa.Insert(); // insert into
       }
       else
       {
-        isInsert = true;
+        ok = true;
       }
-      return isInsert;
+      return ok;
     }
 
     public void Assign(bsDETALHECUPOM bs)

@@ -67,16 +67,16 @@ namespace Draberix.Arquivos.RMS.DADOS
       base.sa.AddField("DETP_JUROS", Tab.DETP_JUROS);
       base.sa.AddField("DETP_ENCARGOS", Tab.DETP_ENCARGOS);
 
-      bool isInsert = false;
+      bool ok = false;
       if (tp == Sql_Assistant.enmCrud.Insert)
       {
-        isInsert = base.sa.Insert(); // insert into
+        ok = base.sa.Insert(); // insert into
       }
       else
       {
-        isInsert = true;
+        ok = true;
       }
-      return isInsert;
+      return ok;
     }
 
     public void Assign(bsDETALHECUPOMP1 bs)
@@ -127,7 +127,7 @@ namespace Draberix.Arquivos.RMS.DADOS
         if (myData.Tables.Count > 0 && myData.Tables[0].Rows.Count > 0)
         {
           RMS dmrms = new RMS(Global.db);
-          int idNotaI = 0;
+          int idNotaAnterior = 0;
           int seqNota = 1;
           int seqCheque = 0;
 
@@ -136,9 +136,9 @@ namespace Draberix.Arquivos.RMS.DADOS
             int idNota = Draberix.Class.ConvertValue.ToInt("IDVDAPDV", i, myData);
             if (idNota > 0)
             {
-              if (idNotaI != idNota)
+              if (idNotaAnterior != idNota)
               {
-                idNotaI = idNota;
+                idNotaAnterior = idNota;
                 seqNota = 1;
                 seqCheque = 0;
               }

@@ -44,16 +44,16 @@ namespace Draberix.Arquivos.RMS.DADOS
       base.sa.AddField("DETT_VLR_TROCO", Tab.DETT_VLR_TROCO);
       base.sa.AddField("DETT_CANCELADO", Tab.DETT_CANCELADO);
       base.sa.AddField("DETT_DOC_COFRE", Tab.DETT_DOC_COFRE);
-      bool isInsert = false;
+      bool ok = false;
       if (tp == Sql_Assistant.enmCrud.Insert)
       {
-        isInsert = base.sa.Insert(); // insert into
+        ok = base.sa.Insert(); // insert into
       }
       else
       {
-        isInsert = true;
+        ok = true;
       }
-      return isInsert;
+      return ok;
     }
 
     public void Assign(bsDETALHECUPOMT1 bs)
@@ -95,7 +95,7 @@ namespace Draberix.Arquivos.RMS.DADOS
         if (myData.Tables.Count > 0 && myData.Tables[0].Rows.Count > 0 )
         {
           RMS dmrms = new RMS(Global.db);
-          int idNotaI = 0;
+          int idNotaAnterior = 0;
           int seqNota = 1;
 
           for (int i = 0; i < myData.Tables[0].Rows.Count; i++)
@@ -103,9 +103,9 @@ namespace Draberix.Arquivos.RMS.DADOS
             int idNota = Draberix.Class.ConvertValue.ToInt("IDVDAPDV", i, myData);
             if (idNota > 0)
             {
-              if (idNotaI != idNota)
+              if (idNotaAnterior != idNota)
               {
-                idNotaI = idNota;
+                idNotaAnterior = idNota;
                 seqNota = 1;
               }
 

@@ -74,8 +74,8 @@ namespace Draberix.Arquivos.RMS.DADOS
             }
             catch(Exception exe)
             {
-                string m = "Erro ao carregar o dataset de operadores de caixa!";
-                Global.log.Save(m, exe);
+                string msg = "Erro ao carregar o dataset de operadores de caixa!";
+                Global.log.Save(msg, exe);
             }
 
             return oDs;
