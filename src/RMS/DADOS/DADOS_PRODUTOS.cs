@@ -725,7 +725,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                         {
                                             SqlAssistant sq = new SqlAssistant(Global.db);
                                             sq.Table = "CDALTERNATIVO";
-                                            var exec = Global.db.ToModify("DELETE FROM CDALTERNATIVO WHERE CODBARRA = " + Global.dbu.QuotedStr(bsProd.Tab.CODBARRA));
+                                            Global.db.ToModify("DELETE FROM CDALTERNATIVO WHERE CODBARRA = " + Global.dbu.QuotedStr(bsProd.Tab.CODBARRA));
                                             sq.Clear();
                                             sq.AddField("BARRA", barra + codalternativo);
                                             sq.AddField("CODBARRA", bsProd.Tab.CODBARRA);
@@ -906,7 +906,6 @@ namespace Draberix.Arquivos.RMS.DADOS
                         decimal precovend = ConvertValue.ToDecimal("PRECOVEND", i, ds);
                         decimal valor_embalagem = 0;
 
-                        List<CDEMBALAGENS> ListaEmbalagem = new List<CDEMBALAGENS>();
                         DataSet dsComponentes = Global.db.AsDataset(" select E.*, P.PRECOVEND from CDEMBALAGEM E " +
                                                             " inner join CDPRODUTOS P on E.CODBARRA_PROD = P.CODBARRA " +
                                                             " where CODBARRA_EMBAL = " + Global.dbu.QuotedStr(CODBARRA));
@@ -949,7 +948,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                 SqlAssistant sq = new SqlAssistant(Global.db);
                                 sq.Table = "CDPRODUTOS";
                                 sq.AddField("PRECOVEND", valor_embalagem);
-                                var exec = sq.Update("WHERE CODBARRA = " + Global.dbu.QuotedStr(CODBARRA));
+                                sq.Update("WHERE CODBARRA = " + Global.dbu.QuotedStr(CODBARRA));
 
                                 // ISSO É FEITO PARA INCLUIR UMA EMBALAGEM FORA DAS TABELAS DE PROMOÇÃO, POIS O PREÇO DEVE SER O MESMO DA EMBALAGEM
                                 lstPromocoes.Add(new CDPROMOCOES()
@@ -1047,8 +1046,7 @@ namespace Draberix.Arquivos.RMS.DADOS
 
         private bool atualizarProduto(string codbarra, DateTime dtAtuRMS)
         {
-            bool ret = true;
-            return ret;
+            return true;
         }
 
         private int getCodTipoProduto(int PDV_TIPO_PROD)
@@ -1129,8 +1127,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                 margBruta = 0;
             }
 
-            margBruta = Math.Round(margBruta, 4);
-            return margBruta;
+            return Math.Round(margBruta, 4);
         }
 
         private bool duplicacaoCodBarra(int codProd, string codBarra)
@@ -1139,7 +1136,7 @@ namespace Draberix.Arquivos.RMS.DADOS
             try
             {
                 ret = (Global.db.SQL("SELECT COUNT(*) FROM CDPRODUTOS WHERE CODPROD <> " + Global.dbu.QuotedStr(codProd.ToString()) +
-                                     " AND CODBARRA = " + Global.dbu.QuotedStr(codBarra.ToString())).ToInt() > 0);
+                                     " AND CODBARRA = " + Global.dbu.QuotedStr(codBarra)).ToInt() > 0);
             }
             catch (Exception exp)
             {
@@ -1153,8 +1150,7 @@ namespace Draberix.Arquivos.RMS.DADOS
         {
             decimal porcentagemMin = porcentagem - varPermitida;
             decimal porcentagemMax = porcentagem + varPermitida;
-            string range = "BETWEEN " + porcentagemMin + " AND " + porcentagemMax;
-            return range;
+            return "BETWEEN " + porcentagemMin + " AND " + porcentagemMax;
         }
 
         #region Classes usadas para insert, update e select no Banco

@@ -60,7 +60,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     {
                         Int32 countSucess = 0;                        
 
-                        for (Int32 linhasLidas = 0; linhasLidas < Convert.ToInt32(dtReceitas.Rows.Count); linhasLidas++, RMS.MostrarRegistroAtual(true, countSucess, registro))
+                        for (Int32 linhasLidas = 0; linhasLidas < dtReceitas.Rows.Count; linhasLidas++, RMS.MostrarRegistroAtual(true, countSucess, registro))
                         {
                             //Reset para cada linha lida
                             registro.Remove(0, registro.Length);

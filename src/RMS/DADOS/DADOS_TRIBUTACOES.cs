@@ -44,7 +44,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     Int32 linhasLidas = 0;
                     Int32 countSucess = 0;
 
-                    while (linhasLidas < Convert.ToInt32(dtTributacoes.Rows.Count))
+                    while (linhasLidas < dtTributacoes.Rows.Count)
                     {
                         //Reset para cada linha lida
                         registro.Remove(0, registro.Length);

@@ -67,8 +67,7 @@ namespace Draberix.Arquivos.RMS.DADOS
 
             base.sa.Table = "CDCOMPOSICAO";
 
-            Boolean ok = base.sa.Delete(" WHERE CODBARRA_COMP = " + Global.dbu.QuotedStr(codComp));                            
-            return ok;
+            return base.sa.Delete(" WHERE CODBARRA_COMP = " + Global.dbu.QuotedStr(codComp));
         }
 
         #endregion IBusinessObjects Members

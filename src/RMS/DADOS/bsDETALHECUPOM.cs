@@ -99,8 +99,6 @@ namespace Draberix.Arquivos.RMS.DADOS
 
         if (dsRtn.Tables.Count > 0 && dsRtn.Tables[0].Rows.Count > 0)
         {
-          RMS RMS = new RMS(Global.db);
-
           int idVdaPdvOld = 0;
           int nseq = 1;
           for (int row = 0; row < dsRtn.Tables[0].Rows.Count; row++)

@@ -126,7 +126,6 @@ namespace Draberix.Arquivos.RMS.DADOS
         // Verifica se os pagametno na forma do em cheque, para incluir dados adicionais do cheque
         if (myData.Tables.Count > 0 && myData.Tables[0].Rows.Count > 0)
         {
-          RMS dmrms = new RMS(Global.db);
           int idNotaAnterior = 0;
           int seqNota = 1;
           int seqCheque = 0;

@@ -94,7 +94,6 @@ namespace Draberix.Arquivos.RMS.DADOS
 
         if (myData.Tables.Count > 0 && myData.Tables[0].Rows.Count > 0 )
         {
-          RMS dmrms = new RMS(Global.db);
           int idNotaAnterior = 0;
           int seqNota = 1;
 

@@ -64,8 +64,7 @@ namespace Draberix.Arquivos.RMS.DADOS
 
             base.sa.Table = "CDEMBALAGEM";
 
-            Boolean ok = base.sa.Delete(" WHERE CODBARRA_EMBAL = " + Global.dbu.QuotedStr(codEmbal));
-            return ok;
+            return base.sa.Delete(" WHERE CODBARRA_EMBAL = " + Global.dbu.QuotedStr(codEmbal));
         }
 
         #endregion IBusinessObjects Members
