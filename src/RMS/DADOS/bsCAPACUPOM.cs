@@ -118,7 +118,7 @@ namespace Draberix.Arquivos.RMS.DADOS
     }
 
     #region BS
-    internal partial class bsCAPACUPOM : mdlCrud
+    internal class bsCAPACUPOM : mdlCrud
     {
         public bsCAPACUPOM(DatabaseConnection adb, SqlAssistant asa)
             : base(adb, asa)

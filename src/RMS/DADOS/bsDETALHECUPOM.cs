@@ -11,7 +11,7 @@ namespace Draberix.Arquivos.RMS.DADOS
   /// Contém informações para detalhamento dos cupons emitidos 
   /// para o retaguarda de loja ("detcupom").
   /// </summary>
-  internal partial class bsDETALHECUPOM : Sql_Assistant.mdlCrud
+  internal class bsDETALHECUPOM : Sql_Assistant.mdlCrud
   {
     public bsDETALHECUPOM(Database.DatabaseConnection adb, Sql_Assistant.SqlAssistant asa) : base(adb, asa)
     {
