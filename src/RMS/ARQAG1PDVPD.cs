@@ -226,18 +226,18 @@ namespace Draberix.Arquivos.RMS
             this.sa.AddField("PDV_TPO_EMB_VENDA", this.Tab.PDV_TPO_EMB_VENDA); 
             this.sa.AddField("PDV_TRIBUT", this.Tab.PDV_TRIBUT); 
 
-            Boolean b = false;
+            Boolean ok = false;
 
             if (tp == Draberix.Sql_Assistant.enmCrud.INSERT)
             {
-                b = this.sa.Insert();
+                ok = this.sa.Insert();
             }
             else
             {
-                b = true;
+                ok = true;
             }
 
-            return b;
+            return ok;
         }
 
         /// <summary>

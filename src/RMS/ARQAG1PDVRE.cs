@@ -65,18 +65,18 @@ namespace Draberix.Arquivos.RMS
             this.sa.AddField("PDV_QUANTIDADE", this.Tab.PDV_QUANTIDADE);
             this.sa.AddField("PDV_RECEITA", this.Tab.PDV_RECEITA);
 
-            Boolean b = false;
+            Boolean ok = false;
 
             if (tp == Draberix.Sql_Assistant.enmCrud.INSERT)
             {
-                b = this.sa.Insert();
+                ok = this.sa.Insert();
             }
             else
             {
-                b = true;
+                ok = true;
             }
 
-            return b;
+            return ok;
         }
 
         /// <summary>

@@ -108,20 +108,20 @@ namespace Draberix.Arquivos.RMS.DADOS
 
             try
             {
-                DataSet dsTmp = Global.db.AsDataset(" SELECT * FROM CDPROMOCAOITEM " +
+                DataSet dsItensPromocao = Global.db.AsDataset(" SELECT * FROM CDPROMOCAOITEM " +
                                                      " WHERE CODBARRA = " + Global.dbu.QuotedStr(promocao.CODBARRA) +
                                                      " AND (STATUS = 'AB' OR STATUS IS NULL)");
 
-                if (dsTmp.Tables.Count <= 0 || dsTmp.Tables[0].Rows.Count <= 0) return false;
-                var max = dsTmp.Tables[0].Rows.Count;
+                if (dsItensPromocao.Tables.Count <= 0 || dsItensPromocao.Tables[0].Rows.Count <= 0) return false;
+                var max = dsItensPromocao.Tables[0].Rows.Count;
 
                 for (var i = 0; i < max; i++)
                 {
 
-                    decimal precovend = ConvertValue.ToDecimal("PRECOVEND", i, dsTmp);
-                    decimal pricepromo = ConvertValue.ToDecimal("PRECOPROMO", i, dsTmp);
-                    DateTime dataInicioBanco = ConvertValue.ToDateTime("DATADE", i, dsTmp);
-                    DateTime dataFimBanco = ConvertValue.ToDateTime("DATAATE", i, dsTmp);
+                    decimal precovend = ConvertValue.ToDecimal("PRECOVEND", i, dsItensPromocao);
+                    decimal pricepromo = ConvertValue.ToDecimal("PRECOPROMO", i, dsItensPromocao);
+                    DateTime dataInicioBanco = ConvertValue.ToDateTime("DATADE", i, dsItensPromocao);
+                    DateTime dataFimBanco = ConvertValue.ToDateTime("DATAATE", i, dsItensPromocao);
 
                     if (promocao.DATAATE == dataFimBanco && promocao.DATADE == dataInicioBanco &&
                         promocao.PRECOPROMO == pricepromo &&
@@ -129,13 +129,13 @@ namespace Draberix.Arquivos.RMS.DADOS
                         return true;
 
                     var promoSemVenc = Global.db.SQL("SELECT PROMO_SEM_VENC FROM CDPROMOCAO WHERE CODPROMO = " +
-                                                       ConvertValue.ToString("CODPROMO", i, dsTmp)).ToBool();
+                                                       ConvertValue.ToString("CODPROMO", i, dsItensPromocao)).ToBool();
 
-                    if (!transformaDatasDias(ConvertValue.ToDateTime("DATADE", i, dsTmp),
-                                             ConvertValue.ToDateTime("DATAATE", i, dsTmp), promoSemVenc, promocao.DATADE,
+                    if (!transformaDatasDias(ConvertValue.ToDateTime("DATADE", i, dsItensPromocao),
+                                             ConvertValue.ToDateTime("DATAATE", i, dsItensPromocao), promoSemVenc, promocao.DATADE,
                                              promocao.DATAATE)) continue;
 
-                    codPromocao = ConvertValue.ToInt("CODPROMO", i, dsTmp);
+                    codPromocao = ConvertValue.ToInt("CODPROMO", i, dsItensPromocao);
                     encerrarPromo = true;
                     return true;
 

@@ -33,13 +33,13 @@ namespace Draberix.Arquivos.RMS.DADOS
             sa.AddField("PDVOP_TIP_FINAL", Tab.PDVOP_TIP_FINAL);
             sa.AddField("PDVOP_VENDA_LIQ", Tab.PDVOP_VENDA_LIQ);
 
-            bool b = false;
+            bool ok = false;
             if (tp == enmCrud.Insert)
-                b = sa.Insert();
+                ok = sa.Insert();
             else
-                b = true;
+                ok = true;
 
-            return b;
+            return ok;
         }
 
         public void Assign(bsOPERADORESCAIXA bs)

@@ -71,7 +71,7 @@ namespace Draberix.Arquivos.RMS.DADOS
 
         public DataSet carregarRelatorioCaixa(DateTime dataRefExportacao, string codLoja, string dataYYYMMDD)
         {
-            DataSet dsTemp = new DataSet();
+            DataSet dsDados = new DataSet();
             try
             {
                 string dataRef = Global.dbu.QuotedStr(Global.db.getDbDateValue(enmTypeDateField.DateDb, dataRefExportacao));
@@ -85,7 +85,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                 " WHERE DTMAPA = " + dataRef +
                 " ORDER BY PDV";
 
-                dsTemp = Global.db.AsDataset(comandoSql);
+                dsDados = Global.db.AsDataset(comandoSql);
             }
             catch (Exception ex)
             {
@@ -93,7 +93,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                 Global.log.Save(msg, ex);
             }
 
-            return dsTemp;
+            return dsDados;
         }
         #endregion IBusinessObjects Members
 

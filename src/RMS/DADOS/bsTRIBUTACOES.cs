@@ -65,7 +65,7 @@ namespace Draberix.Arquivos.RMS.DADOS
 
         public DataSet carregarTributacoes(DateTime dataRefExportacao, string codLoja, string dataYYYMMDD)
         {
-            DataSet dsTemp = new DataSet();
+            DataSet dsDados = new DataSet();
             try
             {
                 string dataRef = Global.dbu.QuotedStr(Global.db.getDbDateValue(enmTypeDateField.DateDb, dataRefExportacao));
@@ -78,7 +78,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     " GROUP BY I.DTMOVTO, V.CODPDV, I.DESCRALIQ, I.PERCICMS " +
                     " ORDER BY I.DTMOVTO, V.CODPDV, I.PERCICMS";
 
-                dsTemp = Global.db.AsDataset(comandoSql);
+                dsDados = Global.db.AsDataset(comandoSql);
             }
             catch (Exception ex)
             {
@@ -86,7 +86,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                 Global.log.Save(msg, ex);
             }
 
-            return dsTemp;
+            return dsDados;
         }
         #endregion IBusinessObjects Members
 
