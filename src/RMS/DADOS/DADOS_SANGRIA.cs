@@ -203,8 +203,8 @@ namespace Draberix.Arquivos.RMS.DADOS
                             dsDados.Tables[0].Rows[i]["SANG_SEQUENCIA"] = iSeq++;
                         }
 
-                        DateTime data = ConvertValue.ToDateTime("SANG_HORA1", i, dsDados);
-                        String sHora = rms.converteDataHHMMSS(data);
+                        DateTime horaEmissao = ConvertValue.ToDateTime("SANG_HORA1", i, dsDados);
+                        String sHora = rms.converteDataHHMMSS(horaEmissao);
                         dsDados.Tables[0].Rows[i]["SANG_HORA"] = sHora;
                     }
                 }
