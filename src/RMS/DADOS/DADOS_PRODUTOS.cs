@@ -108,20 +108,20 @@ namespace Draberix.Arquivos.RMS.DADOS
 
             try
             {
-                DataSet dsTmp = Global.db.AsDataset(" SELECT * FROM CDPROMOCAOITEM " +
+                DataSet dsItensPromocao = Global.db.AsDataset(" SELECT * FROM CDPROMOCAOITEM " +
                                                      " WHERE CODBARRA = " + Global.dbu.QuotedStr(promocao.CODBARRA) +
                                                      " AND (STATUS = 'AB' OR STATUS IS NULL)");
 
-                if (dsTmp.Tables.Count <= 0 || dsTmp.Tables[0].Rows.Count <= 0) return false;
-                var max = dsTmp.Tables[0].Rows.Count;
+                if (dsItensPromocao.Tables.Count <= 0 || dsItensPromocao.Tables[0].Rows.Count <= 0) return false;
+                var max = dsItensPromocao.Tables[0].Rows.Count;
 
                 for (var i = 0; i < max; i++)
                 {
 
-                    decimal precovend = ConvertValue.ToDecimal("PRECOVEND", i, dsTmp);
-                    decimal pricepromo = ConvertValue.ToDecimal("PRECOPROMO", i, dsTmp);
-                    DateTime dataInicioBanco = ConvertValue.ToDateTime("DATADE", i, dsTmp);
-                    DateTime dataFimBanco = ConvertValue.ToDateTime("DATAATE", i, dsTmp);
+                    decimal precovend = ConvertValue.ToDecimal("PRECOVEND", i, dsItensPromocao);
+                    decimal pricepromo = ConvertValue.ToDecimal("PRECOPROMO", i, dsItensPromocao);
+                    DateTime dataInicioBanco = ConvertValue.ToDateTime("DATADE", i, dsItensPromocao);
+                    DateTime dataFimBanco = ConvertValue.ToDateTime("DATAATE", i, dsItensPromocao);
 
                     if (promocao.DATAATE == dataFimBanco && promocao.DATADE == dataInicioBanco &&
                         promocao.PRECOPROMO == pricepromo &&
@@ -129,13 +129,13 @@ namespace Draberix.Arquivos.RMS.DADOS
                         return true;
 
                     var promoSemVenc = Global.db.SQL("SELECT PROMO_SEM_VENC FROM CDPROMOCAO WHERE CODPROMO = " +
-                                                       ConvertValue.ToString("CODPROMO", i, dsTmp)).ToBool();
+                                                       ConvertValue.ToString("CODPROMO", i, dsItensPromocao)).ToBool();
 
-                    if (!transformaDatasDias(ConvertValue.ToDateTime("DATADE", i, dsTmp),
-                                             ConvertValue.ToDateTime("DATAATE", i, dsTmp), promoSemVenc, promocao.DATADE,
+                    if (!transformaDatasDias(ConvertValue.ToDateTime("DATADE", i, dsItensPromocao),
+                                             ConvertValue.ToDateTime("DATAATE", i, dsItensPromocao), promoSemVenc, promocao.DATADE,
                                              promocao.DATAATE)) continue;
 
-                    codPromocao = ConvertValue.ToInt("CODPROMO", i, dsTmp);
+                    codPromocao = ConvertValue.ToInt("CODPROMO", i, dsItensPromocao);
                     encerrarPromo = true;
                     return true;
 
@@ -448,7 +448,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     for (; count < dtProdutos.Rows.Count; count++, RMS.MostrarRegistroAtual(true, countSucesso, logErros))
                     {
                         logErros.Remove(0, logErros.Length);
-                        bool erro = true;
+                        bool semErro = true;
                         bool validou = false;
 
                         bsProd = new bsCDPRODUTOS(Global.db, sqlAss);
@@ -460,7 +460,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                             if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                             else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                            if (erro) { erro = false; countErros++; }
+                            if (semErro) { semErro = false; countErros++; }
                             logErros.Append("O valor de PDV_CODIGO_EAN13 do produto " + bsProd.Tab.CODBARRA
                                                         + " não pode ser " + strAuxiliar + "\n");
                             Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -484,7 +484,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_DESC_REDUZ do produto " + bsProd.Tab.CODBARRA
                                                                 + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -498,7 +498,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_DESCRICAO do produto " + bsProd.Tab.CODBARRA
                                                                 + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -513,7 +513,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_SECAO do produto " + bsProd.Tab.CODBARRA
                                                             + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -528,7 +528,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_GRUPO do produto " + bsProd.Tab.CODBARRA
                                                                 + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -544,7 +544,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo\n"; }
                                     else { strAuxiliar = ConvertValue.ToString(strAuxiliar, 3, '0', HorizontalAlignment.Right); }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_SIT_TRIBUT do produto " + bsProd.Tab.CODBARRA
                                                             + " não pode ser " + strAuxiliar);
                                     if ((strAuxiliar != "vazio") && (strAuxiliar != "nulo"))
@@ -565,7 +565,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo\n"; }
                                     else { strAuxiliar = ConvertValue.ToString(strAuxiliar, 3, '0', HorizontalAlignment.Right); }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_TRIBUT do produto " + bsProd.Tab.CODBARRA
                                                         + " não pode ser " + strAuxiliar);
                                     if ((strAuxiliar != "vazio") && (strAuxiliar != "nulo"))
@@ -588,7 +588,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo\n"; }
                                     else { strAuxiliar = ConvertValue.ToString(strAuxiliar, 3, '0', HorizontalAlignment.Right); }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_TRIBUT do produto " + bsProd.Tab.CODBARRA
                                                         + " não pode ser " + strAuxiliar);
                                     if ((strAuxiliar != "vazio") && (strAuxiliar != "nulo"))
@@ -609,7 +609,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_TIPO_PROD do produto " + bsProd.Tab.CODBARRA
                                                             + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -623,7 +623,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_TPO_EMB_VENDA do produto " + bsProd.Tab.CODBARRA
                                                                 + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -638,7 +638,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                     if (strAuxiliar == "") { strAuxiliar = "vazio"; }
                                     else if (strAuxiliar == null) { strAuxiliar = "nulo"; }
 
-                                    if (erro) { erro = false; countErros++; }
+                                    if (semErro) { semErro = false; countErros++; }
                                     logErros.Append("O valor de PDV_EMB_VENDA do produto " + bsProd.Tab.CODBARRA
                                                             + " não pode ser " + strAuxiliar + "\n");
                                     Global.log.Save(logErros.ToString() + "\nSrc: GravarDadosProdutos();");
@@ -725,7 +725,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                         {
                                             SqlAssistant sq = new SqlAssistant(Global.db);
                                             sq.Table = "CDALTERNATIVO";
-                                            var exec = Global.db.ToModify("DELETE FROM CDALTERNATIVO WHERE CODBARRA = " + Global.dbu.QuotedStr(bsProd.Tab.CODBARRA));
+                                            Global.db.ToModify("DELETE FROM CDALTERNATIVO WHERE CODBARRA = " + Global.dbu.QuotedStr(bsProd.Tab.CODBARRA));
                                             sq.Clear();
                                             sq.AddField("BARRA", barra + codalternativo);
                                             sq.AddField("CODBARRA", bsProd.Tab.CODBARRA);
@@ -906,19 +906,18 @@ namespace Draberix.Arquivos.RMS.DADOS
                         decimal precovend = ConvertValue.ToDecimal("PRECOVEND", i, ds);
                         decimal valor_embalagem = 0;
 
-                        List<CDEMBALAGENS> ListaEmbalagem = new List<CDEMBALAGENS>();
-                        DataSet ds2 = Global.db.AsDataset(" select E.*, P.PRECOVEND from CDEMBALAGEM E " +
+                        DataSet dsComponentes = Global.db.AsDataset(" select E.*, P.PRECOVEND from CDEMBALAGEM E " +
                                                             " inner join CDPRODUTOS P on E.CODBARRA_PROD = P.CODBARRA " +
                                                             " where CODBARRA_EMBAL = " + Global.dbu.QuotedStr(CODBARRA));
 
-                        if (ds2.Tables.Count > 0 && ds2.Tables[0].Rows.Count > 0)
+                        if (dsComponentes.Tables.Count > 0 && dsComponentes.Tables[0].Rows.Count > 0)
                         {
-                            for (int j = 0; j < ds2.Tables[0].Rows.Count; j++)
+                            for (int j = 0; j < dsComponentes.Tables[0].Rows.Count; j++)
                             {
                                 //ESSE É O PRODUTO QUE COMPOE A EMBALAGEM
-                                string codbarra_prod = ConvertValue.ToString("CODBARRA_PROD", j, ds2);
-                                decimal qtde = ConvertValue.ToDecimal("QTDE", j, ds2);
-                                decimal precovend_prod = ConvertValue.ToDecimal("PRECOVEND", j, ds2);
+                                string codbarra_prod = ConvertValue.ToString("CODBARRA_PROD", j, dsComponentes);
+                                decimal qtde = ConvertValue.ToDecimal("QTDE", j, dsComponentes);
+                                decimal precovend_prod = ConvertValue.ToDecimal("PRECOVEND", j, dsComponentes);
 
                                 decimal valor_produto = (qtde * precovend_prod);
                                 valor_embalagem += valor_produto;
@@ -949,7 +948,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                                 SqlAssistant sq = new SqlAssistant(Global.db);
                                 sq.Table = "CDPRODUTOS";
                                 sq.AddField("PRECOVEND", valor_embalagem);
-                                var exec = sq.Update("WHERE CODBARRA = " + Global.dbu.QuotedStr(CODBARRA));
+                                sq.Update("WHERE CODBARRA = " + Global.dbu.QuotedStr(CODBARRA));
 
                                 // ISSO É FEITO PARA INCLUIR UMA EMBALAGEM FORA DAS TABELAS DE PROMOÇÃO, POIS O PREÇO DEVE SER O MESMO DA EMBALAGEM
                                 lstPromocoes.Add(new CDPROMOCOES()
@@ -1047,8 +1046,7 @@ namespace Draberix.Arquivos.RMS.DADOS
 
         private bool atualizarProduto(string codbarra, DateTime dtAtuRMS)
         {
-            bool ret = true;
-            return ret;
+            return true;
         }
 
         private int getCodTipoProduto(int PDV_TIPO_PROD)
@@ -1085,9 +1083,9 @@ namespace Draberix.Arquivos.RMS.DADOS
                     decimal AliqRed = Math.Round(AliqProduto * ((1) - (AliqReducao / 100)), 2);
                     decimal porcentagemMin = (AliqRed - vlrMaxVarRedBcIcms);
                     decimal porcentagemMax = (AliqRed + vlrMaxVarRedBcIcms);
-                    string teste = "BETWEEN " + porcentagemMin + " AND " + porcentagemMax;
+                    string faixa = "BETWEEN " + porcentagemMin + " AND " + porcentagemMax;
 
-                    string sqlSelect = "SELECT CODALIQ FROM CDALIQUOTA WHERE PERCENTUAL " + teste.Replace(',', '.');
+                    string sqlSelect = "SELECT CODALIQ FROM CDALIQUOTA WHERE PERCENTUAL " + faixa.Replace(',', '.');
 
                     codAliq = Global.db.SQL(sqlSelect).ToInt();
                 }
@@ -1129,8 +1127,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                 margBruta = 0;
             }
 
-            margBruta = Math.Round(margBruta, 4);
-            return margBruta;
+            return Math.Round(margBruta, 4);
         }
 
         private bool duplicacaoCodBarra(int codProd, string codBarra)
@@ -1139,7 +1136,7 @@ namespace Draberix.Arquivos.RMS.DADOS
             try
             {
                 ret = (Global.db.SQL("SELECT COUNT(*) FROM CDPRODUTOS WHERE CODPROD <> " + Global.dbu.QuotedStr(codProd.ToString()) +
-                                     " AND CODBARRA = " + Global.dbu.QuotedStr(codBarra.ToString())).ToInt() > 0);
+                                     " AND CODBARRA = " + Global.dbu.QuotedStr(codBarra)).ToInt() > 0);
             }
             catch (Exception exp)
             {
@@ -1153,8 +1150,7 @@ namespace Draberix.Arquivos.RMS.DADOS
         {
             decimal porcentagemMin = porcentagem - varPermitida;
             decimal porcentagemMax = porcentagem + varPermitida;
-            string range = "BETWEEN " + porcentagemMin + " AND " + porcentagemMax;
-            return range;
+            return "BETWEEN " + porcentagemMin + " AND " + porcentagemMax;
         }
 
         #region Classes usadas para insert, update e select no Banco

@@ -60,7 +60,7 @@ namespace Draberix.Arquivos.RMS.DADOS
                     {
                         Int32 countSucess = 0;                        
 
-                        for (Int32 linhasLidas = 0; linhasLidas < Convert.ToInt32(dtReceitas.Rows.Count); linhasLidas++, RMS.MostrarRegistroAtual(true, countSucess, registro))
+                        for (Int32 linhasLidas = 0; linhasLidas < dtReceitas.Rows.Count; linhasLidas++, RMS.MostrarRegistroAtual(true, countSucess, registro))
                         {
                             //Reset para cada linha lida
                             registro.Remove(0, registro.Length);
@@ -133,8 +133,8 @@ namespace Draberix.Arquivos.RMS.DADOS
                                 precoCusto = getPrecoCusto(codBarraProd);                                
                                 percDesconto = (pdvPrecoVigUnd == 0 ? 0 : (((pdvPrecoVigUnd - pdvPrecoOfeUnd) * 100) / pdvPrecoVigUnd));
                                                                 
-                                decimal aux = (pdvPrecoVigUnd - pdvPrecoOfeUnd) * pdvQtde;
-                                subtotal = (pdvPrecoVigUnd * pdvQtde) - aux;                                
+                                decimal valorDesconto = (pdvPrecoVigUnd - pdvPrecoOfeUnd) * pdvQtde;
+                                subtotal = (pdvPrecoVigUnd * pdvQtde) - valorDesconto;                                
 
                             }
                             catch (Exception ex)

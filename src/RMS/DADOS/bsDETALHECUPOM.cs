@@ -11,7 +11,7 @@ namespace Draberix.Arquivos.RMS.DADOS
   /// Contém informações para detalhamento dos cupons emitidos 
   /// para o retaguarda de loja ("detcupom").
   /// </summary>
-  internal partial class bsDETALHECUPOM : Sql_Assistant.mdlCrud
+  internal class bsDETALHECUPOM : Sql_Assistant.mdlCrud
   {
     public bsDETALHECUPOM(Database.DatabaseConnection adb, Sql_Assistant.SqlAssistant asa) : base(adb, asa)
     {
@@ -57,16 +57,16 @@ namespace Draberix.Arquivos.RMS.DADOS
       base.sa.AddField("DET_TIPO_DESC", Tab.DET_TIPO_DESC);
       base.sa.AddField("DET_T_PDV", Tab.DET_T_PDV);
       
-      bool isInsert = false;
+      bool ok = false;
       if (tp == Sql_Assistant.enmCrud.Insert)
       {
-        isInsert = base.sa.Insert(); // insert into
+        ok = base.sa.Insert(); // insert into
       }
       else
       {
-        isInsert = true;
+        ok = true;
       }
-      return isInsert;
+      return ok;
     }
 
     public void Assign(bsDETALHECUPOM bs)
@@ -99,8 +99,6 @@ namespace Draberix.Arquivos.RMS.DADOS
 
         if (dsRtn.Tables.Count > 0 && dsRtn.Tables[0].Rows.Count > 0)
         {
-          RMS RMS = new RMS(Global.db);
-
           int idVdaPdvOld = 0;
           int nseq = 1;
           for (int row = 0; row < dsRtn.Tables[0].Rows.Count; row++)
